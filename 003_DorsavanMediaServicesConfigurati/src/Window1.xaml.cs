@@ -1,0 +1,26 @@
+using System.Windows;
+using System.Windows.Documents;
+using Dorsavan.MediaServicesConfiguration.Storage;
+using Dorsavan.Xaml.Storage;
+
+namespace Dorsavan.MediaServicesConfiguration
+{
+   /// <summary>
+   /// Run the application.
+   /// </summary>
+    public partial class App : Application
+    {
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            base.OnStartup(e);
+            // With OnExplicitShutdown the process does not end when its windows close. Something
+            // must call Shutdown, or the process keeps running with no window.
+            ShutdownMode = ShutdownMode.OnExplicitShutdown;
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            base.OnExit(e);
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using System.Windows;
+
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+
+
+using Telerik.Windows.Controls;
+using Telerik.Windows.Controls.Converters;
+using Telerik.Windows.Controls.DragDrop;
+
+using Dorsavan.Global;
+using Dorsavan.Xaml.Global;
+using Dorsavan.Xaml.Storage;
+
+namespace Dorsavan.Xaml.ScreenObject
+{
+    /// <summary>
+    /// Concrete, toolbox-visible numeric spinner built on NumericUpDownBaseClass.
+    /// </summary>
+    public class NumericUpDownClass : Dorsavan.Xaml.ScreenObject.NumericUpDownBaseClass
+    {
+        #region Constructor Section
+
+        [System.ComponentModel.ToolboxItem(true)]
+        public NumericUpDownClass()
+        {
+        }//Constructor - NumericUpDownClass
+
+        #endregion
+    }//Class
+}//NameSpace

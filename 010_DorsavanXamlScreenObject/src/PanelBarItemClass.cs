@@ -1,0 +1,31 @@
+using System.Windows;
+
+using System.Windows.Controls;
+using System.Windows.Markup;
+using System.Windows.Controls.Primitives;
+
+using System.ComponentModel;
+
+using Telerik.Windows.Controls;
+
+using Dorsavan.Global;
+using Dorsavan.Xaml.Global;
+using Dorsavan.Xaml.Storage;
+
+namespace Dorsavan.Xaml.ScreenObject
+{
+    /// <summary>
+    /// Concrete, toolbox-visible panel bar item; it adds nothing to its base.
+    /// </summary>
+    public class PanelBarItemClass : Dorsavan.Xaml.ScreenObject.PanelBarItemBaseClass
+    {
+        #region Constructor Section
+
+        [ToolboxItem(true)]
+        public PanelBarItemClass()
+        {
+        }//Constructor - PanelBarItemClass
+
+        #endregion
+    }//Class
+}//NameSpace

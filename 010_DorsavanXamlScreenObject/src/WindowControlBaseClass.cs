@@ -1,0 +1,173 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.ComponentModel;
+using System.Collections;
+
+
+using Dorsavan.Xaml.Global;
+using Dorsavan.Xaml.ControlBase;
+using Dorsavan.Xaml.ValueConverter;
+
+using Telerik.Windows.Controls;
+namespace Dorsavan.Xaml.ScreenObject
+{
+  /// <summary>
+  /// Abstract Base Class of Window
+  /// <para>common members and methods can be defined in this base class</para>
+  /// </summary>
+  public abstract class WindowControlBaseClass : CallbackWindowControlClass
+  {
+
+    #region class fields
+
+    private GlobalMethodClass GlobalMethod = new GlobalMethodClass();
+
+
+    // Converter
+    private ValueConverterDateClass convDate = new ValueConverterDateClass();
+    private ValueConverterIntClass convInt = new ValueConverterIntClass();
+    private ValueConverterRateClass convRate = new ValueConverterRateClass();
+
+
+    // *** Properties ***
+
+    private bool isIgnoreChanges;
+
+    public bool IsIgnoreChanges
+    {
+      get
+      {
+        return isIgnoreChanges;
+      }
+      set
+      {
+        isIgnoreChanges = value;
+      }
+    }
+
+    private bool isToolbarDriven;
+
+    public bool PropIsToolbarDriven
+    {
+      get
+      {
+        return isToolbarDriven;
+      }
+      set
+      {
+        isToolbarDriven = value;
+      }
+    }
+
+    // *** Control ***
+    protected TextBlock sInformation;
+
+    #endregion class fields
+
+    #region constructor and destructor
+    /// <summary>
+    /// The default constructor.
+    /// </summary>
+    [ToolboxItem(false)]
+    public WindowControlBaseClass()
+    {
+    }
+    #endregion constructor and destructor
+
+
+
+    #region internal events
+    public event FileEventHandler File;
+    public delegate void FileEventHandler(object sender, FileEventArgs e);
+
+    // Invoke the File event 
+    protected virtual void OnFile(FileEventArgs e)
+    {
+      if (File != null)
+
+        File(this, e);
+    }
+
+    #endregion internal events
+
+
+
+
+    #region private Methods
+    #endregion private Methods
+
+    #region public methods
+
+
+    /// <summary>
+    /// to find all controls of any Dependency Object (Window, UserControl, ...)
+    /// </summary>
+    /// <param name="obj">Dependency Object</param>
+    /// <param name="pCallback">a delegat define the method that should do something with each control that is found</param>
+    public void ControlFind(DependencyObject obj, ControlObjectCallbackDelegate pCallback)
+    {
+      // The search starts at level 0 with the children of obj; obj itself is never passed to the
+      // callback.
+      ControlFind(obj, pCallback, 0);
+    }
+
+    /// <summary>
+    /// search the logical tree of an object for known controls and pass each of them to the callback
+    /// </summary>
+    /// <param name="obj">Dependency Object (e.g. main_tab_control_base)</param>
+    /// <param name="pCallback">delegate</param>
+    /// <param name="pLevel">internal level of search (one at a time)</param>
+    public void ControlFind(object obj, ControlObjectCallbackDelegate pCallback, int pLevel)
+    {
+
+      // Anything that is not a DependencyObject has no logical children, so the search ends here;
+      // a null obj also stops here.
+      if (obj is DependencyObject == false)
+        return;
+
+      IEnumerable children = LogicalTreeHelper.GetChildren(obj as DependencyObject);
+      if (children == null)
+        return;
+
+      foreach (object child in children)
+      {
+        if (child is DependencyObject)
+        {
+
+          String class_name = child.GetType().Name;
+
+          // Matching is by the exact runtime type name; unlike the UserControl version,
+          // TextBlockClass is not passed to the callback here.
+          switch (class_name)
+          {
+            case "TextBoxClass":
+            case "TypedTextBoxClass":
+            case "CheckBoxClass":
+            case "ComboBoxClass":
+            case "DatePickerClass":
+            case "ListViewClass":
+            case "RadioButtonClass":
+            case "ButtonBoxClass":
+              // This cast throws if a listed name belongs to a class that does not derive from
+              // Control.
+              pCallback((Control)child);
+              break;
+          }
+
+
+          // Matched and unmatched children are both searched further down the logical tree, with
+          // pLevel raised by one per depth.
+          if (LogicalTreeHelper.GetChildren(child as DependencyObject) != null)
+            ControlFind(child, pCallback, pLevel + 1);
+
+        }
+
+      }
+    }
+
+
+    #endregion public methods
+
+  }
+}

@@ -1,0 +1,20 @@
+using Dorsavan.Exceptions;
+using Dorsavan.Enums;
+
+namespace Dorsavan.Data
+{
+    /// <summary>
+    /// Always valid unless a subclass overrides IsValid.
+    /// </summary>
+    public abstract class ScreenBase
+    {
+        public virtual bool IsValid
+        {
+            get { return true; }
+        }
+
+        protected ScreenBase()
+        {
+        }
+    }
+}

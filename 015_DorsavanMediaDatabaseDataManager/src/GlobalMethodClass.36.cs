@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using Dorsavan.MediaDatabase.Common;
+using Dorsavan.MediaDatabase.Storage;
+using System.Windows;
+
+namespace Dorsavan.MediaDatabase.DataManager
+{
+    public partial class GlobalMethodClass:IDisposable
+    {
+        /// <summary>
+        /// Removes records whose parent row no longer exists. It only removes rows and never edits
+        /// them. With no batch run it opens its own context and saves at the end. In a batch run it
+        /// works on the shared context and leaves saving to the caller.
+        /// </summary>
+        public bool PurgeOrphanedVideoData()
+        {
+            // Any error is rethrown from the catch block, so this only returns true.
+            bool Result = true;
+            //collections for bulk processing
+            List<Dorsavan.MediaDatabase.Storage.actorlinkmovie> MoviesWithoutPath = new List<Dorsavan.MediaDatabase.Storage.actorlinkmovie>();
+            List<Dorsavan.MediaDatabase.Storage.duration> MoviesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.duration>();
+            List<Dorsavan.MediaDatabase.Storage.file> FilesWithoutPath = new List<Dorsavan.MediaDatabase.Storage.file>();
+            List<Dorsavan.MediaDatabase.Storage.filesmediainfo> FilesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.filesmediainfo>();
+            List<Dorsavan.MediaDatabase.Storage.genrelinkmovie> MediaInfoWithoutFile = new List<Dorsavan.MediaDatabase.Storage.genrelinkmovie>();
+            List<Dorsavan.MediaDatabase.Storage.movie> VideoDataWithoutMossingEntryInThePaths = new List<Dorsavan.MediaDatabase.Storage.movie>();
+            List<Dorsavan.MediaDatabase.Storage.moviecollectionlinkmovie> VideoDataWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.moviecollectionlinkmovie>();
+            List<Dorsavan.MediaDatabase.Storage.movieinfo> MediaFilesWithoutVideoData = new List<Dorsavan.MediaDatabase.Storage.movieinfo>();
+            List<Dorsavan.MediaDatabase.Storage.resume> MediaInfoWithoutMossingPath = new List<Dorsavan.MediaDatabase.Storage.resume>();
+            List<Dorsavan.MediaDatabase.Storage.usergrouplinkmovie> VideoDataWithoutMediaInfo2 = new List<Dorsavan.MediaDatabase.Storage.usergrouplinkmovie>();
+            try
+            {
+                // Outside a batch run the shared field is replaced by a fresh connection, which
+                // the using block disposes when the purge ends.
+                if (!StorageHelper.IsBatchProcess)
+                {
+                    // All removals below are only marked in the context, and a single SaveChanges
+                    // writes them together at the end.
+                    using (videoDatabaseV5 = ConnectVideo())
+                    {
+                        //first we must traverse the video data for entries in the paths that have no other entries
+                        IQueryable<movie> videoDataWithoutMossingEntryInThePaths = videoDatabaseV5.movies.Where(p => !videoDatabaseV5.paths.Any(s => s.idPath == p.idPath));
+                        // ToList runs the query before any Remove call, so the loop never changes
+                        // the set it is reading.
+                        VideoDataWithoutMossingEntryInThePaths = videoDataWithoutMossingEntryInThePaths.ToList();
+                        foreach (movie movie in VideoDataWithoutMossingEntryInThePaths)
+                        {
+                            videoDatabaseV5.movies.Remove(movie);
+                        }
+                        //next the video data that has no media file
+                        IQueryable<movie> videoDataWithoutFile = videoDatabaseV5.movies.Where(p => !videoDatabaseV5.files.Any(s => s.idMovie == p.idMovie));
+                        // This query reads the database, not the context. Movies marked for
+                        // removal above but not yet saved can come back here and be marked a
+                        // second time.
+                        VideoDataWithoutMossingEntryInThePaths = videoDataWithoutFile.ToList();
+                        foreach (movie movie in VideoDataWithoutMossingEntryInThePaths)
+                        {
+                            // A movie counts as orphaned when no file row carries its idMovie,
+                            // even if its path still exists.
+                            videoDatabaseV5.movies.Remove(movie);
+                        }
+                        //next we must traverse the media infos for video references no longer present in the video data table
+
+                        IQueryable<movieinfo> mediaFilesWithoutVideoData = videoDatabaseV5.movieinfos.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                        // Movie ids are checked against the saved movies table. Movies removed in
+                        // this call still count as present until the changes are saved.
+                        MediaFilesWithoutVideoData = mediaFilesWithoutVideoData.ToList();
+                        foreach (movieinfo movieinfo in MediaFilesWithoutVideoData)
+                        {
+                            videoDatabaseV5.movieinfos.Remove(movieinfo);
+                        }
+                        // Collection, actor and genre links are matched by idMovie alone. The
+                        // collection, actor and genre tables themselves are not checked.
+                        IQueryable<moviecollectionlinkmovie> videoDataWithoutMediaInfo = videoDatabaseV5.moviecollectionlinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                        VideoDataWithoutMediaInfo = videoDataWithoutMediaInfo.ToList();
+                        foreach (moviecollectionlinkmovie moviecollectionlinkmovie in VideoDataWithoutMediaInfo)
+                        {
+                            videoDatabaseV5.moviecollectionlinkmovies.Remove(moviecollectionlinkmovie);
+                        }
+                        IQueryable<actorlinkmovie> videoDataWithoutMediaInfo2 = videoDatabaseV5.actorlinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                        MoviesWithoutPath = videoDataWithoutMediaInfo2.ToList();
+                        foreach (actorlinkmovie movie in MoviesWithoutPath)
+                        {
+                            videoDatabaseV5.actorlinkmovies.Remove(movie);
+                        }
+                        IQueryable<genrelinkmovie> videoDataWithoutMediaInfo1 = videoDatabaseV5.genrelinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                        MediaInfoWithoutFile = videoDataWithoutMediaInfo1.ToList();
+                        foreach (genrelinkmovie movie in MediaInfoWithoutFile)
+                        {
+                            videoDatabaseV5.genrelinkmovies.Remove(movie);
+                        }
+
+                        //These should then leave us with the media infos that don't exist in the video data removed
+                        //we now traverse the paths - first we must traverse the media files for entries in the paths that have no other entries
+                        IQueryable<file> fileWithoutPath = videoDatabaseV5.files.Where(p => !videoDatabaseV5.paths.Any(s => s.idPath == p.idPath));
+                        FilesWithoutPath = fileWithoutPath.ToList();
+                        foreach (file media1 in FilesWithoutPath)
+                        {
+                            videoDatabaseV5.files.Remove(media1);
+                        }
+                        // Media info, resume points and durations hang off idFile, so they are
+                        // checked against the files table after the path check above.
+                        IQueryable<filesmediainfo> filesWithoutMediaInfo = videoDatabaseV5.filesmediainfos.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                        FilesWithoutMediaInfo = filesWithoutMediaInfo.ToList();
+                        foreach (filesmediainfo filesmediainfo in FilesWithoutMediaInfo)
+                        {
+                            videoDatabaseV5.filesmediainfos.Remove(filesmediainfo);
+                        }
+
+
+
+                        // This uses the same database-read rule as the movie steps. Files marked
+                        // above but not saved still count as existing here.
+                        IQueryable<resume> mediaInfoWithoutMossingFile = videoDatabaseV5.resumes.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                        MediaInfoWithoutMossingPath = mediaInfoWithoutMossingFile .ToList();
+                        foreach (resume media1 in MediaInfoWithoutMossingPath)
+                        {
+                            videoDatabaseV5.resumes.Remove(media1);
+                        }
+                        IQueryable<duration> mediaInfoWithoutMossingFile1 = videoDatabaseV5.durations.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                        MoviesWithoutMediaInfo = mediaInfoWithoutMossingFile1.ToList();
+                        foreach (duration media1 in MoviesWithoutMediaInfo)
+                        {
+                            videoDatabaseV5.durations.Remove(media1);
+                        }
+                        // User-group links are checked against the group table only. A link to a
+                        // removed movie stays when its group exists.
+                        IQueryable<usergrouplinkmovie> mediaInfoWithoutMossingFile2 = videoDatabaseV5.usergrouplinkmovies.Where(p => !videoDatabaseV5.usergroups.Any(s => s.idGroup == p.idGroup));
+                        VideoDataWithoutMediaInfo2 = mediaInfoWithoutMossingFile2.ToList();
+                        foreach (usergrouplinkmovie usergrouplinkmovie in VideoDataWithoutMediaInfo2)
+                        {
+                            videoDatabaseV5.usergrouplinkmovies.Remove(usergrouplinkmovie);
+                        }
+                        // Only this branch saves. An exception before this line leaves the
+                        // database unchanged, because the context is disposed without saving.
+                        videoDatabaseV5.SaveChanges();
+                    }
+                }
+                else
+                {
+                    //first we must traverse the video data for entries in the paths that have no other entries
+                    IQueryable<movie> videoDataWithoutMossingEntryInThePaths = videoDatabaseV5.movies.Where(p => !videoDatabaseV5.paths.Any(s => s.idPath == p.idPath));
+                    VideoDataWithoutMossingEntryInThePaths = videoDataWithoutMossingEntryInThePaths.ToList();
+                    foreach (movie movie in VideoDataWithoutMossingEntryInThePaths)
+                    {
+                        videoDatabaseV5.movies.Remove(movie);
+                    }
+                    //next the video data that has no media file
+                    IQueryable<movie> videoDataWithoutFile = videoDatabaseV5.movies.Where(p => !videoDatabaseV5.files.Any(s => s.idMovie == p.idMovie));
+                    VideoDataWithoutMossingEntryInThePaths = videoDataWithoutFile.ToList();
+                    foreach (movie movie in VideoDataWithoutMossingEntryInThePaths)
+                    {
+                        videoDatabaseV5.movies.Remove(movie);
+                    }
+                    //next we must traverse the media infos for video references no longer present in the video data table
+
+                    IQueryable<movieinfo> mediaFilesWithoutVideoData = videoDatabaseV5.movieinfos.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                    MediaFilesWithoutVideoData = mediaFilesWithoutVideoData.ToList();
+                    foreach (movieinfo movieinfo in MediaFilesWithoutVideoData)
+                    {
+                        videoDatabaseV5.movieinfos.Remove(movieinfo);
+                    }
+                    IQueryable<moviecollectionlinkmovie> videoDataWithoutMediaInfo = videoDatabaseV5.moviecollectionlinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                    VideoDataWithoutMediaInfo = videoDataWithoutMediaInfo.ToList();
+                    foreach (moviecollectionlinkmovie moviecollectionlinkmovie in VideoDataWithoutMediaInfo)
+                    {
+                        videoDatabaseV5.moviecollectionlinkmovies.Remove(moviecollectionlinkmovie);
+                    }
+                    IQueryable<actorlinkmovie> videoDataWithoutMediaInfo2 = videoDatabaseV5.actorlinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                    MoviesWithoutPath = videoDataWithoutMediaInfo2.ToList();
+                    foreach (actorlinkmovie movie in MoviesWithoutPath)
+                    {
+                        videoDatabaseV5.actorlinkmovies.Remove(movie);
+                    }
+                    IQueryable<genrelinkmovie> videoDataWithoutMediaInfo1 = videoDatabaseV5.genrelinkmovies.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
+                    MediaInfoWithoutFile = videoDataWithoutMediaInfo1.ToList();
+                    foreach (genrelinkmovie movie in MediaInfoWithoutFile)
+                    {
+                        videoDatabaseV5.genrelinkmovies.Remove(movie);
+                    }
+
+                    //These should then leave us with the media infos that don't exist in the video data removed
+                    //we now traverse the paths - first we must traverse the media files for entries in the paths that have no other entries
+                    IQueryable<file> fileWithoutPath = videoDatabaseV5.files.Where(p => !videoDatabaseV5.paths.Any(s => s.idPath == p.idPath));
+                    FilesWithoutPath = fileWithoutPath.ToList();
+                    foreach (file media1 in FilesWithoutPath)
+                    {
+                        videoDatabaseV5.files.Remove(media1);
+                    }
+                    IQueryable<filesmediainfo> filesWithoutMediaInfo = videoDatabaseV5.filesmediainfos.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                    FilesWithoutMediaInfo = filesWithoutMediaInfo.ToList();
+                    foreach (filesmediainfo filesmediainfo in FilesWithoutMediaInfo)
+                    {
+                        videoDatabaseV5.filesmediainfos.Remove(filesmediainfo);
+                    }
+
+
+
+                    IQueryable<resume> mediaInfoWithoutMossingFile = videoDatabaseV5.resumes.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                    MediaInfoWithoutMossingPath = mediaInfoWithoutMossingFile .ToList();
+                    foreach (resume media1 in MediaInfoWithoutMossingPath)
+                    {
+                        videoDatabaseV5.resumes.Remove(media1);
+                    }
+                    IQueryable<duration> mediaInfoWithoutMossingFile1 = videoDatabaseV5.durations.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
+                    MoviesWithoutMediaInfo = mediaInfoWithoutMossingFile1.ToList();
+                    foreach (duration media1 in MoviesWithoutMediaInfo)
+                    {
+                        videoDatabaseV5.durations.Remove(media1);
+                    }
+                    IQueryable<usergrouplinkmovie> mediaInfoWithoutMossingFile2 = videoDatabaseV5.usergrouplinkmovies.Where(p => !videoDatabaseV5.usergroups.Any(s => s.idGroup == p.idGroup));
+                    VideoDataWithoutMediaInfo2 = mediaInfoWithoutMossingFile2.ToList();
+                    foreach (usergrouplinkmovie usergrouplinkmovie in VideoDataWithoutMediaInfo2)
+                    {
+                        videoDatabaseV5.usergrouplinkmovies.Remove(usergrouplinkmovie);
+                    }
+                }
+
+            }
+
+            catch (Exception ex)
+            {
+                Result = false;
+                // The rethrown exception carries the method name, the message and the inner
+                // exception text in its message. The marked removals are not saved.
+                throw new Exception("PurgeOrphanedVideoData: error " + ex.Message + " " + ex.InnerException);
+            }
+            finally
+            {
+            }
+            return Result;
+        }
+    }
+}

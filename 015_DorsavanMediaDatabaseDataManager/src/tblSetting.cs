@@ -1,0 +1,28 @@
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Dorsavan.MediaDatabase.DataManager
+{
+    /// <summary>
+    /// Name/value pair linked to a path by idPath; both strings are required, so null fails
+    /// validation on save.
+    /// </summary>
+    [Table("tblSetting")]
+    public  class tblSetting
+    {
+        /// <summary>
+        /// Not store-generated: the caller must assign a unique id before insert.
+        /// </summary>
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public long idSetting { get; set; }
+        public long idPath { get; set; }
+        [Required]
+        [StringLength(2147483647)]
+        public string tagName { get; set; }
+        [Required]
+        [StringLength(2147483647)]
+        public string tagValue { get; set; }
+    }
+
+}
