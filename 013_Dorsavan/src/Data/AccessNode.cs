@@ -1,6 +1,5 @@
 using System;
 using Dorsavan.Enums;
-using Dorsavan.Exceptions;
 
 namespace Dorsavan.Data
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 
-using Dorsavan.Exceptions;
 using Dorsavan.Enums;
 
 namespace Dorsavan.Data

@@ -1,7 +1,6 @@
 using System;
 
 
-using Dorsavan.Exceptions;
 using Dorsavan.Enums;
 
 namespace Dorsavan.Data

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 
 using Dorsavan.Enums;
-using Dorsavan.Exceptions;
 using Dorsavan.Data;
 
 namespace Dorsavan.Data

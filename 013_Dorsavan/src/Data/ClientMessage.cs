@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Dorsavan.Enums;
-using Dorsavan.Exceptions;
 using System.Configuration;
 using System.Xml.Serialization;
 

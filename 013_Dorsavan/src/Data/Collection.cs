@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using Dorsavan.Data;
 using Dorsavan.Enums;
-using Dorsavan.Exceptions;
 
 namespace Dorsavan.Data
 {

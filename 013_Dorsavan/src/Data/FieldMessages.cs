@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Dorsavan.Exceptions;
 using Dorsavan.Data;
 using Dorsavan.Enums;
 

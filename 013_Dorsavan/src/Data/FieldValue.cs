@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Dorsavan.Exceptions;
 
 namespace Dorsavan.Data
 {

@@ -1,5 +1,4 @@
 using System;
-using Dorsavan.Exceptions;
 
 namespace Dorsavan.Data
 {

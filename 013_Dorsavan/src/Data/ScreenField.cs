@@ -1,4 +1,3 @@
-using Dorsavan.Exceptions;
 using Dorsavan.Enums;
 
 namespace Dorsavan.Data

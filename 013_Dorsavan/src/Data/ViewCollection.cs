@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 
-using Dorsavan.Exceptions;
 using Dorsavan.Enums;
 
 namespace Dorsavan.Data
