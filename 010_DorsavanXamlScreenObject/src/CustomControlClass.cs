@@ -3,11 +3,9 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Dorsavan.Xaml.Global;
-using Dorsavan.Xaml.Data;
 
 using Dorsavan.Xaml.Storage;
 using Dorsavan.Xaml.ValueConverter;
-using Dorsavan.Xaml.ComponentModel;
 using Dorsavan.Xaml.ControlBase;
 
 namespace Dorsavan.Xaml.ScreenObject

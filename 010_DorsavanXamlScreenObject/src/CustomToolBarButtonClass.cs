@@ -6,7 +6,7 @@ namespace Dorsavan.Xaml.ScreenObject
     /// <summary>
     /// A Fully functional and ready to use Dorsavan tool bar button.
     /// </summary>
-    public class CustomToolBarButtonClass : CustomToolBarButtonBaseClass
+    public class CustomToolBarButtonClass : ControlBase.ControlToolBarButtonBaseClass
     {
         /// <summary>
         /// Custom tool bar button constructor.

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 
 using Dorsavan.Xaml.Global;
 using Dorsavan.Xaml.Storage;
-using Dorsavan.Xaml.Data;
 using Dorsavan.Xaml.ControlBase;
 
 

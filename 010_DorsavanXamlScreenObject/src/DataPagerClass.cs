@@ -1,6 +1,5 @@
 using System.ComponentModel;
 
-using Dorsavan.Xaml.Data;
 using Dorsavan.Xaml.ControlBase;
 
 

@@ -5,7 +5,6 @@ using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Dorsavan.Xaml.Global;
-using Dorsavan.Xaml.Dictionary;
 using Dorsavan.Xaml.ControlBase;
 
 namespace Dorsavan.Xaml.ScreenObject

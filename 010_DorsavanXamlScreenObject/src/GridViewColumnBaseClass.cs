@@ -3,14 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-using Dorsavan.Common;
 using Dorsavan.Global;
 using Dorsavan.Xaml.ControlBase;
 using Dorsavan.Xaml.Global;
 using Dorsavan.Xaml.TypeConverter;
 
-using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
-using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 
 namespace Dorsavan.Xaml.ScreenObject
 {

@@ -8,7 +8,7 @@ namespace Dorsavan.Xaml.ScreenObject
     /// <summary>
     /// Concrete toolbox entry; behaviour lives entirely in the inherited base class.
     /// </summary>
-    public class GridViewDataColumnClass : GridViewDataColumnBaseClass
+    public class GridViewDataColumnClass : ControlBase.ControlGridViewDataColumnBaseClass
     {
         [ToolboxItem(true)]
         public GridViewDataColumnClass()

@@ -14,7 +14,7 @@ namespace Dorsavan.Xaml.ScreenObject
 	/// <summary>
 	/// Concrete select column that adds nothing to GridViewSelectColumnBaseClass.
 	/// </summary>
-	public class GridViewSelectColumnClass : GridViewSelectColumnBaseClass
+	public class GridViewSelectColumnClass : ControlBase.ControlGridViewSelectColumnBaseClass
 	{
 		[ToolboxItem(true)]
 		public GridViewSelectColumnClass() : base() { }

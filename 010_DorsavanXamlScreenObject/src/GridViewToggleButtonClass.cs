@@ -6,7 +6,7 @@ namespace Dorsavan.Xaml.ScreenObject
     /// <summary>
     /// Concrete toolbox entry; all behaviour comes from the base class, which is not defined here.
     /// </summary>
-    public class GridViewToggleButtonClass : GridViewToggleButtonBaseClass
+    public class GridViewToggleButtonClass : ControlBase.ControlGridViewToggleButtonBaseClass
     {
         [ToolboxItem(true)]
         public GridViewToggleButtonClass()

@@ -90,7 +90,7 @@ namespace Dorsavan.Xaml.ScreenObject
         [System.ComponentModel.Category("Behavior")]
         [System.ComponentModel.Description("This is the type of data.")]
         [System.ComponentModel.DefaultValue("None")]
-        [System.ComponentModel.TypeConverter(typeof(Dorsavan.TypeConverter.TypeConverterTypedClass))]
+        [System.ComponentModel.TypeConverter(typeof(Dorsavan.Xaml.TypeConverter.TypeConverterTypedClass))]
         public string PropTyped
         {
             get { return ((string)(GetValue(TypedProperty))); }

@@ -122,6 +122,14 @@ namespace Dorsavan.Xaml.TypeConverter
         }
     }
 
+    public class TypeConverterOperatorClass : TypeConverterStringClass
+    {
+        public TypeConverterOperatorClass()
+        {
+            saValues = new string[] { "None", "Equal", "NotEqual", "GreaterThan", "GreaterThanEqual", "LessThan", "LessThanEqual", "DataTypeCheck" };
+        }
+    }
+
     /// <summary>
     /// Accepts any source type and passes the value through unchanged, so any string is allowed
     /// even when it is not in the list.
