@@ -11,7 +11,10 @@ namespace Dorsavan.Xaml.Global
         {
             Set,
             CloseControl,
-            Reset
+            Reset,
+            End,
+            Home,
+            Next
         };
 
         private RequestType request;

@@ -13,7 +13,7 @@ namespace Dorsavan.Xaml.Global
         /// </summary>
         public enum RequestType
         {
-            Close, CloseControl, Set, Reset
+            Close, CloseControl, Set, Reset, Delete, New, Save, Undo
         }
 
         private RequestType request;
