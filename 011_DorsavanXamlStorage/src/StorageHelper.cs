@@ -225,7 +225,7 @@ namespace Dorsavan.Xaml.Storage
         }
 
         /// <summary>
-        /// Casting each value to int fails for enums whose underlying type is long or ulong.
+        /// Casting each value to int fails for enums whose underlying type is not int.
         /// Members sharing one value appear once per member, and GetName may give the same name for
         /// each of them.
         /// </summary>
