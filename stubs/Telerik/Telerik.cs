@@ -23,7 +23,7 @@ namespace Telerik.Windows.Data
 namespace Telerik.Windows.Controls.Converters
 {
     /// <summary>Converter namespace (the code only imports it).</summary>
-    public class BooleanToVisibilityConverter { }
+    public class InvertedBooleanConverter { }
 }
 
 namespace Telerik.Windows.Controls.DragDrop
@@ -66,7 +66,7 @@ namespace Telerik.Windows.Controls
     /// <summary>Arguments of RadGridView.SelectionChanged.</summary>
     public class SelectionChangeEventArgs : RoutedEventArgs { }
 
-    public class RadGridView : Control
+    public class RadGridView : ItemsControl
     {
         public event EventHandler<SelectionChangeEventArgs> SelectionChanged;
         public object SelectedItem { get; set; }
