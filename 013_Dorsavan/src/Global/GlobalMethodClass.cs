@@ -629,7 +629,7 @@ namespace Dorsavan.Global
         public bool DataSetDataRowDelete(DataSet pDataSet, int npRowNumber)
         {
             int npPropStartRow = npRowNumber;
-            int npPropRow = 0;
+            int npPropRow = 1;
 
             foreach (DataRow dtrRow in pDataSet.Tables[0].Rows)
             {
@@ -684,7 +684,7 @@ namespace Dorsavan.Global
 
         public bool DataSetDataRowUpdate(DataSet pDataSet, int npRowNumber, ArrayList spaArrayList)
         {
-            int npRow = 0;
+            int npRow = 1;
             int npColumn = 0;
             int npStartRow = npRowNumber;
 
@@ -2509,7 +2509,7 @@ namespace Dorsavan.Global
 
             while (bpIsPresent)
             {
-                spPropKeyUniqueFilename = spPropKeyUniqueFilename.Substring(0, spPropKeyUniqueFilename.LastIndexOf(".")) + "-" + pFile.Extension.ToUpper();
+                spPropKeyUniqueFilename = spPropKeyUniqueFilename.Substring(0, spPropKeyUniqueFilename.Length - pFile.Extension.Length) + "-" + pFile.Extension.ToUpper();
                 bpIsPresent = spDictionary.ContainsKey(spPropKeyUniqueFilename);
             }
 
@@ -4143,6 +4143,7 @@ namespace Dorsavan.Global
 
             String spFilenameTemporary;
             String spPropCategory = StringEncode(spCategory, Constant.PropEncodingTypeEncode);
+            String spPropCategoryOutput = "";
             String spPropFileName = spFileName;
             String spPropItem = StringEncode(spItem, Constant.PropEncodingTypeEncode);
 
@@ -4179,12 +4180,13 @@ namespace Dorsavan.Global
                                     break;
                                 case 2:
                                     spPropSpace = "\t";
+                                    spPropCategoryOutput = reader.Name;
 
                                     spPropLine = spPropSpace + "<" + reader.Name + ">";
                                     swOutput.WriteLine(spPropLine);
                                     break;
                                 case 3:
-                                    if (spPropItem != reader.Name)
+                                    if (spPropItem != reader.Name || spPropCategoryOutput.ToUpper() != spPropCategory.ToUpper())
                                     {
                                         spPropSpace = "\t\t";
 
@@ -5299,6 +5301,7 @@ namespace Dorsavan.Global
                             if (reader.EOF | bpItem) break;
 
                             nType = reader.NodeType;
+                            if (nType == XmlNodeType.EndElement && reader.Name.ToUpper() == spCategory.ToUpper()) { bpCategory = false; break; }
                             if (nType == XmlNodeType.Element && reader.Name.ToUpper() == spItem.ToUpper()) bpItem = true;
 
                             if (bpItem)
