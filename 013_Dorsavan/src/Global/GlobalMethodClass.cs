@@ -3541,7 +3541,7 @@ namespace Dorsavan.Global
             if (npPos1 >= 0)
             {
                 npDelimiter1Length = spPropDelimiter1.Length;
-                npPos2 = spPropString.ToUpper().IndexOf(spPropDelimiter2.ToUpper(), npPos1);
+                npPos2 = spPropString.ToUpper().IndexOf(spPropDelimiter2.ToUpper(), npPos1 + npDelimiter1Length);
                 if (npPos2 == -1)
                 {
                     spPropDelimitedString = spPropString.Substring(npPos1 + npDelimiter1Length);
@@ -3648,7 +3648,7 @@ namespace Dorsavan.Global
                 spPropResultString = spPropString.Substring(0, npPos1) + spPropDelimiter1;
                 spPropDelimitedString = spPropString.Substring(npPos1, npLength - npPos1);
 
-                int npPos2 = spPropDelimitedString.ToUpper().IndexOf(spPropDelimiter2.ToUpper());
+                int npPos2 = spPropDelimitedString.ToUpper().IndexOf(spPropDelimiter2.ToUpper(), spPropDelimiter1.Length);
                 if (npPos2 == -1)
                 {
                     spPropResultString = spPropResultString + spPropValue;
