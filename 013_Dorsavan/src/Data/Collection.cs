@@ -202,8 +202,7 @@ namespace Dorsavan.Data
 
         public void RemoveAll(Predicate<T> p_Match)
         {
-            List<T> l_ToRemove = m_Collection.FindAll(p_Match);
-            DeletedItems.AddRange(l_ToRemove);
+            foreach (T l_Item in m_Collection.FindAll(p_Match)) { Remove(l_Item); }
         }
 
         public void Clear()
@@ -357,7 +356,7 @@ namespace Dorsavan.Data
                     {
                         return m_Collection[position];
                     }
-                    catch (IndexOutOfRangeException)
+                    catch (ArgumentOutOfRangeException)
                     {
                         throw new InvalidOperationException();
                     }

@@ -44,12 +44,12 @@ namespace Dorsavan.Data
         }
 
         /// <summary>
-        /// Two keys are equal when their hash codes match, so different keys that hash to the same
-        /// value count as equal.
+        /// Two keys are equal when their tables and primary keys match.
         /// </summary>
         public override bool Equals(object obj)
         {
-            return ((obj is Key<TPrimaryType>) && (GetHashCode() == obj.GetHashCode()));
+            Key<TPrimaryType> l_Key = obj as Key<TPrimaryType>;
+            return l_Key != null && Table == l_Key.Table && object.Equals(PrimaryKey, l_Key.PrimaryKey);
         }
     }
 }

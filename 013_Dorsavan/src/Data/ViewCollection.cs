@@ -150,12 +150,11 @@ namespace Dorsavan.Data
         }
 
         /// <summary>
-        /// An unknown key throws KeyNotFoundException from the indexer, so the null check only
-        /// covers a null value stored under the key.
+        /// Returns null when no view is stored under the keys.
         /// </summary>
         public T RemoveByPrimary(BaseKey[] p_Keys)
         {
-            T t = this[p_Keys];
+            T t = ContainsKey(p_Keys) ? this[p_Keys] : null;
 
             if (t != null)
             {
@@ -189,14 +188,13 @@ namespace Dorsavan.Data
         }
 
         /// <summary>
-        /// Matching views are listed as deleted but stay in the collection, and their state is left
-        /// as it was.
+        /// Removes each matching view as Remove does.
         /// </summary>
         public void RemoveAll(Predicate<T> p_Match)
         {
             foreach (T l_Item in FindAll(p_Match))
             {
-                DeletedItems.Add(l_Item);
+                Remove(l_Item);
             }
         }
 
@@ -356,7 +354,7 @@ namespace Dorsavan.Data
                     {
                         return m_Collection[position];
                     }
-                    catch (IndexOutOfRangeException)
+                    catch (ArgumentOutOfRangeException)
                     {
                         throw new InvalidOperationException();
                     }
