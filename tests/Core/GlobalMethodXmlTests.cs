@@ -44,9 +44,12 @@ namespace Backend.Tests.Core
         }
 
         [Fact]
-        public void ProfileItemValue_IsNotTakenFromALaterCategory()
+        public void ProfileItems_AreNotTakenFromALaterCategory()
         {
-            Assert.Equal("", g.XmlRetrieveProfileItemValue(Profile(), "Login", "timeout"));
+            string path = Profile();
+
+            Assert.Equal("", g.XmlRetrieveProfileItemValue(path, "Login", "timeout"));
+            Assert.Equal("", g.XmlRetrieveProfileItem(path, "Login", "bak"));
         }
 
         [Fact]

@@ -5243,6 +5243,7 @@ namespace Dorsavan.Global
                             bpIsItem = false;
 
                             nType = reader.NodeType;
+                            if (nType == XmlNodeType.EndElement && reader.Name.ToUpper() == spPropCategory.ToUpper()) { bpCategory = false; break; }
                             if (nType == XmlNodeType.Element)
                             {
                                 spPropItemQuery = reader.Name;
