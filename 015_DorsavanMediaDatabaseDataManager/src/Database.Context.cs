@@ -2,6 +2,7 @@ using System;
 using System.Data.Entity;
 using Dorsavan.MediaDatabase.Common;
 using System.Data.SQLite;
+using System.Data.SQLite.EF6;
 using System.Data.Entity.Core.EntityClient;
 
 namespace Dorsavan.MediaDatabase.DataManager

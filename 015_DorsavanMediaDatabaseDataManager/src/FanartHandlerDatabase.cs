@@ -3,7 +3,6 @@ using System.Data.SQLite;
 using System.Data.Entity.Infrastructure;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using Dorsavan.Common;
 
 namespace Dorsavan.MediaDatabase.DataManager
 {

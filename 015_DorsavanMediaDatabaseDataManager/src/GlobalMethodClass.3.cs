@@ -1,6 +1,5 @@
 using Dorsavan.MediaDatabase.Common;
 using Dorsavan.MediaDatabase.Storage;
-using Dorsavan.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;

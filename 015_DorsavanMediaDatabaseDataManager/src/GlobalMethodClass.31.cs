@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
 
-using Dorsavan.Common;
 using Dorsavan.MediaDatabase.Storage;
 using Dorsavan.MediaDatabase.Common;
 

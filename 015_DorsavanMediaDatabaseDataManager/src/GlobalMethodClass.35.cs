@@ -3,7 +3,6 @@ using System.Data.Entity;
 using System.Data.SQLite;
 using System.Linq;
 using Dorsavan.MediaDatabase.Common;
-using Dorsavan.MediaDatabase.Common.Classes;
 using Dorsavan.MediaDatabase.Storage;
 
 namespace Dorsavan.MediaDatabase.DataManager

@@ -20,16 +20,16 @@ namespace Dorsavan.MediaDatabase.DataManager
             // Any error is rethrown from the catch block, so this only returns true.
             bool Result = true;
             //collections for bulk processing
-            List<Dorsavan.MediaDatabase.Storage.actorlinkmovie> MoviesWithoutPath = new List<Dorsavan.MediaDatabase.Storage.actorlinkmovie>();
-            List<Dorsavan.MediaDatabase.Storage.duration> MoviesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.duration>();
-            List<Dorsavan.MediaDatabase.Storage.file> FilesWithoutPath = new List<Dorsavan.MediaDatabase.Storage.file>();
-            List<Dorsavan.MediaDatabase.Storage.filesmediainfo> FilesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.filesmediainfo>();
-            List<Dorsavan.MediaDatabase.Storage.genrelinkmovie> MediaInfoWithoutFile = new List<Dorsavan.MediaDatabase.Storage.genrelinkmovie>();
-            List<Dorsavan.MediaDatabase.Storage.movie> VideoDataWithoutMossingEntryInThePaths = new List<Dorsavan.MediaDatabase.Storage.movie>();
-            List<Dorsavan.MediaDatabase.Storage.moviecollectionlinkmovie> VideoDataWithoutMediaInfo = new List<Dorsavan.MediaDatabase.Storage.moviecollectionlinkmovie>();
-            List<Dorsavan.MediaDatabase.Storage.movieinfo> MediaFilesWithoutVideoData = new List<Dorsavan.MediaDatabase.Storage.movieinfo>();
-            List<Dorsavan.MediaDatabase.Storage.resume> MediaInfoWithoutMossingPath = new List<Dorsavan.MediaDatabase.Storage.resume>();
-            List<Dorsavan.MediaDatabase.Storage.usergrouplinkmovie> VideoDataWithoutMediaInfo2 = new List<Dorsavan.MediaDatabase.Storage.usergrouplinkmovie>();
+            List<Dorsavan.MediaDatabase.DataManager.actorlinkmovie> MoviesWithoutPath = new List<Dorsavan.MediaDatabase.DataManager.actorlinkmovie>();
+            List<Dorsavan.MediaDatabase.DataManager.duration> MoviesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.DataManager.duration>();
+            List<Dorsavan.MediaDatabase.DataManager.file> FilesWithoutPath = new List<Dorsavan.MediaDatabase.DataManager.file>();
+            List<Dorsavan.MediaDatabase.DataManager.filesmediainfo> FilesWithoutMediaInfo = new List<Dorsavan.MediaDatabase.DataManager.filesmediainfo>();
+            List<Dorsavan.MediaDatabase.DataManager.genrelinkmovie> MediaInfoWithoutFile = new List<Dorsavan.MediaDatabase.DataManager.genrelinkmovie>();
+            List<Dorsavan.MediaDatabase.DataManager.movie> VideoDataWithoutMossingEntryInThePaths = new List<Dorsavan.MediaDatabase.DataManager.movie>();
+            List<Dorsavan.MediaDatabase.DataManager.moviecollectionlinkmovie> VideoDataWithoutMediaInfo = new List<Dorsavan.MediaDatabase.DataManager.moviecollectionlinkmovie>();
+            List<Dorsavan.MediaDatabase.DataManager.movieinfo> MediaFilesWithoutVideoData = new List<Dorsavan.MediaDatabase.DataManager.movieinfo>();
+            List<Dorsavan.MediaDatabase.DataManager.resume> MediaInfoWithoutMossingPath = new List<Dorsavan.MediaDatabase.DataManager.resume>();
+            List<Dorsavan.MediaDatabase.DataManager.usergrouplinkmovie> VideoDataWithoutMediaInfo2 = new List<Dorsavan.MediaDatabase.DataManager.usergrouplinkmovie>();
             try
             {
                 // Outside a batch run the shared field is replaced by a fresh connection, which

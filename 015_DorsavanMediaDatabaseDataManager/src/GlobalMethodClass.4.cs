@@ -6,9 +6,6 @@ using System.Linq;
 using System.Windows;
 using Dorsavan.MediaDatabase.Common;
 using Dorsavan.MediaDatabase.Storage;
-using Dorsavan.Storage;
-using MediaManager.Common;
-using MediaManager;
 using System.Data;
 
 

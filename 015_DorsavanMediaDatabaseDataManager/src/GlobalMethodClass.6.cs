@@ -428,6 +428,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return strResult;
         }
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         /// <summary>
         /// Maps a stored ScheduleType value to its description text. Unknown values give null.
         /// </summary>
@@ -467,6 +471,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return MyScheduleType;
         }
+#endif
 
         // rules defining a series that aren't covered by TVM
 
@@ -1038,6 +1043,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             return MyConsolidatedSchedules;
         }
 
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         public List<TypeConsolidatedSchedule> GetConsolidatedScheduleList()
         {
             List<consolidatedSchedule> MyConsolidatedSchedules = new List<consolidatedSchedule>();
@@ -1089,6 +1098,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return MyList;
         }
+#endif
         //favoriteChannel methods
         public favoriteChannel GetFavoriteChannel(string pChannelName)
         {

@@ -4,15 +4,7 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Windows;
 
-using Dorsavan.Common.Config;
-using Dorsavan.Common.Global;
-using Dorsavan.MediaDatabase.Common.Common;
-using Dorsavan.MediaDatabase.Common.Config;
-using Dorsavan.MediaDatabase.Common.Mpdb;
-using Dorsavan.MediaDatabase.Common.Tvdb6;
-using Dorsavan.MediaDatabase.Common.Tvdb4;
 using Dorsavan.MediaDatabase.Storage;
-using Dorsavan.MediaDatabase.Storage.Config;
 
 
 namespace Dorsavan.MediaDatabase.DataManager
@@ -52,6 +44,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
 
 
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         /// <summary>
         /// Same purge as PurgeConsolidatedScheduleData, but it always checks the local store,
         /// whatever the data source type.
@@ -95,11 +91,16 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return pSuccess;
         }
+#endif
 
 
 
 
 
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         /// <summary>
         /// Deletes consolidated entries whose schedule no longer exists in the active back end.
         /// StorageHelper.DataSourceType decides whether SQL Server or the local store is checked.
@@ -122,7 +123,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // does not alter the sequence being enumerated.
                     foreach (consolidatedSchedule nCSchedule in mpConsolidatedSchedule.consolidatedSchedules.Select(p => p).ToList())
                     {
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)enumDataSourceType.SQLServer)
+                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer)
                         {
                             // Convert.ToInt32 throws OverflowException for an idSchedule above
                             // int.MaxValue, and that aborts the whole purge.
@@ -162,6 +163,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return pSuccess;
         }
+#endif
 
 
 

@@ -2,13 +2,8 @@ using System;
 using System.Collections.Generic;
 using Dorsavan.MediaDatabase.Storage;
 using System.IO;
-using Dorsavan.MediaDatabase.Common.HelperClasses;
-using Dorsavan.MediaDatabase.Common.Entities;
 using System.Linq;
 
-using Dorsavan.MediaDatabase.Common.Constants;
-using Dorsavan.MediaDatabase.Common.Helpers;
-using Dorsavan.Common.Extensions;
 namespace Dorsavan.MediaDatabase.DataManager
 {
   public partial class GlobalMethodClass : IDisposable

@@ -36,4 +36,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 
     }
 
+    /// <summary>
+    /// The position reached in a recording, by file name.
+    /// </summary>
+    [Table("timeshift")]
+    public  class timeshift
+    {
+        [Key]
+        public long idTimeshift { get; set; }
+        [Required]
+        [StringLength(2147483647)]
+        public string fileName { get; set; }
+        public double currentPosition { get; set; }
+    }
+
 }

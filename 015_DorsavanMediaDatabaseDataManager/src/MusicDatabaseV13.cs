@@ -90,4 +90,29 @@ namespace Dorsavan.MediaDatabase.DataManager
         [StringLength(2147483647)]
         public string strArtist { get; set; }
     }
+
+    [Table("composer")]
+    public partial class composer
+    {
+
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public long idComposer { get; set; }
+        [StringLength(2147483647)]
+        public string strComposer { get; set; }
+    }
+
+    /// <summary>
+    /// The genre table of the music database; named genremusic apart from the video genre type.
+    /// </summary>
+    [Table("genre")]
+    public partial class genremusic
+    {
+
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public long idGenre { get; set; }
+        [StringLength(2147483647)]
+        public string strGenre { get; set; }
+    }
 }

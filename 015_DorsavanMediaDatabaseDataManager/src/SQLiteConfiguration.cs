@@ -6,7 +6,6 @@ using System.Windows;
 using System.Data.SQLite;
 using System.Data.SQLite.EF6;
 using System.Data.Entity.Core.Common;
-using Dorsavan.Common;
 using Dorsavan.MediaDatabase.Common;
 
 

@@ -25,4 +25,17 @@ namespace Dorsavan.MediaDatabase.DataManager
         public string tagValue { get; set; }
     }
 
+    /// <summary>
+    /// A folder path; tblSetting rows link to it by idPath, so the sync keeps the id it copies.
+    /// </summary>
+    [Table("tblPath")]
+    public  class tblPath
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public long idPath { get; set; }
+        [StringLength(2147483647)]
+        public string strPath { get; set; }
+    }
+
 }

@@ -24,4 +24,22 @@ namespace Dorsavan.MediaDatabase.DataManager
         public string errorTime { get; set; }
         public bool isAcknowledged { get; set; }
     }
+
+    [Table("errorType")]
+    public  class errorType
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public long idErrorType { get; set; }
+        public string name { get; set; }
+    }
+
+    [Table("mediaServer")]
+    public  class mediaServer
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public long idMediaServer { get; set; }
+        public string name { get; set; }
+    }
 }

@@ -204,5 +204,27 @@ namespace Dorsavan.MediaDatabase.Storage
 
 
         #endregion
+
+        #region Enums
+
+        /// <summary>
+        /// The recordingType ids of the recording library (MpTvLibrary).
+        /// </summary>
+        public enum eRecordingType
+        {
+            isTV = 1,
+            isFilm = 2
+        }
+
+        /// <summary>
+        /// The values of a yes/no flag stored as a number, such as libraryRecording.isSynchronized.
+        /// </summary>
+        public enum comboYN
+        {
+            isYes = 1,
+            isNo = 0
+        }
+
+        #endregion
     }
 }
