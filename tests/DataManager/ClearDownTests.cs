@@ -1,0 +1,70 @@
+using System.IO;
+using Dorsavan.MediaDatabase.Storage;
+using Xunit;
+
+namespace Backend.Tests.DataManager
+{
+    /// <summary>
+    /// The clear-down jobs remove the rows whose files or folders no longer exist and keep the
+    /// others.
+    /// </summary>
+    public class ClearDownTests : DbTest
+    {
+        [Fact]
+        public void ClearDownVideoDB_removes_missing_files_and_folders_across_the_video_group()
+        {
+            string films = Path.Combine(Dir, "films") + "/", gone = Path.Combine(Dir, "gone") + "/";
+            Directory.CreateDirectory(films);
+            File.WriteAllText(films + "a.mkv", "");
+            string video = StorageHelper.VideoDatabaseV5 = Create("VideoDatabaseV5");
+            string folder = StorageHelper.FolderDatabase3 = Create("FolderDatabase3");
+            string fanart = StorageHelper.FanartHandler = Create("FanartHandler");
+
+            Exec(video, "INSERT INTO path (idPath, strPath) VALUES (1, @p0), (2, @p1)", films, gone);
+            Exec(video, "INSERT INTO files (idFile, idPath, idMovie, strFilename) VALUES (1, 1, 1, @p0), (2, 1, 2, @p1), (3, 2, 3, @p2)", "a.mkv", "b.mkv", "c.mkv");
+            Exec(video, "INSERT INTO movie (idMovie, idPath) VALUES (1, 1), (2, 1), (3, 2)");
+            Exec(video, "INSERT INTO movieinfo (idMovie, strTitle, IMDBID) VALUES (1, @p0, @p1), (2, @p2, @p3)", "A", "tt1", "B", "tt2");
+            Exec(video, "INSERT INTO resume (idResume, idFile, stoptime) VALUES (1, 1, 5), (2, 2, 5), (3, 3, 5)");
+            Exec(video, "INSERT INTO genrelinkmovie (idGenre, idMovie) VALUES (1, 1), (1, 2), (1, 3)");
+            Exec(folder, "INSERT INTO tblPath (idPath, strPath) VALUES (1, @p0), (2, @p1)", films, gone.ToUpper());
+            Exec(folder, "INSERT INTO tblSetting (idSetting, idPath, tagName, tagValue) VALUES (1, 1, @p0, @p1), (2, 2, @p0, @p1), (3, 9, @p0, @p1)", "view", "list");
+            Exec(fanart, "INSERT INTO Image (Id, Provider, Key1, Category, SubCategory, FullPath) VALUES (@p0, @p1, @p2, @p3, @p4, @p5), (@p6, @p1, @p2, @p3, @p4, @p7)",
+                "kept", "Dummy", "k", "MusicAlbum", "MusicAlbumThumbScraped", ExistingFile("album.jpg"), "lost", Path.Combine(Dir, "lost.jpg"));
+
+            Assert.True(Gm.ClearDownVideoDB());
+
+            Assert.Equal(1L, Count(video, "files"));
+            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM movie"));
+            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM movieinfo"));
+            Assert.Equal(1L, Scalar(video, "SELECT idFile FROM resume"));
+            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM genrelinkmovie"));
+            Assert.Equal(films, Scalar(video, "SELECT strPath FROM path"));
+            Assert.Equal("unknown", Scalar(video, "SELECT cdlabel FROM path"));
+            Assert.Equal(1L, Scalar(folder, "SELECT idPath FROM tblPath"));
+            Assert.Equal(1L, Scalar(folder, "SELECT idSetting FROM tblSetting"));
+            Assert.Equal("kept", Scalar(fanart, "SELECT Id FROM Image"));
+        }
+
+        [Fact]
+        public void PurgeOrphanedMusicData_removes_tracks_whose_files_are_gone()
+        {
+            string music = StorageHelper.MusicDatabaseV13 = Create("MusicDatabaseV13");
+            Exec(music, "INSERT INTO tracks (idTrack, strPath) VALUES (1, @p0), (2, @p1)", ExistingFile("1.mp3"), Path.Combine(Dir, "2.mp3"));
+
+            Assert.True(Gm.PurgeOrphanedMusicData());
+
+            Assert.Equal(1L, Scalar(music, "SELECT idTrack FROM tracks"));
+        }
+
+        [Fact]
+        public void ClearDownPictureDB_removes_pictures_whose_files_are_gone()
+        {
+            string pictures = StorageHelper.PictureDatabase = Create("PictureDatabase");
+            Exec(pictures, "INSERT INTO picture (idPicture, strFile) VALUES (1, @p0), (2, @p1), (3, @p2)", Path.Combine(Dir, "gone.jpg"), ExistingFile("1.jpg"), "");
+
+            Assert.True(Gm.ClearDownPictureDB());
+
+            Assert.Equal(2L, Scalar(pictures, "SELECT idPicture FROM picture"));
+        }
+    }
+}
