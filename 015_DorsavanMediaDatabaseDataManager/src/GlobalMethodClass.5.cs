@@ -257,17 +257,19 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 try
                 {
+                    newTvServiceLog = new tvServiceLog();
+                    // An empty server name makes GetMediaServer return an unsaved mediaServer,
+                    // so the row gets that object's default id rather than a stored one. The
+                    // lookups open and dispose their own contexts in the mpTvServiceLog field, so
+                    // they run before this method opens its context there.
+                    newTvServiceLog.idMediaServer = GetMediaServer(pMediaServer).idMediaServer;
+                    newTvServiceLog.idErrorType = GetErrorType(pErrorType).idErrorType;
                     using (this.mpTvServiceLog = ConnectMpTvServiceLog())
                     {
                         // The long command timeout is applied again on every new context. A fresh
                         // context does not keep the setting from an earlier one.
                         this.mpTvServiceLog.Database.CommandTimeout = 900;
 
-                        newTvServiceLog = new tvServiceLog();
-                        // An empty server name makes GetMediaServer return an unsaved mediaServer,
-                        // so the row gets that object's default id rather than a stored one.
-                        newTvServiceLog.idMediaServer = GetMediaServer(pMediaServer).idMediaServer;
-                        newTvServiceLog.idErrorType = GetErrorType(pErrorType).idErrorType;
                         // The time is stored as text in the current culture's format. Rows written
                         // under different regional settings may not sort or parse alike.
                         newTvServiceLog.errorTime = System.DateTime.Now.ToString();
@@ -475,8 +477,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
 
         /// <summary>
-        /// Looks up one log row by id, writes isAcknowledged = false to it, and returns the updated
-        /// row. Returns null when the id is not found.
+        /// Looks up one log row by id, marks it acknowledged (isAcknowledged = true), and returns
+        /// the updated row. Returns null when the id is not found.
         /// </summary>
         public tvServiceLog SetTvServiceLog(Int64 pIdTvServiceLog)
         {
@@ -494,7 +496,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     if (tvServiceLogList.Count > 0)
                     {
                         currTvServiceLog = tvServiceLogList.First();
-                        currTvServiceLog.isAcknowledged = false;
+                        currTvServiceLog.isAcknowledged = true;
                         this.mpTvServiceLog.SaveChanges();
                     }
                     else
