@@ -844,8 +844,9 @@ namespace Dorsavan.MediaDatabase.DataManager
             return dtResult;
         }
         /// <summary>
-        /// Reads the date from positions 0 to 9 of a single string in "yyyy-MM-dd..." form. Null or
-        /// empty gives null, and failures add a note to sNote.
+        /// Reads the date from positions 0 to 9 and the time from positions 11 to 15 of a single
+        /// string in "yyyy-MM-dd HH:mm" form. Null or empty gives null, and failures add a note to
+        /// sNote.
         /// </summary>
         private DateTime? ValidateDateTimeField(string pDateTime)
         {
@@ -854,7 +855,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             if (!string.IsNullOrEmpty(pDateTime))
             {
                 string strDate = pDateTime.Substring(8, 2) + pDateTime.Substring(5, 2) + pDateTime.Substring(0, 4);
-                string strTime = pDateTime.Substring(0, 2) + pDateTime.Substring(3, 2);
+                string strTime = pDateTime.Substring(11, 2) + pDateTime.Substring(14, 2);
                 if (!string.IsNullOrEmpty(strDate) && !string.IsNullOrEmpty(strTime))
                 {
                     if (dataValidation.ValidateDateTime(strDate))
