@@ -596,7 +596,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // The result of each image removal is overwritten by the next call, so the
                     // value returned reflects only RemoveMovie.
                     isSuccess = RemoveImage(movieInfoItem.IMDBID, "FanartTV", "FanartTVMovie");
-                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScaped");
+                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScraped");
                 }
 
                 isSuccess = RemoveMovie(pMovieID);

@@ -544,7 +544,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 					}
 					else
 					{
-						var flag2 = pCategory == "Movie" && pSubCategory == "MovieScaped";
+						var flag2 = pCategory == "Movie" && pSubCategory == "MovieScraped";
 						if (flag2)
 						{
 							foreach (var current2 in list)
@@ -587,7 +587,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 						else
 						{
-							var flag6 = pCategory == "Movie" && pSubCategory == "MovieScaped";
+							var flag6 = pCategory == "Movie" && pSubCategory == "MovieScraped";
 							if (flag6)
 							{
 								foreach (var current4 in list)

@@ -31,6 +31,10 @@ namespace Backend.Tests.DataManager
             Exec(fanart, "INSERT INTO Image (Id, Provider, Key1, Category, SubCategory, FullPath) VALUES (@p0, @p1, @p2, @p3, @p4, @p5), (@p6, @p1, @p2, @p3, @p4, @p7)",
                 "kept", "Dummy", "k", "MusicAlbum", "MusicAlbumThumbScraped", ExistingFile("album.jpg"), "lost", Path.Combine(Dir, "lost.jpg"));
 
+            string scraped1 = ExistingFile("1.jpg"), scraped2 = ExistingFile("2.jpg");
+            Exec(fanart, "INSERT INTO Image (Id, Provider, Key1, Category, SubCategory) VALUES (@p0, @p1, @p2, @p1, @p3), (@p4, @p5, @p6, @p7, @p8), (@p9, @p5, @p10, @p7, @p8)",
+                "tv2", "FanartTV", "tt2", "FanartTVMovie", scraped2, "Local", "2", "Movie", "MovieScraped", scraped1, "1");
+
             Assert.True(Gm.ClearDownVideoDB());
 
             Assert.Equal(1L, Count(video, "files"));
@@ -42,7 +46,10 @@ namespace Backend.Tests.DataManager
             Assert.Equal("unknown", Scalar(video, "SELECT cdlabel FROM path"));
             Assert.Equal(1L, Scalar(folder, "SELECT idPath FROM tblPath"));
             Assert.Equal(1L, Scalar(folder, "SELECT idSetting FROM tblSetting"));
-            Assert.Equal("kept", Scalar(fanart, "SELECT Id FROM Image"));
+            // The movie whose file is gone loses its FanartTV and scraped images, and the scraped
+            // image file is deleted.
+            Assert.Equal(new[] { scraped1, "kept" }, Column(fanart, "SELECT Id FROM Image ORDER BY Id"));
+            Assert.False(File.Exists(scraped2));
         }
 
         [Fact]

@@ -51,6 +51,18 @@ namespace Backend.Tests.DataManager
                 return command.ExecuteScalar();
         }
 
+        /// <summary>The first column of every row, as text, in the order the SQL gives.</summary>
+        protected static string[] Column(string file, string sql, params object[] values)
+        {
+            var result = new System.Collections.Generic.List<string>();
+            using (var connection = new SQLiteConnection("data source=" + file))
+            using (var command = Command(connection, sql, values))
+            using (var reader = command.ExecuteReader())
+                while (reader.Read())
+                    result.Add(Convert.ToString(reader.GetValue(0), System.Globalization.CultureInfo.InvariantCulture));
+            return result.ToArray();
+        }
+
         protected static long Count(string file, string table)
         {
             return (long)Scalar(file, "SELECT COUNT(*) FROM " + table);
