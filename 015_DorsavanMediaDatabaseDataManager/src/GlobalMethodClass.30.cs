@@ -347,6 +347,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                 isSuccess = false;
                 throw new Exception("ExtractVideo: error " + ex.Message + " " + ex.InnerException);
             }
+            finally
+            {
+                PropVideoDatabaseV5 = DisconnectVideo();
+                StorageHelper.IsBatchProcess = false;
+            }
         }
 
         /// <summary>

@@ -18,6 +18,9 @@ namespace Backend.Tests.DataManager
             point(source); get(true);
             point(target); get(false);
             extract(true);
+            // Per-call methods (GetPictures, GetClientDatabases, ...) misuse a dropped context
+            // while batch mode is on, so every step has to leave it off.
+            Assert.False(StorageHelper.IsBatchProcess, "batch mode left on");
             point(target); set();
         }
 
