@@ -73,5 +73,24 @@ namespace Backend.Tests.DataManager
 
             Assert.Equal(2L, Scalar(pictures, "SELECT idPicture FROM picture"));
         }
+            [Fact]
+        public void Batch_jobs_on_a_database_without_tables_throw_and_leave_batch_mode_off()
+        {
+            string empty = Path.Combine(Dir, "empty.db3");
+            File.WriteAllBytes(empty, new byte[0]);
+            StorageHelper.PictureDatabase = StorageHelper.MusicDatabaseV13 = StorageHelper.VideoDatabaseV5 = empty;
+            StorageHelper.FolderDatabase3 = StorageHelper.FanartHandler = StorageHelper.LibraryDatabase = empty;
+            var jobs = new System.Func<bool>[]
+            {
+                () => Gm.GetPicture(true), Gm.ClearDownPictureDB, Gm.GetMusicMaxID, () => Gm.GetMusic(false), Gm.ClearDownMusicDB,
+                Gm.GetFolderMaxID, () => Gm.GetFolder(true), () => Gm.GetFanart(true), Gm.GetVideoMaxID, () => Gm.GetVideo(true),
+                Gm.ClearDownVideoDB, () => Gm.SetLibraryRecordings(new System.Collections.Generic.List<string>())
+            };
+            foreach (var job in jobs)
+            {
+                Assert.ThrowsAny<System.Exception>(() => job());
+                Assert.False(StorageHelper.IsBatchProcess);
+            }
+        }
     }
 }

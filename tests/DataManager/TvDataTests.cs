@@ -54,6 +54,11 @@ namespace Backend.Tests.DataManager
             Gm.GetLibraryRecordings(tv, true);
             Gm.GetLibraryRecordings(films, false);
             Gm.GetLibraryRecordings(new SortedDictionary<string, string> { { "a.ts", @"D:\Rec2" } }, true);
+            // A name stored twice for the type is left as it is.
+            Exec(db, "INSERT INTO libraryRecording (idRecordingType, fileName, filePath) VALUES (1, @p0, @p1), (1, @p0, @p1)", "c.ts", "old");
+            Gm.GetLibraryRecordings(new SortedDictionary<string, string> { { "c.ts", "new" } }, true);
+            Assert.Equal(new[] { "old", "old" }, Column(db, "SELECT filePath FROM libraryRecording WHERE fileName = @p0", "c.ts"));
+            Exec(db, "DELETE FROM libraryRecording WHERE fileName = @p0", "c.ts");
 
             Assert.Equal(new[] { "a.ts", "b.ts" }, Gm.GetLibraryPrograms(true).Select(r => r.fileName));
             Assert.Equal(@"D:\Rec2", Gm.GetLibraryPrograms("A.T", true).Single().filePath);
