@@ -76,10 +76,13 @@ namespace Backend.Tests.DataManager
 
             Assert.True(Gm.ResetLibraryData(true));
             Assert.Equal(1L, Scalar(db, "SELECT SUM(isSynchronized) FROM libraryRecording"));
-            Assert.True(Gm.PurgeLibraryData(true));
             Assert.True(Gm.PurgeLibraryData(false));
+            Assert.True(Gm.PurgeLibraryData(true));
             Assert.Equal("f.mkv", Scalar(db, "SELECT fileName FROM libraryRecording"));
             Assert.Equal(2L, Count(db, "libraryCategory"));
+            Gm.ResetLibraryData(false);
+            Gm.PurgeLibraryData(false);
+            Assert.Equal(0L, Count(db, "libraryRecording") + Count(db, "libraryCategory"));
         }
 
         [Fact]
