@@ -5,25 +5,24 @@ using System.Data.SQLite;
 using System.Linq;
 using Dorsavan.MediaDatabase.Common;
 using Dorsavan.MediaDatabase.Storage;
-using Actor = Dorsavan.MediaDatabase.Storage.actor;
-using ActorInfo = Dorsavan.MediaDatabase.Storage.actorinfo;
-using ActorInfoMovie = Dorsavan.MediaDatabase.Storage.actorinfomovie;
-using ActorLinkMovie = Dorsavan.MediaDatabase.Storage.actorlinkmovie;
-using Bookmark = Dorsavan.MediaDatabase.Storage.bookmark;
-using Duration = Dorsavan.MediaDatabase.Storage.duration;
-using Genre = Dorsavan.MediaDatabase.Storage.genre;
-using GenreLinkMovie = Dorsavan.MediaDatabase.Storage.genrelinkmovie;
-using MediaLocationMap = Dorsavan.MediaDatabase.Storage.medialocationmap;
-using Movie = Dorsavan.MediaDatabase.Storage.movie;
-using MovieCollection = Dorsavan.MediaDatabase.Storage.moviecollection;
-using MovieCollectionLinkMovie = Dorsavan.MediaDatabase.Storage.moviecollectionlinkmovie;
-using MovieInfo = Dorsavan.MediaDatabase.Storage.movieinfo;
-using Path = Dorsavan.MediaDatabase.Storage.path;
-using Resume = Dorsavan.MediaDatabase.Storage.resume;
-using UserGroup = Dorsavan.MediaDatabase.Storage.usergroup;
-using UserGroupLinkMovie = Dorsavan.MediaDatabase.Storage.usergrouplinkmovie;
-using File = Dorsavan.MediaDatabase.Storage.file;
-using IMDBmovie = Dorsavan.MediaDatabase.Storage.IMDBmovie;
+using Actor = Dorsavan.MediaDatabase.DataManager.actor;
+using ActorInfo = Dorsavan.MediaDatabase.DataManager.actorinfo;
+using ActorInfoMovie = Dorsavan.MediaDatabase.DataManager.actorinfomovie;
+using ActorLinkMovie = Dorsavan.MediaDatabase.DataManager.actorlinkmovie;
+using Bookmark = Dorsavan.MediaDatabase.DataManager.bookmark;
+using Duration = Dorsavan.MediaDatabase.DataManager.duration;
+using Genre = Dorsavan.MediaDatabase.DataManager.genre;
+using GenreLinkMovie = Dorsavan.MediaDatabase.DataManager.genrelinkmovie;
+using Movie = Dorsavan.MediaDatabase.DataManager.movie;
+using MovieCollection = Dorsavan.MediaDatabase.DataManager.moviecollection;
+using MovieCollectionLinkMovie = Dorsavan.MediaDatabase.DataManager.moviecollectionlinkmovie;
+using MovieInfo = Dorsavan.MediaDatabase.DataManager.movieinfo;
+using Path = Dorsavan.MediaDatabase.DataManager.path;
+using Resume = Dorsavan.MediaDatabase.DataManager.resume;
+using UserGroup = Dorsavan.MediaDatabase.DataManager.usergroup;
+using UserGroupLinkMovie = Dorsavan.MediaDatabase.DataManager.usergrouplinkmovie;
+using File = Dorsavan.MediaDatabase.DataManager.file;
+using IMDBmovie = Dorsavan.MediaDatabase.DataManager.IMDBmovie;
 using TypeChannel = Dorsavan.MediaDatabase.Common.TypeChannel;
 
 
@@ -286,7 +285,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             genreListExtracted = new List<Genre>();
             genreLinkMovieListExtracted = new List<GenreLinkMovie>();
             movieListExtracted = new List<Movie>();
-            moviecollectionListExtracted = new List<MovieCollection>();
+            moviecollectionListExtracted = new List<moviecollection>();
             movieCollectionLinkMovieListExtracted = new List<MovieCollectionLinkMovie>();
             movieInfoListExtracted = new List<MovieInfo>();
             pathListExtracted = new List<Path>();
@@ -348,6 +347,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                 isSuccess = false;
                 throw new Exception("ExtractVideo: error " + ex.Message + " " + ex.InnerException);
             }
+            finally
+            {
+                PropVideoDatabaseV5 = DisconnectVideo();
+                StorageHelper.IsBatchProcess = false;
+            }
         }
 
         /// <summary>
@@ -372,7 +376,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<Genre> genreListTemp = new List<Genre>();
             List<GenreLinkMovie> genreLinkMovieListTemp = new List<GenreLinkMovie>();
             List<Movie> movieListTemp = new List<Movie>();
-            List<MovieCollection> moviecollectionListTemp = new List<MovieCollection>();
+            List<moviecollection> moviecollectionListTemp = new List<moviecollection>();
             List<MovieCollectionLinkMovie> movieCollectionLinkMovieListTemp = new List<MovieCollectionLinkMovie>();
             List<MovieInfo> movieInfoListTemp = new List<MovieInfo>();
             List<Path> pathListTemp = new List<Path>();
@@ -397,7 +401,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 genreList = new List<Genre>();
                 genreLinkMovieList = new List<GenreLinkMovie>();
                 movieList = new List<Movie>();
-                moviecollectionList = new List<MovieCollection>();
+                moviecollectionList = new List<moviecollection>();
                 movieCollectionLinkMovieList = new List<MovieCollectionLinkMovie>();
                 movieInfoList = new List<MovieInfo>();
                 pathList = new List<Path>();
@@ -420,7 +424,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 genreListSync = new List<Genre>();
                 genreLinkMovieListSync = new List<GenreLinkMovie>();
                 movieListSync = new List<Movie>();
-                moviecollectionListSync = new List<MovieCollection>();
+                moviecollectionListSync = new List<moviecollection>();
                 movieCollectionLinkMovieListSync = new List<MovieCollectionLinkMovie>();
                 movieInfoListSync = new List<MovieInfo>();
                 pathListSync = new List<Path>();
@@ -597,7 +601,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // The result of each image removal is overwritten by the next call, so the
                     // value returned reflects only RemoveMovie.
                     isSuccess = RemoveImage(movieInfoItem.IMDBID, "FanartTV", "FanartTVMovie");
-                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScaped");
+                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScraped");
                 }
 
                 isSuccess = RemoveMovie(pMovieID);
@@ -695,7 +699,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 genreList = new List<Genre>();
                 genreLinkMovieList = new List<GenreLinkMovie>();
                 movieList = new List<Movie>();
-                moviecollectionList = new List<MovieCollection>();
+                moviecollectionList = new List<moviecollection>();
                 movieCollectionLinkMovieList = new List<MovieCollectionLinkMovie>();
                 movieInfoList = new List<MovieInfo>();
                 pathList = new List<Path>();
@@ -716,7 +720,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 genreListExtracted = new List<Genre>();
                 genreLinkMovieListExtracted = new List<GenreLinkMovie>();
                 movieListExtracted = new List<Movie>();
-                moviecollectionListExtracted = new List<MovieCollection>();
+                moviecollectionListExtracted = new List<moviecollection>();
                 movieCollectionLinkMovieListExtracted = new List<MovieCollectionLinkMovie>();
                 movieInfoListExtracted = new List<MovieInfo>();
                 pathListExtracted = new List<Path>();
@@ -737,7 +741,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 genreListSync = new List<Genre>();
                 genreLinkMovieListSync = new List<GenreLinkMovie>();
                 movieListSync = new List<Movie>();
-                moviecollectionListSync = new List<MovieCollection>();
+                moviecollectionListSync = new List<moviecollection>();
                 movieCollectionLinkMovieListSync = new List<MovieCollectionLinkMovie>();
                 movieInfoListSync = new List<MovieInfo>();
                 pathListSync = new List<Path>();

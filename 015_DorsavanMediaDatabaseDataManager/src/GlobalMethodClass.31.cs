@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
 
-using Dorsavan.Common;
 using Dorsavan.MediaDatabase.Storage;
 using Dorsavan.MediaDatabase.Common;
 
@@ -545,7 +544,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 					}
 					else
 					{
-						var flag2 = pCategory == "Movie" && pSubCategory == "MovieScaped";
+						var flag2 = pCategory == "Movie" && pSubCategory == "MovieScraped";
 						if (flag2)
 						{
 							foreach (var current2 in list)
@@ -588,7 +587,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 						else
 						{
-							var flag6 = pCategory == "Movie" && pSubCategory == "MovieScaped";
+							var flag6 = pCategory == "Movie" && pSubCategory == "MovieScraped";
 							if (flag6)
 							{
 								foreach (var current4 in list)

@@ -428,6 +428,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return strResult;
         }
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         /// <summary>
         /// Maps a stored ScheduleType value to its description text. Unknown values give null.
         /// </summary>
@@ -467,6 +471,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return MyScheduleType;
         }
+#endif
 
         // rules defining a series that aren't covered by TVM
 
@@ -839,8 +844,9 @@ namespace Dorsavan.MediaDatabase.DataManager
             return dtResult;
         }
         /// <summary>
-        /// Reads the date from positions 0 to 9 of a single string in "yyyy-MM-dd..." form. Null or
-        /// empty gives null, and failures add a note to sNote.
+        /// Reads the date from positions 0 to 9 and the time from positions 11 to 15 of a single
+        /// string in "yyyy-MM-dd HH:mm" form. Null or empty gives null, and failures add a note to
+        /// sNote.
         /// </summary>
         private DateTime? ValidateDateTimeField(string pDateTime)
         {
@@ -849,7 +855,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             if (!string.IsNullOrEmpty(pDateTime))
             {
                 string strDate = pDateTime.Substring(8, 2) + pDateTime.Substring(5, 2) + pDateTime.Substring(0, 4);
-                string strTime = pDateTime.Substring(0, 2) + pDateTime.Substring(3, 2);
+                string strTime = pDateTime.Substring(11, 2) + pDateTime.Substring(14, 2);
                 if (!string.IsNullOrEmpty(strDate) && !string.IsNullOrEmpty(strTime))
                 {
                     if (dataValidation.ValidateDateTime(strDate))
@@ -1038,6 +1044,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             return MyConsolidatedSchedules;
         }
 
+#if TVSERVER_DATABASE
+        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
+        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // used here.
         public List<TypeConsolidatedSchedule> GetConsolidatedScheduleList()
         {
             List<consolidatedSchedule> MyConsolidatedSchedules = new List<consolidatedSchedule>();
@@ -1089,6 +1099,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             return MyList;
         }
+#endif
         //favoriteChannel methods
         public favoriteChannel GetFavoriteChannel(string pChannelName)
         {
