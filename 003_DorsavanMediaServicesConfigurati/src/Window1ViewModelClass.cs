@@ -15,8 +15,6 @@ using Dorsavan.MediaDatabase.DataManager;
 using Dorsavan.Xaml.Global;
 using Dorsavan.Xaml.Framework;
 using Dorsavan.Xaml.ScreenObject;
-using Dorsavan.Xaml.Storage;
-using Dorsavan.Xaml.Common;
 using Dorsavan.Global;
 
 
@@ -376,9 +374,8 @@ namespace Dorsavan.MediaServicesConfiguration
         }
 
         /// <summary>
-        /// Close is allowed only when no load is running and isFunctionExists is true. Nothing in
-        /// this class sets isFunctionExists to true, so Close stays disabled unless other code sets
-        /// it.
+        /// Close is allowed only when no load is running and a screen is open (isFunctionExists,
+        /// set by LoadProcess and cleared by CloseFunction).
         /// </summary>
         private bool CanCloseFunction()
         {
@@ -430,8 +427,8 @@ namespace Dorsavan.MediaServicesConfiguration
         {
             bool bFunction = true;
 
-            // Each service screen can be opened only once. The field stays null until a loaded
-            // screen assigns it, and no new load may start while another is running.
+            // Each service screen can be opened only once. The field stays null until LoadProcess
+            // assigns it, and no new load may start while another is running.
             if (StorageHelper.PropProcessRunning || mediaService != null)
             {
                 bFunction = false;
@@ -621,6 +618,63 @@ namespace Dorsavan.MediaServicesConfiguration
               });
 
             backGroundWorker.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// Opens the screen named by a MediaFunction description in PlaceHolder, closing the screen
+        /// open before it, and selects its help topic.
+        /// </summary>
+        private void LoadProcess(string pProcess)
+        {
+            Dorsavan.Xaml.Framework.SimpleDetailClass screen = null;
+
+            if (isFunctionExists)
+            {
+                CloseFunction();
+            }
+            PropOption = StorageHelper.GetEnumValue<MediaFunction>(pProcess);
+            switch (PropOption)
+            {
+                case (int)MediaFunction.MediaService:
+                    screen = mediaService = new MediaServiceClass();
+                    break;
+                case (int)MediaFunction.MediaLibraryService:
+                    screen = mediaLibraryService = new MediaLibraryServiceClass();
+                    break;
+                case (int)MediaFunction.MediaDatabaseBackupService:
+                    screen = mediaDatabaseBackupService = new MediaDatabaseBackupServiceClass();
+                    break;
+                case (int)MediaFunction.MediaSyncService:
+                    screen = mediaSyncService = new MediaSyncServiceClass();
+                    break;
+            }
+            screen.StatusTextChanged += OnStatusTextChanged;
+            PlaceHolder.Children.Add(screen);
+            isFunctionExists = true;
+            IsVisibleFunction = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// Removes the open screen from PlaceHolder and disposes of it.
+        /// </summary>
+        private void CloseFunction()
+        {
+            foreach (Dorsavan.Xaml.Framework.SimpleDetailClass screen in new Dorsavan.Xaml.Framework.SimpleDetailClass[] { mediaService, mediaLibraryService, mediaDatabaseBackupService, mediaSyncService })
+            {
+                if (screen != null)
+                {
+                    screen.StatusTextChanged -= OnStatusTextChanged;
+                    RemoveElement(PlaceHolder, screen);
+                    ((IDisposable)screen).Dispose();
+                }
+            }
+            mediaService = null;
+            mediaLibraryService = null;
+            mediaDatabaseBackupService = null;
+            mediaSyncService = null;
+            PropOption = 0;
+            isFunctionExists = false;
+            IsVisibleFunction = Visibility.Collapsed;
         }
 
         private void Help()

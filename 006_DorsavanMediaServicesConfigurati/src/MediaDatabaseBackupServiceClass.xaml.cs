@@ -16,7 +16,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         public void Dispose()
         {
-            this.mediaDatabaseBackupServiceViewModelClass.Dispose();
+            this.mediaDatabaseBackupServiceViewModelClass?.Dispose();
         }
 
         /// <summary>

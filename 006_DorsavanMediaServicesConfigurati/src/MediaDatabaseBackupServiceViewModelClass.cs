@@ -1356,7 +1356,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
             // The chosen library path is handed to this helper in "\" form, before the value is
             // converted to "/".
-            MediaDatabase.Storage.StorageHelper.SyncDatabase = LibraryDatabase;
+            MediaDatabase.Storage.StorageHelper.LibraryDatabase = LibraryDatabase;
             LibraryDatabase = LibraryDatabase.Replace("\\", "/");
         }
     

@@ -15,7 +15,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         public void Dispose()
         {
-            this.mediaLibraryServiceViewModelClass.Dispose();
+            this.mediaLibraryServiceViewModelClass?.Dispose();
         }
 
         /// <summary>

@@ -483,7 +483,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             if (bOk)
             {
                 //  Check to see if the selected folder is the folder containing the default database.
-                if (sNewFolder.ToUpper() == sAppPath.ToUpper())
+                if (sNewFolder.TrimEnd('\\').ToUpper() == sAppPath.TrimEnd('\\').ToUpper())
                 {
                     System.Windows.MessageBox.Show("Please select a folder other than the folder containing the default database.", "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
                     bOk = false;

@@ -15,7 +15,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         public void Dispose()
         {
-            this.mediaServiceViewModelClass.Dispose();
+            this.mediaServiceViewModelClass?.Dispose();
         }
 
         public MediaServiceClass()

@@ -16,7 +16,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         public void Dispose()
         {
-            this.mediaSyncServiceViewModelClass.Dispose();
+            this.mediaSyncServiceViewModelClass?.Dispose();
         }
 
         public MediaSyncServiceClass()
@@ -73,7 +73,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             // selected before.
             if (this.gridDatabases.SelectedItem != null )
             {
-                this.mediaSyncServiceViewModelClass.SelectedDatabase = (Dorsavan.MediaDatabase.DataManager.ClientVideoDatabase)this.gridDatabases.SelectedItem;
+                this.mediaSyncServiceViewModelClass.SelectedDatabase = (Dorsavan.MediaDatabase.DataManager.ClientFolder)this.gridDatabases.SelectedItem;
                 
             }
             // Marks the event handled so the selection change does not bubble up to parent

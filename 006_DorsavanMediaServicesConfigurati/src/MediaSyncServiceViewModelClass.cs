@@ -60,15 +60,15 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         #region "Privare Properties"
 
-        public List<ClientVideoDatabase> clientVideoDatabaseList { get; set; }
+        public List<ClientFolder> clientVideoDatabaseList { get; set; }
 
         #endregion
 
         #region "Public Properties"
 
-        public ObservableCollection<ClientVideoDatabase> ClientVideoDatabaseList
+        public ObservableCollection<ClientFolder> ClientVideoDatabaseList
         {
-            get => (ObservableCollection<ClientVideoDatabase>)GetValue(TypeVideoDatabaseListProperty);
+            get => (ObservableCollection<ClientFolder>)GetValue(TypeVideoDatabaseListProperty);
             set => SetValue(TypeVideoDatabaseListProperty, value);
         }
 
@@ -78,15 +78,15 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             set => SetValue(FolderQueueProperty, value);
         }
 
-        public ClientVideoDatabase SelectedDatabase
+        public ClientFolder SelectedDatabase
         {
-            get => (ClientVideoDatabase)GetValue(SelectedDatabaseProperty);
+            get => (ClientFolder)GetValue(SelectedDatabaseProperty);
             set => SetValue(SelectedDatabaseProperty, value);
         }
 
-        public ClientVideoDatabase ClientVideoDatabase
+        public ClientFolder ClientVideoDatabase
         {
-            get => (ClientVideoDatabase)GetValue(ClientVideoDatabaseProperty);
+            get => (ClientFolder)GetValue(ClientVideoDatabaseProperty);
             set => SetValue(ClientVideoDatabaseProperty, value);
         }
 
@@ -208,10 +208,10 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         #region "Dependency Properties"
 
-        public static readonly DependencyProperty TypeVideoDatabaseListProperty = System.Windows.DependencyProperty.Register("ClientVideoDatabaseList", typeof(ObservableCollection<ClientVideoDatabase>), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty TypeVideoDatabaseListProperty = System.Windows.DependencyProperty.Register("ClientVideoDatabaseList", typeof(ObservableCollection<ClientFolder>), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
         public static readonly DependencyProperty FolderQueueProperty = DependencyProperty.Register("FolderQueue", typeof(string), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
-        public static readonly DependencyProperty SelectedDatabaseProperty = System.Windows.DependencyProperty.Register("SelectedDatabase", typeof(ClientVideoDatabase), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
-        public static readonly DependencyProperty ClientVideoDatabaseProperty = System.Windows.DependencyProperty.Register("ClientVideoDatabase", typeof(ClientVideoDatabase), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty SelectedDatabaseProperty = System.Windows.DependencyProperty.Register("SelectedDatabase", typeof(ClientFolder), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty ClientVideoDatabaseProperty = System.Windows.DependencyProperty.Register("ClientVideoDatabase", typeof(ClientFolder), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
         public static readonly DependencyProperty VideoDatabaseProperty = System.Windows.DependencyProperty.Register("VideoDatabase", typeof(string), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
         public static readonly DependencyProperty ToolTipProperty = System.Windows.DependencyProperty.Register("ToolTip", typeof(string), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
         public static readonly DependencyProperty ServiceActionProperty = System.Windows.DependencyProperty.Register("ServiceAction", typeof(string), typeof(MediaSyncServiceViewModelClass), new UIPropertyMetadata(null));
@@ -398,7 +398,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             //Initialize UI
             _currentDispatcher = Dispatcher.CurrentDispatcher;
             IsInputsEnabled = true;
-            ClientVideoDatabaseList = new ObservableCollection<ClientVideoDatabase>();
+            ClientVideoDatabaseList = new ObservableCollection<ClientFolder>();
             gridList = new List<Grid>();
 
             //Global windows service
@@ -408,7 +408,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 // when settings are saved, so services installed later are not seen by this
                 // screen.
                 services = ServiceController.GetServices();
-                MediaSyncController = new System.ServiceProcess.ServiceController(StorageHelper.GetDescription(MediaServices.MediaSyncServices)); //Media Sync Services
+                MediaSyncController = new System.ServiceProcess.ServiceController(StorageHelper.GetDescription(MediaServices.MediaSyncService)); //Media Sync Services
 
                 // Set the machine name of where the windows service is running
                 MediaSyncController.MachineName = Environment.MachineName;
@@ -453,7 +453,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             IntervalProcessQueue = Convert.ToInt32(configurationFile.AppSettings.Settings["IntervalProcessQueue"].Value);
             OffSet = Convert.ToInt32(configurationFile.AppSettings.Settings["OffSet"].Value);
             ClientDatabase = configurationFile.AppSettings.Settings["ClientDatabase"].Value;
-            SyncDatabase = configurationFile.AppSettings.Settings["SyncDatabase"].Value;
+            SyncDatabase = configurationFile.AppSettings.Settings["FolderSync"].Value;
             FolderQueue = configurationFile.AppSettings.Settings["FolderQueue"].Value;
 
             //Set focus
@@ -463,7 +463,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             IsDatabaseEntered = IsDatabasePresent(ClientDatabase);
             if (IsDatabaseEntered)
             {
-                IsDatabaseEntered = IsDatabasePresent(SyncDatabase);
+                IsDatabaseEntered = Directory.Exists(SyncDatabase);
             }
 
             //Connect to client database
@@ -471,10 +471,10 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             {
                 // The shared data layer connects to whatever path is held in its static storage
                 // helper. That path must be set before ConnectClient is called.
-                MediaDatabase.Storage.StorageHelper.ClientDatabase = ClientDatabase;
+                MediaDatabase.Storage.StorageHelper.MpTvClientDatabase = ClientDatabase;
                 // The list is filled only when the client database file really exists on disk. A
                 // configured path that points nowhere leaves the list empty.
-                if (IsValidLocation(MediaDatabase.Storage.StorageHelper.ClientDatabase))
+                if (IsValidLocation(MediaDatabase.Storage.StorageHelper.MpTvClientDatabase))
                 {
                     //Get the a collection of client video databases
                     ClientVideoDatabaseList.Clear();
@@ -483,14 +483,8 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 }
             }
 
-            //Connect to sync database
-            if (!string.IsNullOrEmpty(SyncDatabase))
-            {
-                // The sync connection is made without first checking that the file exists, unlike
-                // the client connection above.
-                MediaDatabase.Storage.StorageHelper.SyncDatabase = SyncDatabase;
-                globalMethodDM.ConnectSync();
-            }
+            //Sync folder: the service keeps the merged copy of each database there
+            MediaDatabase.Storage.StorageHelper.FolderSync = SyncDatabase;
 
             //Check if media sync service is running
             IsServiceRunning();
@@ -541,7 +535,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 }));
 
                 //Populate client video databases
-                clientVideoDatabaseList = globalMethodDM.GetClientVideoDatabases();
+                clientVideoDatabaseList = globalMethodDM.GetClientFolders();
                 _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
                     PresentClientVideoDatabases(clientVideoDatabaseList);
@@ -579,11 +573,10 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         #region "ProcessVideoDatabase"
         /// <summary>
-        /// Fills the newly created video database and copies it to every client video database
-        /// except the first one. The first entry in the list is the one the new file is compared
-        /// against and skipped.
+        /// Fills the newly created video database and copies it into every client folder except
+        /// the one that already holds it.
         /// </summary>
-        private void ProcessVideoDatabase(FileInfo pFileInfo, List<ClientVideoDatabase> pClientVideoDatabaseList)
+        private void ProcessVideoDatabase(FileInfo pFileInfo, List<ClientFolder> pClientVideoDatabaseList)
         {
             backGroundWorker = new System.ComponentModel.BackgroundWorker();
             backGroundWorker.WorkerSupportsCancellation = true;
@@ -615,11 +608,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 // this work actually happens on the UI thread while the worker waits.
                 _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    //Update new video database with movie counter
-                    globalMethodDM.UpdateVideo();
+                    //Write the extracted video rows to the new video database
+                    globalMethodDM.SetVideo();
 
-                    //Distribute to client & temporary video database
-                    DistributeVideo(pFileInfo.FullName, pClientVideoDatabaseList[0].fullName);
+                    //Distribute to the client folders, except the folder holding the new file
+                    DistributeVideo(pFileInfo.FullName, pFileInfo.FullName);
                 }));
 
                 _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
@@ -660,7 +653,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         #region "PresentClientVideoDatabases"
 
-        private void PresentClientVideoDatabases(List<ClientVideoDatabase> typeMovies)
+        private void PresentClientVideoDatabases(List<ClientFolder> typeMovies)
         {
             //Present client video databjases
             Present(clientVideoDatabaseList);
@@ -674,10 +667,10 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// single property change, and any code still holding the old collection no longer sees
         /// updates.
         /// </summary>
-        private void Present(List<ClientVideoDatabase> pClientVideoDatabases)
+        private void Present(List<ClientFolder> pClientVideoDatabases)
         {
             //Initialize
-            ClientVideoDatabaseList = new ObservableCollection<ClientVideoDatabase>();
+            ClientVideoDatabaseList = new ObservableCollection<ClientFolder>();
 
             //Reload client video databases
             foreach (var typeMovie in pClientVideoDatabases)
@@ -692,21 +685,24 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region "Add"
 
         /// <summary>
-        /// Adds the entered video database path to the client's list. This happens only if the file
-        /// exists and the client database does not already hold it.
+        /// Adds the folder of the entered video database to the client folders, and its file name
+        /// to the client databases (as primary, so the service merges it). This happens only if the
+        /// file exists and the client database does not already hold the folder.
         /// </summary>
         private void Add()
         {
             //Validate entered client database
             if (IsValidLocation(VideoDatabase))
             {
-                //Check the database has not already been added
-                ClientVideoDatabase = globalMethodDM.GetClientVideoDatabase(VideoDatabase);
+                //Check the database's folder has not already been added
+                var videoDatabaseInfo = new FileInfo(VideoDatabase);
+                ClientVideoDatabase = globalMethodDM.GetClientFolder(videoDatabaseInfo.DirectoryName);
 
                 if (ClientVideoDatabase == null)
                 {
-                    //Setup client video database
-                    ClientVideoDatabase = globalMethodDM.SetClientVideoDatabase(VideoDatabase);
+                    //Setup the client folder and the database name the service syncs there
+                    ClientVideoDatabase = globalMethodDM.SetClientFolder(videoDatabaseInfo.DirectoryName);
+                    globalMethodDM.SetClientDatabase(videoDatabaseInfo.Name, 1);
 
                     //Add the client database to client database list
                     clientVideoDatabaseList.Add(ClientVideoDatabase);
@@ -758,7 +754,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         private bool CopyFile(FileInfo pFileInfo, string pToFile)
         {
-            var sSuccessful = false;
+            var sSuccessful = true;
 
             var toFileInfo = new FileInfo(pToFile);
             try
@@ -772,7 +768,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             }
             catch
             {
-                sSuccessful = true;
+                sSuccessful = false;
             }
             return sSuccessful;
         }
@@ -781,8 +777,8 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region "DistributeVideo"
 
         /// <summary>
-        /// Copies the given file to every client video database in the list, except the one whose
-        /// full name matches pFileToExclude.
+        /// Copies the given file into every client folder in the list, except the folder of
+        /// pFileToExclude.
         /// </summary>
         private void DistributeVideo(string pFile, string pFileToExclude)
         {
@@ -805,13 +801,13 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             foreach (var clientVideoDatabase in clientVideoDatabaseList)
             {
                 //Replace forward slashes with backward slashes
-                clientVideoDatabase.fullName = clientVideoDatabase.fullName.Replace("/", @"\");
+                clientVideoDatabase.folderName = clientVideoDatabase.folderName.Replace("/", @"\");
 
                 // Exclude file
-                if (tmpFileInfoToExclude == null || clientVideoDatabase.fullName != tmpFileInfoToExclude.FullName)
+                if (tmpFileInfoToExclude == null || clientVideoDatabase.folderName != tmpFileInfoToExclude.DirectoryName)
                 {
                     // Distribute file to the client video database
-                    CopyFile(tmpFileInfo, clientVideoDatabase.fullName);
+                    CopyFile(tmpFileInfo, clientVideoDatabase.folderName + @"\" + tmpFileInfo.Name);
                 }
             }
         }
@@ -899,9 +895,8 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             if (isResult)
             {
                 // The template folder is refused as a target, so the bundled template is never
-                // copied onto itself. The comparison ignores case. A trailing backslash on the
-                // base folder can make the two strings differ even when they name the same folder.
-                if (sFolder.ToUpper() == sFolderPath.ToUpper())
+                // copied onto itself. The comparison ignores case and a trailing backslash.
+                if (sFolder.TrimEnd('\\').ToUpper() == sFolderPath.TrimEnd('\\').ToUpper())
                 {
                     // Feedback
                     System.Windows.MessageBox.Show("Please select a folder other than the folder containing the default client database.", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -951,7 +946,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         IsDatabaseEntered = IsDatabasePresent(ClientDatabase);
                         if (IsDatabaseEntered)
                         {
-                            IsDatabaseEntered = IsDatabasePresent(SyncDatabase);
+                            IsDatabaseEntered = Directory.Exists(SyncDatabase);
                         }
 
                         // Connect to new database
@@ -960,7 +955,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                             //Replace "\\" with "/" for connection sting
                             ClientDatabase = ClientDatabase.Replace(@"\", @"/");
 
-                            MediaDatabase.Storage.StorageHelper.ClientDatabase = ClientDatabase;
+                            MediaDatabase.Storage.StorageHelper.MpTvClientDatabase = ClientDatabase;
                             if (IsValidLocation(ClientDatabase))
                             {
                                 //Get the a collection of client video databases
@@ -993,8 +988,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region "CreateSyncDatabase"
 
         /// <summary>
-        /// Creates a sync database from the bundled template in the same way as the client
-        /// database. Only the stored path changes; no connection is opened here.
+        /// Sets up the sync folder (FolderSync, where the service keeps the merged copy of each
+        /// database) with a video database copied from the bundled template, in the same way as the
+        /// client database. Only the stored folder changes; no connection is opened here.
         /// </summary>
         private void CreateSyncDatabase()
         {
@@ -1004,7 +1000,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             FileInfo fileInfo;
 
             // Find default sync database and folders
-            string tableName = "MpTvSync.db3";
+            string tableName = "VideoDatabaseV5.db3";
             string sFolderPath = null;
             string sFile = null;
             string sFolder = null;
@@ -1015,10 +1011,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             // Default folder
             if (!string.IsNullOrEmpty(SyncDatabase))
             {
-                // Ensure all forward slashes are replaced with backward slashes 
-                SyncDatabase = SyncDatabase.Replace("/", @"\");
-                fileInfo = new FileInfo(SyncDatabase);
-                sFolder = fileInfo.DirectoryName;
+                sFolder = SyncDatabase;
             }
 
             //Select folder for database creation
@@ -1049,7 +1042,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             {
                 // The template folder is refused as a target so the template cannot be overwritten
                 // with itself. The comparison ignores case.
-                if (sFolder.ToUpper() == sFolderPath.ToUpper())
+                if (sFolder.TrimEnd('\\').ToUpper() == sFolderPath.TrimEnd('\\').ToUpper())
                 {
                     // Feedback
                     System.Windows.MessageBox.Show("Please select a folder other than the folder containing the default sync database.", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -1087,11 +1080,8 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
                     if (isResult)
                     {
-                        // Update sync database reference
-                        SyncDatabase = sFolder + @"\" + tableName;
-
-                        // Replace "\\" with "/" for connection sting
-                        SyncDatabase = SyncDatabase.Replace(@"\", @"/");
+                        // Update sync folder reference
+                        SyncDatabase = sFolder;
                     }
                 }
             }
@@ -1161,10 +1151,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             sFile = sFolderPath + @"\" + tableName;
 
             // Default folder
-            if (!string.IsNullOrEmpty(clientVideoDatabaseList[0].fullName))
+            if (!string.IsNullOrEmpty(clientVideoDatabaseList[0].folderName))
             {
-                fileInfo = new FileInfo(clientVideoDatabaseList[0].fullName);
-                sFolder = fileInfo.DirectoryName;
+                sFolder = clientVideoDatabaseList[0].folderName;
             }
 
             //Select folder for database creation
@@ -1195,7 +1184,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             {
                 // The template folder is refused as a target so the template cannot be overwritten
                 // with itself. The comparison ignores case.
-                if (sFolder.ToUpper() == sFolderPath.ToUpper())
+                if (sFolder.TrimEnd('\\').ToUpper() == sFolderPath.TrimEnd('\\').ToUpper())
                 {
                     //Feedback
                     System.Windows.MessageBox.Show("Please select a folder other than the folder containing the default video database.", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -1232,11 +1221,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     if (isResult)
                     {
                         // Set up current sync database
-                        MediaDatabase.Storage.StorageHelper.SyncDatabase = SyncDatabase;
+                        MediaDatabase.Storage.StorageHelper.FolderSync = SyncDatabase;
 
                         // Set up current video database
                         //Replace "\\" with "/" for connection sting
-                        MediaDatabase.Storage.StorageHelper.VideoDatabase = sFolder + @"\" + tableName.Replace(@"\", "/");
+                        MediaDatabase.Storage.StorageHelper.VideoDatabaseV5 = sFolder + @"\" + tableName.Replace(@"\", "/");
 
                         fileInfo = new FileInfo(sFolder + @"\" + tableName);
                         // This runs on a background worker and shows its own success message. Only
@@ -1311,7 +1300,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             IsDatabaseEntered = IsDatabasePresent(ClientDatabase);
             if (IsDatabaseEntered)
             {
-                IsDatabaseEntered = IsDatabasePresent(SyncDatabase);
+                IsDatabaseEntered = Directory.Exists(SyncDatabase);
             }
 
             // Connect to new database
@@ -1320,7 +1309,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 //Replace "\\" with "/" for connection sting
                 ClientDatabase = ClientDatabase.Replace(@"\", @"/");
 
-                MediaDatabase.Storage.StorageHelper.ClientDatabase = ClientDatabase;
+                MediaDatabase.Storage.StorageHelper.MpTvClientDatabase = ClientDatabase;
                 if (IsValidLocation(ClientDatabase))
                 {
                     //Get the a collection of client video databases
@@ -1335,37 +1324,27 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region "FindSyncDatabase"
 
         /// <summary>
-        /// Lets the user pick an existing sync database. Unlike the client pick, this only updates
-        /// the presence flag and does not connect.
+        /// Lets the user pick the sync folder. Unlike the client pick, this only updates the
+        /// presence flag and does not connect.
         /// </summary>
         private void FindSyncDatabase()
         {
-            openFileDialog = new OpenFileDialog();
-            openFileDialog.Title = @"Select the Sync SQLite database file.";
-            openFileDialog.DefaultExt = "db3";
-            openFileDialog.Filter = "Database files (MpTvSync.db3)|MpTvSync.db3";
-            openFileDialog.AddExtension = true;
-            openFileDialog.CheckFileExists = false;
-            if (!string.IsNullOrEmpty(SyncDatabase))
+            folderBrowser = new FolderBrowserDialog();
+            folderBrowser.Description = @"Select the sync folder.";
+            folderBrowser.ShowNewFolderButton = true;
+            folderBrowser.RootFolder = Environment.SpecialFolder.Desktop;
+            folderBrowser.SelectedPath = SyncDatabase;
+            if (folderBrowser.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                // Ensure all forward slashes are replaced with backward slashes 
-                SyncDatabase = SyncDatabase.Replace("/", @"\");
-
-                FileInfo fileInfo = new FileInfo(SyncDatabase);
-                openFileDialog.InitialDirectory = fileInfo.DirectoryName;
+                SyncDatabase = folderBrowser.SelectedPath;
             }
-            openFileDialog.FileName = null;
-            if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK &&
-                    !string.IsNullOrEmpty(openFileDialog.FileName))
-            {
-                SyncDatabase = openFileDialog.FileName;
-            }
+            folderBrowser = null;
 
             // Manage sync databases present
             IsDatabaseEntered = IsDatabasePresent(ClientDatabase);
             if (IsDatabaseEntered)
             {
-                IsDatabaseEntered = IsDatabasePresent(SyncDatabase);
+                IsDatabaseEntered = Directory.Exists(SyncDatabase);
             }
         }
         #endregion
@@ -1456,7 +1435,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         {
             // The entry is removed from the screen list only after the data layer reports it
             // removed from the client database, so the two stay in step.
-            if (SelectedDatabase != null && globalMethodDM.RemoveClientVideoDatabase(SelectedDatabase.fullName))
+            if (SelectedDatabase != null && globalMethodDM.RemoveClientFolder(SelectedDatabase.folderName))
             {
                 //Remove the client database from client database list
                 clientVideoDatabaseList.Remove(SelectedDatabase);
@@ -1537,13 +1516,13 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                     {
                         //Feedback
-                        StatusText = "Stopping the " + StorageHelper.GetDescription(MediaServices.MediaServerServices) + "...";
+                        StatusText = "Stopping the " + StorageHelper.GetDescription(MediaServices.MediaSyncService) + "...";
                     }));
 
                     // The service is stopped only if it was found and was running at that moment.
                     // sStatus records this so that the restart further down happens only in that
                     // same case.
-                    if (globalMethod.ServiceSearch(services, StorageHelper.GetDescription(MediaServices.MediaServerServices)))
+                    if (globalMethod.ServiceSearch(services, StorageHelper.GetDescription(MediaServices.MediaSyncService)))
                     {
                         // Refresh is needed because the controller keeps the status it last read.
                         // Without it, Status could still show Running after the service had
@@ -1572,7 +1551,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         configurationFile.AppSettings.Settings["IntervalProcessQueue"].Value = IntervalProcessQueue.ToString();
                         configurationFile.AppSettings.Settings["OffSet"].Value = OffSet.ToString();
                         configurationFile.AppSettings.Settings["ClientDatabase"].Value = ClientDatabase.ToString();
-                        configurationFile.AppSettings.Settings["SyncDatabase"].Value = SyncDatabase.ToString();
+                        configurationFile.AppSettings.Settings["FolderSync"].Value = SyncDatabase.ToString();
                         configurationFile.AppSettings.Settings["FolderQueue"].Value = FolderQueue.ToString();
                         // Modified mode writes back only the settings that changed. The service
                         // reads the new values when it next starts, which is why the save happens
@@ -1583,7 +1562,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     _currentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new System.Action(() =>
                     {
                         //Feedback
-                        StatusText = "Starting the " + StorageHelper.GetDescription(MediaServices.MediaServerServices) + "...";
+                        StatusText = "Starting the " + StorageHelper.GetDescription(MediaServices.MediaSyncService) + "...";
                     }));
 
                     // Pause
@@ -1638,7 +1617,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 IsDatabaseEntered = IsDatabasePresent(ClientDatabase);
                 if (IsDatabaseEntered)
                 {
-                    IsDatabaseEntered = IsDatabasePresent(SyncDatabase);
+                    IsDatabaseEntered = Directory.Exists(SyncDatabase);
                 }
             });
             backGroundWorker.RunWorkerAsync();

@@ -400,7 +400,9 @@ namespace Dorsavan.Global
 
             try
             {
-                if (!IsFileLocked(pFileInfo))
+                // IsFileLocked also counts a missing file as locked: nothing is copied then.
+                bpCopied = !IsFileLocked(pFileInfo);
+                if (bpCopied)
                 {
                     pFileInfo.CopyTo(pToFile, true);
                 }

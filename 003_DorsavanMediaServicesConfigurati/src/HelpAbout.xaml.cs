@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using Dorsavan.MediaServicesConfiguration.Storage;
-using Dorsavan.Xaml.Storage;
 
 namespace Dorsavan.MediaServicesConfiguration
 {
@@ -28,8 +27,7 @@ namespace Dorsavan.MediaServicesConfiguration
             string sCopyright = copyrightAttribute.Copyright;
             string sAssembly = info.FileVersion;   
 
-            // StorageHelper.PropOperatingSystemInfo has to be filled before the About box is
-            // opened.
+            // frmMain fills StorageHelper.PropOperatingSystemInfo when the program starts.
             sWindowsBuildNumber = StorageHelper.PropOperatingSystemInfo.BuildNumber;
             sWindowsProductName = StorageHelper.PropOperatingSystemInfo.ProductName;
 

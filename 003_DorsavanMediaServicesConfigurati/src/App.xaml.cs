@@ -13,8 +13,8 @@ namespace Dorsavan.MediaServicesConfiguration
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
-            // With OnExplicitShutdown the process does not end when its windows close. Something
-            // must call Shutdown, or the process keeps running with no window.
+            // With OnExplicitShutdown the process does not end when its windows close: frmMain
+            // calls Shutdown when the main window closes.
             ShutdownMode = ShutdownMode.OnExplicitShutdown;
         }
 
