@@ -692,7 +692,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         private void Add()
         {
             //Validate entered client database
-            if (IsValidLocation(VideoDatabase))
+            if (IsDatabasePresent(VideoDatabase))
             {
                 //Check the database's folder has not already been added
                 var videoDatabaseInfo = new FileInfo(VideoDatabase);
