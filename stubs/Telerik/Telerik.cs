@@ -70,13 +70,6 @@ namespace Telerik.Windows.Controls
     {
         public event EventHandler<SelectionChangeEventArgs> SelectionChanged;
         public object SelectedItem { get; set; }
-        public static readonly DependencyProperty ItemsSourceProperty =
-            DependencyProperty.Register("ItemsSource", typeof(System.Collections.IEnumerable), typeof(RadGridView));
-        public System.Collections.IEnumerable ItemsSource
-        {
-            get { return (System.Collections.IEnumerable)GetValue(ItemsSourceProperty); }
-            set { SetValue(ItemsSourceProperty, value); }
-        }
     }
 
     /// <summary>When a RadNumericUpDown writes its value to its binding.</summary>
