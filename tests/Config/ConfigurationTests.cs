@@ -118,6 +118,18 @@ namespace Backend.Tests.Config
         }
 
         [Fact]
+        public void A_created_video_database_is_opened_and_written_by_SetVideo()
+        {
+            // CreateVideoDatabase copies the template, points VideoDatabaseV5 at the copy and runs
+            // SetVideo (nothing extracted yet) before sending the file to the client folders.
+            string video = Path.Combine(dir, "VideoDatabaseV5.db3");
+            Assert.True(global.CopyFile(new FileInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VideoDatabaseV5.db3")), video));
+            MDStorage.VideoDatabaseV5 = video;
+            Assert.True(new Dorsavan.MediaDatabase.DataManager.GlobalMethodClass().SetVideo());
+            Assert.False(MDStorage.IsBatchProcess);
+        }
+
+        [Fact]
         public void A_created_client_database_holds_what_Add_registers_for_the_service()
         {
             string client = Path.Combine(dir, "MpTvClient.db3");
