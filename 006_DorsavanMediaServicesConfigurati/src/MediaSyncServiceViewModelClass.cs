@@ -618,8 +618,8 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
                 try
                 {
-                    // Both the counter update and the file copies run inside one dispatcher call,
-                    // so this work actually happens on the UI thread while the worker waits.
+                    // Both the video write and the file copies run inside one dispatcher call, so
+                    // this work actually happens on the UI thread while the worker waits.
                     _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                     {
                         //Write the extracted video rows to the new video database
