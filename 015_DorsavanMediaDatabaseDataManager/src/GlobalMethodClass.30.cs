@@ -347,6 +347,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                 isSuccess = false;
                 throw new Exception("ExtractVideo: error " + ex.Message + " " + ex.InnerException);
             }
+            finally
+            {
+                PropVideoDatabaseV5 = DisconnectVideo();
+                StorageHelper.IsBatchProcess = false;
+            }
         }
 
         /// <summary>
@@ -596,7 +601,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // The result of each image removal is overwritten by the next call, so the
                     // value returned reflects only RemoveMovie.
                     isSuccess = RemoveImage(movieInfoItem.IMDBID, "FanartTV", "FanartTVMovie");
-                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScaped");
+                    isSuccess = RemoveImage(movieInfoItem.idMovie.ToString(), "Movie", "MovieScraped");
                 }
 
                 isSuccess = RemoveMovie(pMovieID);

@@ -54,6 +54,11 @@ namespace Backend.Tests.DataManager
             Gm.GetLibraryRecordings(tv, true);
             Gm.GetLibraryRecordings(films, false);
             Gm.GetLibraryRecordings(new SortedDictionary<string, string> { { "a.ts", @"D:\Rec2" } }, true);
+            // A name stored twice for the type is left as it is.
+            Exec(db, "INSERT INTO libraryRecording (idRecordingType, fileName, filePath) VALUES (1, @p0, @p1), (1, @p0, @p1)", "c.ts", "old");
+            Gm.GetLibraryRecordings(new SortedDictionary<string, string> { { "c.ts", "new" } }, true);
+            Assert.Equal(new[] { "old", "old" }, Column(db, "SELECT filePath FROM libraryRecording WHERE fileName = @p0", "c.ts"));
+            Exec(db, "DELETE FROM libraryRecording WHERE fileName = @p0", "c.ts");
 
             Assert.Equal(new[] { "a.ts", "b.ts" }, Gm.GetLibraryPrograms(true).Select(r => r.fileName));
             Assert.Equal(@"D:\Rec2", Gm.GetLibraryPrograms("A.T", true).Single().filePath);
@@ -71,10 +76,13 @@ namespace Backend.Tests.DataManager
 
             Assert.True(Gm.ResetLibraryData(true));
             Assert.Equal(1L, Scalar(db, "SELECT SUM(isSynchronized) FROM libraryRecording"));
-            Assert.True(Gm.PurgeLibraryData(true));
             Assert.True(Gm.PurgeLibraryData(false));
+            Assert.True(Gm.PurgeLibraryData(true));
             Assert.Equal("f.mkv", Scalar(db, "SELECT fileName FROM libraryRecording"));
             Assert.Equal(2L, Count(db, "libraryCategory"));
+            Gm.ResetLibraryData(false);
+            Gm.PurgeLibraryData(false);
+            Assert.Equal(0L, Count(db, "libraryRecording") + Count(db, "libraryCategory"));
         }
 
         [Fact]
