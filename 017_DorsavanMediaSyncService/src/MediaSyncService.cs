@@ -59,6 +59,10 @@ namespace Dorsavan.MediaSyncService
         private bool _isRunningChanged = false;
         private bool _isRunningMaintain = false;
         private bool _isRunningQueue = false;
+        /// <summary>
+        /// Held while a pass waits for the others to finish and marks itself running.
+        /// </summary>
+        private readonly object _runningGate = new object();
 
         private Thread thStart = null;
 
@@ -97,10 +101,9 @@ namespace Dorsavan.MediaSyncService
             this.CanPauseAndContinue = true;
             this.CanStop = true;
 
-            this.services = ServiceController.GetServices();
-            this.myController = new ServiceController();
-            this.myController.ServiceName = this.ServiceName;
-            this.myController.MachineName = Environment.MachineName;
+            // On the local machine. Mono implements neither GetServices nor setting ServiceName
+            // or MachineName on a controller, and threw here before OnStart could run.
+            this.myController = new ServiceController(this.ServiceName);
         }
 
         /// <summary>
@@ -304,7 +307,7 @@ namespace Dorsavan.MediaSyncService
                                 Thread.Sleep(TimeSpan.FromSeconds(70));
                                 // OnChanged runs on watcher threads, so _isRunningChanged can
                                 // become true between the outer check and this point.
-                                while (_isRunningChanged || _isRunningQueue) { Thread.Sleep(5000); } // Do not start maintaining the databases while a change event or the queue is being processed
+                                lock (_runningGate) { while (_isRunningChanged || _isRunningQueue) { Thread.Sleep(5000); } _isRunningMaintain = true; } // Do not start maintaining the databases while a change event or the queue is being processed
 
                                 // Single & makes all three lock checks run even when an earlier
                                 // one already found a lock. Only the combined result decides
@@ -313,6 +316,7 @@ namespace Dorsavan.MediaSyncService
                                 {
                                     ProcessClearDownDB();
                                 }
+                                _isRunningMaintain = false;
                                 isWaking = false;
                             }
                         }
@@ -345,12 +349,13 @@ namespace Dorsavan.MediaSyncService
                             if (isWakingQueue && IsDivisible(timeCurrent.Minute, _offset, _intervalProcessQueue))
                             {
                                 Thread.Sleep(TimeSpan.FromSeconds(70));
-                                while (_isRunningChanged || _isRunningMaintain) { Thread.Sleep(5000); } // Do not start processing the queue while a change event or maintenance is being processed
+                                lock (_runningGate) { while (_isRunningChanged || _isRunningMaintain) { Thread.Sleep(5000); } _isRunningQueue = true; } // Do not start processing the queue while a change event or maintenance is being processed
 
                                 if (!IsLocked(null, "VideoDatabaseV5.db3") & !IsLocked(null, "PictureDatabase.db3") & !IsLocked(null, "MusicDatabaseV13.db3"))
                                 {
                                     ProcessQueue();
                                 }
+                                _isRunningQueue = false;
                                 isWakingQueue = false;
                             }
                         }
@@ -414,9 +419,9 @@ namespace Dorsavan.MediaSyncService
 
             foreach (ClientFolder clientFolder in clientFolderList)
             {
-                // Normalised so the comparison with FileInfo.DirectoryName, which uses
-                // backslashes, can match.
-                clientFolder.folderName = clientFolder.folderName.Replace("/", "\\");
+                // Normalised to the platform's separator so the comparison with
+                // FileInfo.DirectoryName can match.
+                clientFolder.folderName = clientFolder.folderName.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
                 if ((fileinfoToExclude == null) || (clientFolder.folderName != fileinfoToExclude.DirectoryName))
                 {
                     CopyFile(fileinfoToFile, clientFolder.folderName + "\\" + fileinfoToFile.Name);
@@ -691,9 +696,9 @@ namespace Dorsavan.MediaSyncService
             {
                 foreach (ClientFolder clientFolder in clientFolderList)
                 {
-                    // Stored folder names are rewritten in place with backslashes so they compare
-                    // against DirectoryInfo.FullName.
-                    clientFolder.folderName = clientFolder.folderName.Replace("/", "\\");
+                    // Stored folder names are rewritten in place with the platform's separator so
+                    // they compare against DirectoryInfo.FullName.
+                    clientFolder.folderName = clientFolder.folderName.Replace(Path.AltDirectorySeparatorChar, Path.DirectorySeparatorChar);
 
                     if ((pFolder == null) || (clientFolder.folderName != directoryInfo.FullName))
                     {
@@ -727,12 +732,12 @@ namespace Dorsavan.MediaSyncService
             FileInfo fileinfoQueue;
             FileInfo fileinfoLock;
 
+            // Watcher callbacks can arrive on several thread-pool threads at once. Each one waits
+            // here until no change, maintenance or queue pass is running, and marks its own.
+            lock (_runningGate) { while (_isRunningChanged | _isRunningMaintain | _isRunningQueue) { Thread.Sleep(5000); } _isRunningChanged = true; } // Do not start change event while system is being maintained
+
             clientDatabase = null;
             clientFolder = null;
-
-            // Watcher callbacks can arrive on several thread-pool threads at once. Each one waits
-            // here until no change, maintenance or queue pass is running.
-            while (_isRunningChanged | _isRunningMaintain | _isRunningQueue) { Thread.Sleep(5000); } // Do not start change event while system is being maintained
 
             DirectoryInfo directoryInfo = new DirectoryInfo(sFolderSync);
             FileInfo[] FilesDatabaseSync = directoryInfo.GetFiles();
@@ -740,8 +745,8 @@ namespace Dorsavan.MediaSyncService
             try
             {
                 // Exact, case-sensitive string match against the folder name as stored. IsLocked
-                // and DistributeVideo rewrite stored names with backslashes, so stored names take
-                // that form after their first call.
+                // and DistributeVideo rewrite stored names with the platform's separator, the form
+                // DirectoryName takes.
                 clientFolder = clientFolderList.Find(d => d.folderName == fileinfo.DirectoryName);
                 clientDatabase = clientDatabaseList.Find(d => d.databaseName == fileinfo.Name);
 
@@ -749,7 +754,6 @@ namespace Dorsavan.MediaSyncService
                 // from an unlisted folder, fall through to return. The finally block still runs.
                 if (clientFolder != null & clientDatabase != null)
                 {
-                    _isRunningChanged = true;
                     // Watchers are switched off while this handler writes into the client folders,
                     // so its own writes raise no further Changed events.
                     RaiseEvents(false);
@@ -936,13 +940,13 @@ namespace Dorsavan.MediaSyncService
                         switch (clientDatabase.databaseName)
                         {
                             case "MusicDatabaseV13.db3":
-                                if (GetAndExtract(false, databaseNameList, databaseFolderList))
+                                if (GetAndExtract(true, databaseNameList, databaseFolderList))
                                 {
                                     Set(fileinfo.DirectoryName, databaseFolderList);
                                 }
                                 break;
                             case "PictureDatabase.db3":
-                                if (GetAndExtract(false, databaseNameList, databaseFolderList))
+                                if (GetAndExtract(true, databaseNameList, databaseFolderList))
                                 {
                                     Set(fileinfo.DirectoryName, databaseFolderList);
                                 }
@@ -950,7 +954,7 @@ namespace Dorsavan.MediaSyncService
                             case "FanartHandler.db3":
                             case "FolderDatabase3.db3":
                             case "VideoDatabaseV5.db3":
-                                if (GetAndExtract(false, databaseNameList, databaseFolderList))
+                                if (GetAndExtract(true, databaseNameList, databaseFolderList))
                                 {
                                     Set(fileinfo.DirectoryName, databaseFolderList);
                                 }
@@ -1017,10 +1021,9 @@ namespace Dorsavan.MediaSyncService
         private void ProcessClearDownDB()
         {
             bool hasChanged = false;
-            // Slots 0 to 4 are fixed per database name, so both arrays need at least five
-            // elements.
-            DateTime[] lastWriteTimeFrom = new DateTime[clientDatabaseList.Count];
-            DateTime[] lastWriteTimeTo = new DateTime[clientDatabaseList.Count];
+            // Slots 0 to 4 are fixed per database name, whatever the number of client databases.
+            DateTime[] lastWriteTimeFrom = new DateTime[5];
+            DateTime[] lastWriteTimeTo = new DateTime[5];
             FileInfo fileinfoTo;
             FileInfo fileinfoFrom;
             List<string> clearDownMusic = null;
