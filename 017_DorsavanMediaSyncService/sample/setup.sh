@@ -11,7 +11,8 @@
 # Needs sqlite3. The schemas are those shipped in 015_DorsavanMediaDatabaseDataManager/Schema.
 set -euo pipefail
 bin=$(realpath "$1"); root=${2:-/srv/mediasync}
-schema=${SCHEMA:-$(realpath "$(dirname "$0")/../../015_DorsavanMediaDatabaseDataManager/Schema")}
+schema=$(realpath "$(dirname "$0")/../../015_DorsavanMediaDatabaseDataManager/Schema")
+[ ! -e "$root/MpTvClient.db3" ] || { echo "$root is set up already" >&2; exit 1; }
 mkdir -p "$root"/{clientA,clientB,sync,queue,media/films,media/pictures,media/music}
 root=$(realpath "$root")
 
