@@ -93,8 +93,9 @@ namespace Backend.Tests.Service
         }
 
         /// <summary>
-        /// What the worker loop runs at a maintenance slot (after asking the wake-up stand-in for
-        /// a wake-up), on a setup with fewer than five client databases.
+        /// What the worker loop runs for maintenance: its slot test, the wake-up request (to the
+        /// stand-in), and ProcessClearDownDB at the slot, here on fewer than five client
+        /// databases. The loop's 70-second waits around them are left to the README's run.
         /// </summary>
         [Fact]
         public void Maintenance_clears_down_the_first_client_folder_and_sends_what_changed()
@@ -104,6 +105,11 @@ namespace Backend.Tests.Service
                 Assert.True(rig.Service.Verify());
                 Assert.True((bool)rig.Service.Call("IsDivisible", 10, 5, 15));
                 Assert.False((bool)rig.Service.Call("IsDivisible", 11, 5, 15));
+                Dorsavan.WakeUp.WakeUpClass.LogFile = Path.Combine(rig.Root, "WakeUpTimes.txt");
+                var wake = new System.DateTime(2026, 1, 2, 12, 59, 0);
+                new Dorsavan.WakeUp.WakeUpClass().SetWakeUpTime(wake);
+                Assert.Equal("2026-01-02 12:59:00", File.ReadAllText(Dorsavan.WakeUp.WakeUpClass.LogFile).Trim());
+                Assert.Equal(wake, Dorsavan.WakeUp.WakeUpClass.Requested.Last());
                 rig.AddMovie(rig.A, 1);
                 rig.AddMovie(rig.A, 2, fileExists: false);
                 Thread.Sleep(1100); // so the clear-down's write moves the last-write time
