@@ -732,15 +732,15 @@ namespace Dorsavan.MediaSyncService
             FileInfo fileinfoQueue;
             FileInfo fileinfoLock;
 
+            DirectoryInfo directoryInfo = new DirectoryInfo(sFolderSync);
+            FileInfo[] FilesDatabaseSync = directoryInfo.GetFiles();
+
             // Watcher callbacks can arrive on several thread-pool threads at once. Each one waits
             // here until no change, maintenance or queue pass is running, and marks its own.
             lock (_runningGate) { while (_isRunningChanged | _isRunningMaintain | _isRunningQueue) { Thread.Sleep(5000); } _isRunningChanged = true; } // Do not start change event while system is being maintained
 
             clientDatabase = null;
             clientFolder = null;
-
-            DirectoryInfo directoryInfo = new DirectoryInfo(sFolderSync);
-            FileInfo[] FilesDatabaseSync = directoryInfo.GetFiles();
 
             try
             {
