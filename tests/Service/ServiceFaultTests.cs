@@ -42,7 +42,10 @@ namespace Backend.Tests.Service
             }
         }
 
-        /// <summary>One write raises several Changed events on several threads: their passes must not overlap.</summary>
+        /// <summary>
+        /// One write raises several Changed events on several threads: their passes must not
+        /// overlap, nor may a waiting one clear the fields the running one uses.
+        /// </summary>
         [Fact]
         public void Change_passes_on_several_watcher_threads_run_one_after_another()
         {
@@ -53,9 +56,14 @@ namespace Backend.Tests.Service
                 foreach (string db in new[] { "FanartHandler", "FolderDatabase3", "VideoDatabaseV5" }) File.Copy(Db(rig.A, db), Db(rig.Sync, db));
                 Assert.True(rig.Service.Verify());
 
-                var threads = Enumerable.Range(0, 2).Select(_ => new Thread(() => rig.Service.Changed(rig.B, "VideoDatabaseV5.db3"))).ToList();
-                threads.ForEach(t => t.Start());
-                threads.ForEach(t => t.Join());
+                // The second event arrives while the first pass runs, as when one write raises several.
+                var first = new Thread(() => rig.Service.Changed(rig.B, "VideoDatabaseV5.db3"));
+                first.Start();
+                for (var until = DateTime.Now.AddSeconds(10); !(bool)rig.Service.Get("_isRunningChanged") && DateTime.Now < until; ) Thread.Sleep(5);
+                var second = new Thread(() => rig.Service.Changed(rig.B, "VideoDatabaseV5.db3"));
+                second.Start();
+                first.Join();
+                second.Join();
 
                 var requests = rig.Log().Where(e => e.Item2.Contains("received a request")).Select(e => e.Item1).ToList();
                 Assert.Equal(2, requests.Count);
