@@ -55,7 +55,7 @@ namespace Backend.Tests.Service
 
                 // First change of the video group: clientA's files seed the sync folder and go to clientB.
                 Exec(Db(rig.A, Video), "UPDATE movie SET watched = 1 WHERE idMovie = 1");
-                Assert.True(Settled(rig, () => Movies(rig.B).SequenceEqual(new long[] { 1 })));
+                Assert.True(rig.Quiet(() => Movies(rig.B).SequenceEqual(new long[] { 1 })));
                 Assert.Equal(new long[] { 1 }, Movies(rig.Sync));
                 Assert.Contains("received a request from\n" + rig.A + "\nDatabase: " + Video + ".db3", rig.LogText);
 
@@ -64,7 +64,7 @@ namespace Backend.Tests.Service
                 // the sync copy, the sync copy back into clientB, and clientB goes to clientA.
                 rig.AddMovie(rig.Sync, 9);
                 rig.AddMovie(rig.B, 10);
-                Assert.True(Settled(rig, () => Movies(rig.A).SequenceEqual(new long[] { 1, 9, 10 })), "clientA: " + string.Join(",", Movies(rig.A)));
+                Assert.True(rig.Quiet(() => Movies(rig.A).SequenceEqual(new long[] { 1, 9, 10 })), "clientA: " + string.Join(",", Movies(rig.A)));
                 Assert.Equal(new long[] { 1, 9, 10 }, Movies(rig.B));
                 Assert.Equal(new long[] { 1, 9, 10 }, Movies(rig.Sync));
                 Assert.Equal(1L, Rows(Db(rig.A, Video), "SELECT watched FROM movie WHERE idMovie = 1").Single());
@@ -166,15 +166,5 @@ namespace Backend.Tests.Service
                 Assert.Empty(rig.Log());
             }
         }
-
-        /// <summary>
-        /// Waits for the condition with no pass running for 6 seconds: one write raises several
-        /// Changed events, and a waiting pass looks again only every 5 seconds.
-        /// </summary>
-        private static bool Settled(ServiceRig rig, System.Func<bool> condition) =>
-            WaitFor(() => condition() && Idle(rig) && WaitFor(() => !Idle(rig), 6) == false && condition(), 120);
-
-        internal static bool Idle(ServiceRig rig) =>
-            !(bool)rig.Service.Get("_isRunningChanged") && !(bool)rig.Service.Get("_isRunningMaintain") && !(bool)rig.Service.Get("_isRunningQueue");
     }
 }

@@ -123,6 +123,13 @@ namespace Backend.Tests.Service
             return condition();
         }
 
+        /// <summary>
+        /// Waits for the condition with no pass running for 6 seconds: one write raises several
+        /// Changed events, and a waiting pass looks again only every 5 seconds.
+        /// </summary>
+        public bool Quiet(Func<bool> condition) =>
+            WaitFor(() => condition() && !Service.Busy && !WaitFor(() => Service.Busy, 6) && condition(), 120);
+
         public static void Create(string file, string schema) =>
             Exec(file, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", schema + ".sql")));
 
@@ -157,7 +164,21 @@ namespace Backend.Tests.Service
 
         public void Dispose()
         {
-            try { Service.Stop(); WaitFor(() => !Service.WorkerAlive, 10); } catch (Exception) { }
+            try
+            {
+                // A change event still waiting for its turn would log into the next rig's event
+                // log (the log folder is process-wide), so the watchers are stopped and the passes
+                // waited for.
+                bool watching = Service.Watched?.Length > 0;
+                Service.Stop();
+                WaitFor(() => !Service.WorkerAlive, 10);
+                if (watching)
+                {
+                    Service.Call("RaiseEvents", false);
+                    Quiet(() => true);
+                }
+            }
+            catch (Exception) { }
             // The domain is not unloaded: under Mono, EF6 then crashes building its model in the next one.
             SQLiteConnection.ClearAllPools();
             try { Directory.Delete(Root, true); } catch (Exception) { }
@@ -182,6 +203,9 @@ namespace Backend.Tests.Service
         public void Stop() => Call("OnStop");
 
         public bool WorkerAlive => Get("thStart") is Thread t && t.IsAlive;
+
+        /// <summary>A change, maintenance or queue pass is running.</summary>
+        public bool Busy => (bool)Get("_isRunningChanged") || (bool)Get("_isRunningMaintain") || (bool)Get("_isRunningQueue");
 
         /// <summary>The folders the watchers watch, for those raising events.</summary>
         public string[] Watched => (Get("fileWatcherList") as List<FileSystemWatcher>)?.Where(w => w.EnableRaisingEvents).Select(w => w.Path).ToArray();
