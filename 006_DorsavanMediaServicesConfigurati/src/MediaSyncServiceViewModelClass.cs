@@ -534,35 +534,28 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     _mediaSyncServiceClass.StatusText = "Populating databases...";
                 }));
 
-                try
+                //Populate client video databases
+                clientVideoDatabaseList = globalMethodDM.GetClientFolders();
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    //Populate client video databases
-                    clientVideoDatabaseList = globalMethodDM.GetClientFolders();
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        PresentClientVideoDatabases(clientVideoDatabaseList);
-                    }));
-                }
-                finally
-                {
-                    // Reset even when the client database cannot be read; the error is shown when
-                    // the worker completes.
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        IsInputsEnabled = true;
-                    }));
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        Mouse.OverrideCursor = null;
-                    }));
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        //Feedback
-                        _mediaSyncServiceClass.StatusText = "";
-                    }));
+                    PresentClientVideoDatabases(clientVideoDatabaseList);
+                }));
 
-                    StorageHelper.PropProcessRunning = false;
-                }
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    IsInputsEnabled = true;
+                }));
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    Mouse.OverrideCursor = null;
+                }));
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    //Feedback
+                    _mediaSyncServiceClass.StatusText = "";
+                }));
+
+                StorageHelper.PropProcessRunning = false;
             };
             // The worker is disposed and the field cleared after it finishes. A second worker
             // started before this point would overwrite the field.
@@ -570,11 +563,6 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             {
                 backGroundWorker.Dispose();
                 backGroundWorker = null;
-
-                if (args.Error != null)
-                {
-                    System.Windows.MessageBox.Show("The client database could not be read:\n\n" + args.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
-                }
 
                 //Set focus
                 SetFocus(_mediaSyncServiceClass);
@@ -616,44 +604,38 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     _mediaSyncServiceClass.StatusText = "Creating video database...";
                 }));
 
-                try
+                // Both the video write and the file copies run inside one dispatcher call, so
+                // this work actually happens on the UI thread while the worker waits.
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    // Both the video write and the file copies run inside one dispatcher call, so
-                    // this work actually happens on the UI thread while the worker waits.
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        //Write the extracted video rows to the new video database
-                        globalMethodDM.SetVideo();
+                    //Write the extracted video rows to the new video database
+                    globalMethodDM.SetVideo();
 
-                        //Distribute to the client folders, except the folder holding the new file
-                        DistributeVideo(pFileInfo.FullName, pFileInfo.FullName);
-                    }));
-                }
-                finally
+                    //Distribute to the client folders, except the folder holding the new file
+                    DistributeVideo(pFileInfo.FullName, pFileInfo.FullName);
+                }));
+
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
                 {
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        IsInputsEnabled = true;
-                    }));
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        Mouse.OverrideCursor = null;
-                    }));
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        //Feedback
-                        _mediaSyncServiceClass.StatusText = "";
-                    }));
-                    // Unlike the other workers, this one clears the busy flag through the
-                    // dispatcher.
-                    _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
-                    {
-                        StorageHelper.PropProcessRunning = false;
-                    }));
-                }
+                    IsInputsEnabled = true;
+                }));
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    Mouse.OverrideCursor = null;
+                }));
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    //Feedback
+                    _mediaSyncServiceClass.StatusText = "";
+                }));
+                // Unlike the other workers, this one clears the busy flag through the dispatcher.
+                _currentDispatcher.Invoke(DispatcherPriority.Normal, new Action(() =>
+                {
+                    StorageHelper.PropProcessRunning = false;
+                }));
             };
-            // The success message is shown when the worker finishes without an error, whatever
-            // the individual file copies returned.
+            // The success message is shown whenever the worker finishes, whatever the individual
+            // file copies returned.
             backGroundWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler((s, args) =>
             {
                 backGroundWorker.Dispose();
@@ -663,14 +645,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 SetFocus(_mediaSyncServiceClass);
 
                 //Feedback
-                if (args.Error != null)
-                {
-                    System.Windows.MessageBox.Show("A new Video database has not been set up:\n\n" + args.Error.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                }
-                else
-                {
-                    System.Windows.MessageBox.Show("A new Video database has been setup successfully.\n\nYou may now start the Media Sync Service.", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
-                }
+                System.Windows.MessageBox.Show("A new Video database has been setup successfully.\n\nYou may now start the Media Sync Service.", "Information", MessageBoxButton.OK, MessageBoxImage.Information);
             });
             backGroundWorker.RunWorkerAsync();
         }
