@@ -43,6 +43,16 @@ namespace Backend.Tests.Core
         }
 
         [Fact]
+        public void FileDirectoryCopy_WithPurgeReplacesAFileTheDestinationHolds()
+        {
+            Put("src/b.txt", "new"); Put("dst/b.txt", "old");
+
+            g.FileDirectoryCopy(P("src"), P("dst"), "", "", true, false, false);
+
+            Assert.Equal("new", File.ReadAllText(P("dst/b.txt")));
+        }
+
+        [Fact]
         public void FileDirectoryCopy_MissingSourceThrows()
         {
             Assert.Throws<ArgumentException>(() => g.FileDirectoryCopy(P("none"), P("dst"), "", false, true));

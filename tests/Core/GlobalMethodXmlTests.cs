@@ -70,6 +70,28 @@ namespace Backend.Tests.Core
         }
 
         [Fact]
+        public void XmlFileUpdate_AnItemWithASpaceInItsNameIsReadBackByThatName()
+        {
+            string path = Profile();
+
+            g.XmlFileUpdate(path, "Last Login", "Last User", "sa");
+
+            Assert.Equal("sa", g.XmlRetrieveProfileItemValue(path, "Last Login", "Last User"));
+        }
+
+        [Fact]
+        public void XmlFileUpdateArray_ReplacesTheValuesOfACategoryTheFileHolds()
+        {
+            string path = Profile();
+
+            g.XmlFileUpdateArray(path, "Login", new ArrayList { "a", "b" });
+
+            Assert.Equal(new ArrayList { "a", "b" }, g.XmlRetrieveProfileCategory(path, "Login"));
+            Assert.Equal("b", g.XmlRetrieveProfileItemValue(path, "Login", "Login2"));
+            Assert.Equal("bak", g.XmlRetrieveProfileItemValue(path, "Backup", "server"));
+        }
+
+        [Fact]
         public void XmlDeleteProfileItem_RemovesTheItemOfThatCategoryOnly()
         {
             string path = Profile();
@@ -89,6 +111,8 @@ namespace Backend.Tests.Core
 
             Assert.Equal(3, g.XmlQueryRowCount(path));
             Assert.Equal(new ArrayList { "Id", "3", "Name", "New York" }, g.XmlDataRowProcess(path, 3));
+            Assert.Equal(3, g.XmlQueryRowNumber(path, "Id", 3));
+            Assert.Equal(3, g.XmlQueryRowId(path, "Id", 3));
             Assert.Equal(2, g.XmlQueryRowNumber(path, "id", 2));
             Assert.Equal(1, g.XmlQueryRowId(path, "Id", 1));
 

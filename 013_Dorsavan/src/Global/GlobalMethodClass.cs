@@ -978,7 +978,8 @@ namespace Dorsavan.Global
                         {
                             if (IsPurgeDirectory)
                             {
-                                DirectoryDelete(spPropFilenameFullPath, true);
+                                File.SetAttributes(spPropFilenameFullPath, FileAttributes.Normal);
+                                File.Delete(spPropFilenameFullPath);
                             }
                             else
                             {
@@ -4913,8 +4914,11 @@ namespace Dorsavan.Global
 
                                     if (reader.Name.ToUpper() == spPropCategory.ToUpper()) bpCategory = true;
 
-                                    spPropLine = spPropSpace + "<" + reader.Name + ">";
-                                    swOutput.WriteLine(spPropLine);
+                                    if (!bpCategory)
+                                    {
+                                        spPropLine = spPropSpace + "<" + reader.Name + ">";
+                                        swOutput.WriteLine(spPropLine);
+                                    }
                                     break;
                                 case 3:
                                     spPropSpace = "\t\t";
@@ -4965,8 +4969,12 @@ namespace Dorsavan.Global
                                     break;
                                 case 2:
                                     spPropSpace = "\t";
-                                    spPropLine = spPropSpace + "</" + reader.Name + ">";
-                                    swOutput.WriteLine(spPropLine);
+                                    if (!bpCategory)
+                                    {
+                                        spPropLine = spPropSpace + "</" + reader.Name + ">";
+                                        swOutput.WriteLine(spPropLine);
+                                    }
+                                    bpCategory = false;
                                     break;
                                 case 3:
                                     if (!bpCategory)
@@ -5072,7 +5080,7 @@ namespace Dorsavan.Global
                         case System.Xml.XmlNodeType.Text:
                             if (bpIdColumn && npRow == npRowNumber)
                             {
-                                npId = Convert.ToInt32(reader.Value);
+                                npId = Convert.ToInt32(StringEncode(reader.Value, Constant.PropEncodingTypeDecode));
                             }
                             break;
                         case System.Xml.XmlNodeType.EndElement:
@@ -5123,7 +5131,7 @@ namespace Dorsavan.Global
                             if (npLevel == 3 && reader.Name.ToUpper() == spIdColumn.ToUpper()) bpIdColumn = true;
                             break;
                         case System.Xml.XmlNodeType.Text:
-                            if (bpIdColumn && reader.Value == npRowId.ToString())
+                            if (bpIdColumn && StringEncode(reader.Value, Constant.PropEncodingTypeDecode) == npRowId.ToString())
                             {
                                 npRowQuery = npRow;
                             }
@@ -5282,6 +5290,8 @@ namespace Dorsavan.Global
         {
             bool bpCategory = false;
             bool bpItem = false;
+            String spPropCategory = StringEncode(spCategory, Constant.PropEncodingTypeEncode);
+            String spPropItem = StringEncode(spItem, Constant.PropEncodingTypeEncode);
             String spPropValue = "";
 
             FileStream fsInput = new FileStream(spFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
@@ -5295,7 +5305,7 @@ namespace Dorsavan.Global
 
                     XmlNodeType nType = reader.NodeType;
 
-                    if (nType == XmlNodeType.Element && reader.Name.ToUpper() == spCategory.ToUpper()) bpCategory = true;
+                    if (nType == XmlNodeType.Element && reader.Name.ToUpper() == spPropCategory.ToUpper()) bpCategory = true;
 
                     if (bpCategory)
                     {
@@ -5304,8 +5314,8 @@ namespace Dorsavan.Global
                             if (reader.EOF | bpItem) break;
 
                             nType = reader.NodeType;
-                            if (nType == XmlNodeType.EndElement && reader.Name.ToUpper() == spCategory.ToUpper()) { bpCategory = false; break; }
-                            if (nType == XmlNodeType.Element && reader.Name.ToUpper() == spItem.ToUpper()) bpItem = true;
+                            if (nType == XmlNodeType.EndElement && reader.Name.ToUpper() == spPropCategory.ToUpper()) { bpCategory = false; break; }
+                            if (nType == XmlNodeType.Element && reader.Name.ToUpper() == spPropItem.ToUpper()) bpItem = true;
 
                             if (bpItem)
                             {
