@@ -224,9 +224,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                 }
 
-                // The purges run after the removal loop so they pick up rows left without a parent
-                // by the removals above. Changing this order would leave those rows until the next
-                // run.
+                // The purges run after the removal loop, and the video removals are saved first, as
+                // the purges query the store for the rows left without a parent by them.
+                SaveChangesVideo();
                 PurgeOrphanedVideoData();
                 PurgeOrphanedFolderData();
                 moviecollectionList = GetMovieCollections();
@@ -235,9 +235,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 PurgeOrphanedFanartData(moviecollectionList);
                 ClearDownFanartDB();
 
-                // Nothing is written until every purge has finished. The stores are saved one
-                // after another rather than in one transaction, so a failure between these calls
-                // can leave the video store saved while the folder or fanart store is not.
+                // The stores are saved one after another rather than in one transaction, so a
+                // failure between these calls can leave the video store saved while the folder or
+                // fanart store is not.
                 SaveChangesVideo();
                 SaveChangesFolder();
                 SaveChangesFanart();

@@ -13,7 +13,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// <summary>
         /// Removes records whose parent row no longer exists. It only removes rows and never edits
         /// them. With no batch run it opens its own context and saves at the end. In a batch run it
-        /// works on the shared context and leaves saving to the caller.
+        /// works on the shared context, saves the movie and file removals before the steps that
+        /// query the store for their orphans, and leaves the last save to the caller.
         /// </summary>
         public bool PurgeOrphanedVideoData()
         {
@@ -154,6 +155,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         videoDatabaseV5.movies.Remove(movie);
                     }
+                    videoDatabaseV5.SaveChanges();
                     //next we must traverse the media infos for video references no longer present in the video data table
 
                     IQueryable<movieinfo> mediaFilesWithoutVideoData = videoDatabaseV5.movieinfos.Where(p => !videoDatabaseV5.movies.Any(s => s.idMovie == p.idMovie));
@@ -189,6 +191,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         videoDatabaseV5.files.Remove(media1);
                     }
+                    videoDatabaseV5.SaveChanges();
                     IQueryable<filesmediainfo> filesWithoutMediaInfo = videoDatabaseV5.filesmediainfos.Where(p => !videoDatabaseV5.files.Any(s => s.idFile == p.idFile));
                     FilesWithoutMediaInfo = filesWithoutMediaInfo.ToList();
                     foreach (filesmediainfo filesmediainfo in FilesWithoutMediaInfo)
@@ -224,7 +227,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 Result = false;
                 // The rethrown exception carries the method name, the message and the inner
-                // exception text in its message. The marked removals are not saved.
+                // exception text in its message. The removals marked since the last save are not saved.
                 throw new Exception("PurgeOrphanedVideoData: error " + ex.Message + " " + ex.InnerException);
             }
             finally

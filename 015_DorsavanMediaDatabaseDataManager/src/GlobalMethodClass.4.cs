@@ -651,7 +651,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 PropFanartHandler = this.ConnectFanart();
                 StorageHelper.IsBatchProcess = true;
-                lResult = SetImages(imageListExtracted);
+                lResult = SetImages(imageListExtracted) && SaveChangesFanart();
                 if (lResult)
                 {
                     lResult = SetMovieCollections(movieCollectionListExtracted);

@@ -23,7 +23,7 @@ namespace Backend.Tests.DataManager
             Exec(video, "INSERT INTO path (idPath, strPath) VALUES (1, @p0), (2, @p1)", films, gone);
             Exec(video, "INSERT INTO files (idFile, idPath, idMovie, strFilename) VALUES (1, 1, 1, @p0), (2, 1, 2, @p1), (3, 2, 3, @p2)", "a.mkv", "b.mkv", "c.mkv");
             Exec(video, "INSERT INTO movie (idMovie, idPath) VALUES (1, 1), (2, 1), (3, 2)");
-            Exec(video, "INSERT INTO movieinfo (idMovie, strTitle, IMDBID) VALUES (1, @p0, @p1), (2, @p2, @p3)", "A", "tt1", "B", "tt2");
+            Exec(video, "INSERT INTO movieinfo (idMovie, strTitle, IMDBID) VALUES (1, @p0, @p1), (2, @p2, @p3), (3, @p4, @p5)", "A", "tt1", "B", "tt2", "C", "tt3");
             Exec(video, "INSERT INTO resume (idResume, idFile, stoptime) VALUES (1, 1, 5), (2, 2, 5), (3, 3, 5)");
             Exec(video, "INSERT INTO genrelinkmovie (idGenre, idMovie) VALUES (1, 1), (1, 2), (1, 3)");
             Exec(folder, "INSERT INTO tblPath (idPath, strPath) VALUES (1, @p0), (2, @p1)", films, gone.ToUpper());
@@ -38,10 +38,11 @@ namespace Backend.Tests.DataManager
             Assert.True(Gm.ClearDownVideoDB());
 
             Assert.Equal(1L, Count(video, "files"));
-            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM movie"));
-            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM movieinfo"));
-            Assert.Equal(1L, Scalar(video, "SELECT idFile FROM resume"));
-            Assert.Equal(1L, Scalar(video, "SELECT idMovie FROM genrelinkmovie"));
+            // One run also removes what the orphan purges find under the missing folder.
+            Assert.Equal(new[] { "1" }, Column(video, "SELECT idMovie FROM movie"));
+            Assert.Equal(new[] { "1" }, Column(video, "SELECT idMovie FROM movieinfo"));
+            Assert.Equal(new[] { "1" }, Column(video, "SELECT idFile FROM resume"));
+            Assert.Equal(new[] { "1" }, Column(video, "SELECT idMovie FROM genrelinkmovie"));
             Assert.Equal(films, Scalar(video, "SELECT strPath FROM path"));
             Assert.Equal("unknown", Scalar(video, "SELECT cdlabel FROM path"));
             Assert.Equal(1L, Scalar(folder, "SELECT idPath FROM tblPath"));

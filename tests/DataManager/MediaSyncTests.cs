@@ -107,6 +107,17 @@ namespace Backend.Tests.DataManager
             Exec(db, "INSERT INTO VideoThumbBList (idVideoThumbBList, strPath) VALUES (@p0, @p1)", key, text);
         }
 
+        [Fact]
+        public void Fanart_sync_writes_a_new_image_when_no_other_fanart_row_is_new()
+        {
+            string source = Create("FanartHandler", "source"), target = Create("FanartHandler", "target");
+            Exec(source, "INSERT INTO Image (Id, Provider, Key1, FullPath) VALUES (@p0, @p1, @p2, @p3)", "i1", "Local", "k1", "/f/1.jpg");
+
+            Sync(f => StorageHelper.FanartHandler = f, source, target, Gm.GetFanartMaxID, Gm.GetFanart, Gm.ExtractFanart, Gm.SetFanart);
+
+            Assert.Equal("i1", Scalar(target, "SELECT Id FROM Image"));
+        }
+
         private static readonly string[] VideoTables =
         {
             "path", "movie", "movieinfo", "files", "duration", "bookmark", "resume", "filesmediainfo", "genre", "genrelinkmovie",
