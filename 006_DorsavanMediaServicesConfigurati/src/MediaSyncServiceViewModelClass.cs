@@ -685,8 +685,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region "Add"
 
         /// <summary>
-        /// Adds the folder of the entered video database to the client folders, and its file name
-        /// to the client databases (as primary, so the service merges it). This happens only if the
+        /// Adds the folder of the entered video database to the client folders, and its file name,
+        /// FanartHandler.db3 and FolderDatabase3.db3 (the service syncs and clears down the three as
+        /// one group) to the client databases (as primary, so the service merges them). This happens only if the
         /// file exists and the client database does not already hold the folder.
         /// </summary>
         private void Add()
@@ -700,9 +701,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
                 if (ClientVideoDatabase == null)
                 {
-                    //Setup the client folder and the database name the service syncs there
+                    //Setup the client folder and the database names of the video group the service syncs there
                     ClientVideoDatabase = globalMethodDM.SetClientFolder(videoDatabaseInfo.DirectoryName);
                     globalMethodDM.SetClientDatabase(videoDatabaseInfo.Name, 1);
+                    globalMethodDM.SetClientDatabase("FanartHandler.db3", 1);
+                    globalMethodDM.SetClientDatabase("FolderDatabase3.db3", 1);
 
                     //Add the client database to client database list
                     clientVideoDatabaseList.Add(ClientVideoDatabase);

@@ -6,8 +6,8 @@
 # folder, and media/ with the files the databases name. Each change clears down every primary
 # group in the sync folder, so the sync folder needs a copy of each group from the start; only
 # the group whose database changes first may be missing, as the changed file seeds it. Here the
-# sync folder starts with empty music and picture databases and no video group. It writes <root> into the service's
-# <bin folder>/Dorsavan.MediaSyncService.exe.config in place of /srv/mediasync.
+# sync folder starts with empty music and picture databases and no video group. It writes <root> into the appSettings of
+# the service's <bin folder>/Dorsavan.MediaSyncService.exe.config in place of /srv/mediasync.
 # Needs sqlite3. The schemas are those shipped in 015_DorsavanMediaDatabaseDataManager/Schema.
 set -euo pipefail
 bin=$(realpath "$1"); root=${2:-/srv/mediasync}

@@ -143,17 +143,19 @@ namespace Backend.Tests.Config
             Assert.Null(dm.GetClientFolder(video.DirectoryName));
             dm.SetClientFolder(video.DirectoryName);
             dm.SetClientDatabase(video.Name, 1);
+            dm.SetClientDatabase("FanartHandler.db3", 1);
+            dm.SetClientDatabase("FolderDatabase3.db3", 1);
 
-            // What the service's VerifyConfiguration reads.
+            // What the service's VerifyConfiguration reads: the video group, all primary.
             Assert.Equal(new[] { video.DirectoryName }, dm.GetClientFolders().Select(f => f.folderName));
-            var database = dm.GetClientDatabases().Single();
-            Assert.Equal("VideoDatabaseV5.db3", database.databaseName);
-            Assert.Equal(1, database.isPrimary);
+            var databases = dm.GetClientDatabases();
+            Assert.Equal(new[] { "FanartHandler.db3", "FolderDatabase3.db3", "VideoDatabaseV5.db3" }, databases.Select(d => d.databaseName));
+            Assert.All(databases, d => Assert.Equal(1, d.isPrimary));
 
             // Remove takes the folder off; the database name stays for the other folders.
             Assert.True(dm.RemoveClientFolder(video.DirectoryName));
             Assert.Empty(dm.GetClientFolders());
-            Assert.Single(dm.GetClientDatabases());
+            Assert.Equal(3, dm.GetClientDatabases().Count);
         }
     }
 }

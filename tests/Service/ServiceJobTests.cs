@@ -16,6 +16,8 @@ namespace Backend.Tests.Service
         [Fact]
         public void Start_checks_settings_and_registry_then_watches_each_client_folder()
         {
+            // On the shipped configuration file, its connection strings as they are and ClientDatabase
+            // in the rig's folder: the start depends on the appSettings only.
             using (var rig = new ServiceRig())
             {
                 rig.Service.Start();

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.ServiceProcess;
 using System.Threading;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Backend.Tests.Service
@@ -16,9 +17,10 @@ namespace Backend.Tests.Service
 
     /// <summary>
     /// A sample setup in a temp folder and one Media Sync Service over it, hosted as mono-service
-    /// hosts it: in its own AppDomain, whose configuration file holds the settings, and driven
-    /// through OnStart, OnPause, OnContinue and OnStop. Its event log (MONO_EVENTLOG_TYPE) and
-    /// registry (MONO_REGISTRY_PATH, a copy of stubs/registry) are in the temp folder too.
+    /// hosts it: in its own AppDomain, whose configuration file is the shipped one with the
+    /// settings below, and driven through OnStart, OnPause, OnContinue and OnStop. Its event log
+    /// (MONO_EVENTLOG_TYPE) and registry (MONO_REGISTRY_PATH, a copy of stubs/registry) are in the
+    /// temp folder too.
     /// MONO_IOMAP=all comes from Backend.Tests.runsettings.
     /// Layout: MpTvClient.db3, clientA/, clientB/, sync/, queue/, media/ (the files the
     /// databases name), eventlog/, registry/.
@@ -64,14 +66,12 @@ namespace Backend.Tests.Service
                 ["FolderSync"] = Sync, ["FolderQueue"] = Queue,
             };
             foreach (var kv in settings ?? new Dictionary<string, string>()) values[kv.Key] = kv.Value;
+            // The shipped configuration file, with only its appSettings set, as the screen saves it.
             string config = Path.Combine(Root, "service.config");
-            File.WriteAllText(config, "<configuration><appSettings>"
-                + string.Concat(values.Select(kv => $"<add key='{kv.Key}' value='{kv.Value}' />"))
-                + "</appSettings><connectionStrings>"
-                + string.Concat(new[] { "MpTvClient" }.Concat(Primary).Select(n => $"<add name='{n}' connectionString='data source={n}.db3' providerName='System.Data.SQLite' />"))
-                + "</connectionStrings><runtime><assemblyBinding xmlns='urn:schemas-microsoft-com:asm.v1'><dependentAssembly>"
-                + "<assemblyIdentity name='System.Data.SQLite' publicKeyToken='db937bc2d44ff139' culture='neutral' />"
-                + "<bindingRedirect oldVersion='0.0.0.0-1.0.115.5' newVersion='1.0.111.0' /></dependentAssembly></assemblyBinding></runtime></configuration>");
+            var shipped = XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Dorsavan.MediaSyncService.exe.config"));
+            foreach (var kv in values)
+                shipped.Root.Element("appSettings").Elements("add").Single(e => (string)e.Attribute("key") == kv.Key).SetAttributeValue("value", kv.Value);
+            shipped.Save(config);
 
             string registry = Path.Combine(Root, "registry", "LocalMachine", "software", "microsoft", "windows nt", "currentversion");
             Directory.CreateDirectory(registry);
