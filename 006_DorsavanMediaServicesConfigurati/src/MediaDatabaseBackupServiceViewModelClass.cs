@@ -1010,6 +1010,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         if (MediaDatabaseBackupController.Status == ServiceControllerStatus.Running)
                         {
                             MediaDatabaseBackupController.Stop();
+                            MediaDatabaseBackupController.WaitForStatus(ServiceControllerStatus.Stopped);
                             // sStatus records that this save stopped a running service. It is the
                             // only condition for restarting it below, so a service the user had
                             // stopped is not started by saving.
