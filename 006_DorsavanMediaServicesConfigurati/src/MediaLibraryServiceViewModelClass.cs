@@ -609,6 +609,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         private void Save()
         {
+            if (backGroundWorker != null)
+            {
+                return;
+            }
+
             // A fresh buffer is needed here because ValidateForm judges the form only by whether
             // this buffer holds any text.
             Dorsavan.Xaml.Storage.StorageHelper.PropMessage = new StringBuilder();
@@ -683,6 +688,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         if (MediaController.Status == ServiceControllerStatus.Running)
                         {
                             MediaController.Stop();
+                            MediaController.WaitForStatus(ServiceControllerStatus.Stopped);
                             sStatus = "Running";
                         }
                     }
