@@ -970,6 +970,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
          // again and do not fail this validation.
          XStorage.StorageHelper.PropMessage = new StringBuilder();
 
+         if (backGroundWorker != null && backGroundWorker.IsBusy)
+         {
+            return;
+         }
+
          if (ValidateForm() == true)
          {
             SaveSettings();
@@ -1029,6 +1034,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                   if (MediaController.Status == ServiceControllerStatus.Running)
                   {
                      MediaController.Stop();
+                     MediaController.WaitForStatus(ServiceControllerStatus.Stopped);
                      sStatus = "Running";
                   }
                }
