@@ -27,6 +27,9 @@ namespace Backend.Tests.Xaml
 
             items.Sort(n => n, ListSortDirection.Ascending);
             Assert.Equal(new[] { 1, 2, 2, 3, 3 }, items);
+            items = new SortableObservableCollectionClass<int>(new[] { 2, 2, 1, 1 });
+            items.Sort(n => n, ListSortDirection.Ascending);
+            Assert.Equal(new[] { 1, 1, 2, 2 }, items);
         }
     }
 }

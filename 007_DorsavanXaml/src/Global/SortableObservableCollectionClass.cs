@@ -59,11 +59,17 @@ namespace Dorsavan.Xaml.Global
             // target positions can be looked up by index.
             var sortedItemsList = sortedItems.ToList();
 
-            foreach (var item in sortedItemsList)
+            for (int i = 0; i < sortedItemsList.Count; i++)
             {
+                var item = sortedItemsList[i];
                 // Each item's current index is looked up again because earlier moves shift the
                 // items behind them.
-                Move(IndexOf(item), sortedItemsList.IndexOf(item));
+                int current = i;
+                while (!EqualityComparer<T>.Default.Equals(Items[current], item))
+                {
+                    current++;
+                }
+                Move(current, i);
             }
         }
     }
