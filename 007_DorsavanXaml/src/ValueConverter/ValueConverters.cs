@@ -113,6 +113,11 @@ namespace Dorsavan.Xaml.ValueConverter
 
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
+            bool blnBack;
+            if (value != null && bool.TryParse(value.ToString(), out blnBack))
+            {
+                return !blnBack;
+            }
             return value;
         }
     }
@@ -402,10 +407,9 @@ namespace Dorsavan.Xaml.ValueConverter
         {
             string str = null;
 
-            // The unboxing cast requires the incoming value to be a boxed int; a string or null
-            // throws here. For the marker value, str stays null, TryParse fails, and the value is
+            // For null or the boxed marker value, str stays null, TryParse fails, and the value is
             // returned unchanged.
-            if ((int)value != Int32.MinValue)
+            if (value != null && !(value is int && (int)value == Int32.MinValue))
             {
                 str = value.ToString();
             }
@@ -460,7 +464,7 @@ namespace Dorsavan.Xaml.ValueConverter
         {
             string str = null;
 
-            if ((Int16)value != Int16.MinValue)
+            if (value != null && !(value is Int16 && (Int16)value == Int16.MinValue))
             {
                 str = value.ToString();
             }
@@ -496,10 +500,10 @@ namespace Dorsavan.Xaml.ValueConverter
             DateTime result;
             System.Globalization.DateTimeStyles styles = System.Globalization.DateTimeStyles.None;
 
-            // ConvertBack returns a DateTime, not a minute count.
+            // The parsed time of day is returned as a minute count.
             if (DateTime.TryParse(s, culture, styles, out result))
             {
-                return result;
+                return (int)result.TimeOfDay.TotalMinutes;
             }
 
             return value;
@@ -544,12 +548,12 @@ namespace Dorsavan.Xaml.ValueConverter
 
         public object ConvertBack(object value, System.Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The unboxing cast needs a boxed decimal. For decimal.MinValue the string stays "0",
+            // For a boxed decimal.MinValue the string stays "0",
             // so the result is 0. NumberStyles.None also rejects decimal points and signs, so
             // "1.5" comes back unchanged.
             string s = "0";
 
-            if ((decimal)value != decimal.MinValue)
+            if (value != null && !(value is decimal && (decimal)value == decimal.MinValue))
             {
                 s = value.ToString();
             }
