@@ -83,7 +83,12 @@ namespace Dorsavan.Xaml.Framework
             remove { RemoveHandler(SplitterListDetailBaseClass.NextFunctionChangedEvent, value); }
         }
 
-        public static readonly RoutedEvent NextFunctionChangedEvent;
+        public static readonly RoutedEvent NextFunctionChangedEvent =
+        EventManager.RegisterRoutedEvent(
+        "NextFunctionChanged",
+        RoutingStrategy.Bubble,
+        typeof(RoutedPropertyChangedEventHandler<int>),
+        typeof(SplitterListDetailBaseClass));
 
         public Int32 PropRecordLimit
         {
