@@ -146,8 +146,8 @@ namespace Dorsavan.Xaml.ScreenObject
         [ToolboxItem(false)]
         public ButtonBaseClass()
         {
-            // The brushes are captured before any style or XAML value is applied, so mouse-leave
-            // and button-up restore whatever Background and BorderBrush held at construction.
+            // The brushes are captured here and again in OnLoaded, once style and XAML values are
+            // applied, so mouse-leave and button-up restore the applied Background and BorderBrush.
             BorderColorDefault = this.BorderBrush;
             BackgroundColorDefault = this.Background;
 
@@ -225,6 +225,12 @@ namespace Dorsavan.Xaml.ScreenObject
         /// </summary>
         public void OnLoaded(object sender, System.EventArgs e)
         {
+            if (!this.IsMouseOver)
+            {
+                BorderColorDefault = this.BorderBrush;
+                BackgroundColorDefault = this.Background;
+            }
+
             #region Tooltip
             try
             {
@@ -331,7 +337,7 @@ namespace Dorsavan.Xaml.ScreenObject
 
             if (IsToolbarButton == true)
             {
-                // Button-up restores the construction-time brushes, not the hover colours, even
+                // Button-up restores the default brushes, not the hover colours, even
                 // with the pointer still over the button.
                 this.Background = this.BackgroundColorDefault;
                 this.BorderBrush = this.BorderColorDefault;
