@@ -71,7 +71,6 @@ namespace Dorsavan.Xaml.ScreenObject
         bool x = (bool)controlType.InvokeMember("IsObjectValueChanged", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty, null, ctl, null);
 
         // Matching is by exact runtime type name, so subclasses of these controls are not wired.
-        // RadioButtonClass gets no subscription.
         switch (controlType.Name)
         {
           case "CheckBoxClass":
@@ -97,6 +96,7 @@ namespace Dorsavan.Xaml.ScreenObject
           case "RadioButtonClass":
             RadioButtonClass RadioButton = new RadioButtonClass();
             RadioButtonClass btn = (RadioButtonClass)(ctl);
+            btn.ObjectValueChanged += new Dorsavan.Xaml.ControlBase.ControlRadioButtonBaseClass.ObjectValueChangedEventHandler(OnObjectValueChanged);
             
             break;
 
