@@ -263,6 +263,7 @@ namespace Dorsavan.Xaml.ScreenObject
 		private string sStatusBarText = "";
 		private string sStatusBarTextDefault = "";
 		private Brush colorDefault;
+		private Brush backgroundDefault;
 		private Thickness thicknessDefault;
 
 		public object cloneValue;
@@ -282,6 +283,7 @@ namespace Dorsavan.Xaml.ScreenObject
 				// The border settings are captured again in OnLoaded, after styles have been
 				// applied, and OnLoaded overwrites this value with BorderBrush.
 				this.colorDefault = this.Background;
+				this.backgroundDefault = this.Background;
 				// NaN width lets the tooltip size itself to fit its content.
 				this.toolTip.Width = double.NaN;
 				ToolTipService.SetPlacement(this, PlacementMode.Bottom);
@@ -350,6 +352,7 @@ namespace Dorsavan.Xaml.ScreenObject
 				ToolTipService.SetToolTip(this, this.toolTip);
 				this.PropToolTipBackup = Convert.ToString(this.toolTip.Content);
 				this.colorDefault = this.BorderBrush;
+				this.backgroundDefault = this.Background;
 				this.thicknessDefault = this.BorderThickness;
 			}
 		}
@@ -382,7 +385,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			if (!this.PropIsIgnoreChange)
 			{
 				this.SelectedValue = this.CloneValue;
-				this.Background = this.colorDefault;
+				this.Background = this.backgroundDefault;
 				this.BorderBrush = this.colorDefault;
 				this.BorderThickness = this.thicknessDefault;
 			}
@@ -423,7 +426,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			if (!this.PropIsChangedSuppressed)
 			{
 				//  Reset visual properties
-				this.Background = this.colorDefault;
+				this.Background = this.backgroundDefault;
 				this.BorderBrush = this.colorDefault;
 				this.BorderThickness = this.thicknessDefault;
 
@@ -431,14 +434,15 @@ namespace Dorsavan.Xaml.ScreenObject
 				//  into this ComboBox.
 				if (this.PropIsRequired)
 				{
-					// An item whose text equals PropNullSubstitute counts as no selection. A null
-					// PropTitle throws here on ToLower.
+					// An item whose text equals PropNullSubstitute counts as no selection. An empty
+					// PropTitle gives a generic prompt.
 					if (this.SelectedItem == null || this.SelectedItem.ToString() == this.PropNullSubstitute)
 					{
 						// The message is appended to the shared StorageHelper buffer, so the
 						// messages from every failing control collect there together.
-						StorageHelper.PropMessage.AppendLine("Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".");
-						this.toolTip.Content = "Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+						string sPrompt = string.IsNullOrEmpty(this.PropTitle) ? "Please select a value." : "Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+						StorageHelper.PropMessage.AppendLine(sPrompt);
+						this.toolTip.Content = sPrompt;
 						flag = true;
 					}
 				}
