@@ -58,7 +58,9 @@ namespace Dorsavan.Xaml.ScreenObject
       set { SetValue(PropToolTipTextProperty, value); }
     }
 
-    public static DependencyProperty IsUniqueProperty;
+    public static DependencyProperty IsUniqueProperty =
+      DependencyProperty.Register("PropIsUnique", typeof(Boolean),
+        typeof(DatePickerBaseClass), new PropertyMetadata(false));
     #endregion
 
     #region Private Fields
