@@ -178,9 +178,11 @@ namespace Dorsavan.Xaml.ScreenObject
             if (pGrid.Children.Contains(pElement))
             {
                 pGrid.Children.Remove(pElement);
-                // Throws InvalidCastException if the element is not a Control; by then the element
-                // is already out of the grid.
-                CallbackToolbar((Control)pElement, false);
+                // Only a Control can carry toolbar handlers; any other element is just removed.
+                if (pElement is Control control)
+                {
+                    CallbackToolbar(control, false);
+                }
             }
         }
     }
