@@ -422,11 +422,11 @@ namespace Dorsavan.Xaml.ScreenObject
             bool isFalse = true;
             if (PropIsRequired == true)
             {
-                // PropTitle must be set when a check fails; a null title throws on ToLower.
+                // PropTitle must be set when a later check fails; a null title throws on ToLower there.
                 if (string.IsNullOrEmpty(Text))
                 {
-                    _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle.ToLower() + ".");
-                    toolTip.Content = "Please enter a value for " + PropTitle.ToLower() + ".";
+                    _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle?.ToLower() + ".");
+                    toolTip.Content = "Please enter a value for " + PropTitle?.ToLower() + ".";
                     isError = isFalse;
                 }
             }
