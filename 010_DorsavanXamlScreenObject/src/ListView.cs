@@ -243,11 +243,12 @@ namespace Dorsavan.Xaml.ScreenObject
             }
         }
         /// <summary>
-        /// The base implementation is not called, so anything it would do for this override is
-        /// skipped. Ignored changes leave both the flag and the toggle untouched.
+        /// The base implementation is called first, so the selection changed event is still raised.
+        /// Ignored changes leave both the flag and the toggle untouched.
         /// </summary>
         protected override void OnSelectionChanged(System.Windows.Controls.SelectionChangedEventArgs e)
     {
+      base.OnSelectionChanged(e);
       if (!PropIsIgnoreChange)
       {
         // Only ever sets the flag. Clearing it goes through OnSetChangeFlag.
