@@ -361,9 +361,10 @@ namespace Dorsavan.Xaml.ScreenObject
                     if (string.IsNullOrEmpty(this.Value.ToString()))
                     {
                         // The message goes to the shared StorageHelper text and to this control's
-                        // tooltip.
-                        StorageHelper.PropMessage.AppendLine(@"Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".");
-                        toolTip.Content = "Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+                        // tooltip. An empty PropTitle gives a generic prompt.
+                        string sPrompt = string.IsNullOrEmpty(this.PropTitle) ? "Please enter a value." : @"Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+                        StorageHelper.PropMessage.AppendLine(sPrompt);
+                        toolTip.Content = sPrompt;
                         isValidated = true;
                     }
                 }//If                                                               
