@@ -238,6 +238,7 @@ namespace Dorsavan.Xaml.ScreenObject
 		private string sStatusBarText = "";
 		private string sStatusBarTextDefault = "";
 		private Brush colorDefault;
+		private Brush backgroundDefault;
 		private Thickness thicknessDefault;
 
 		public object cloneValue;
@@ -255,6 +256,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			{
 				this.IsChanged = false;
 				this.colorDefault = this.Background;
+				this.backgroundDefault = this.Background;
 				this.toolTip.Width = double.NaN;
 				ToolTipService.SetPlacement(this, PlacementMode.Bottom);
 				// OnSelectionChanged is never attached here, so selection changes do not set
@@ -312,6 +314,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			{
 				ToolTipService.SetToolTip(this, this.toolTip);
 				this.PropToolTipBackup = Convert.ToString(this.toolTip.Content);
+				this.backgroundDefault = this.Background;
 				this.colorDefault = this.BorderBrush;
 				this.thicknessDefault = this.BorderThickness;
 			}
@@ -344,7 +347,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			if (!this.PropIsIgnoreChange)
 			{
 				this.SelectedValue = this.CloneValue;
-				this.Background = this.colorDefault;
+				this.Background = this.backgroundDefault;
 				this.BorderBrush = this.colorDefault;
 				this.BorderThickness = this.thicknessDefault;
 			}
@@ -384,7 +387,7 @@ namespace Dorsavan.Xaml.ScreenObject
 			if (!this.PropIsChangedSuppressed)
 			{
 				//  Reset visual properties
-				this.Background = this.colorDefault;
+				this.Background = this.backgroundDefault;
 				this.BorderBrush = this.colorDefault;
 				this.BorderThickness = this.thicknessDefault;
 
@@ -395,10 +398,11 @@ namespace Dorsavan.Xaml.ScreenObject
 					// A null ID, 0, or Int16.MinValue (-32768) all count as no selection.
 					if (this.PropSelectedID == 0 || this.PropSelectedID == null || this.PropSelectedID == -32768)
 					{
-						// Appended to the shared StorageHelper message buffer. A null PropTitle
-						// throws here.
-						StorageHelper.PropMessage.AppendLine("Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".");
-						this.toolTip.Content = "Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+						// Appended to the shared StorageHelper message buffer. An empty
+						// PropTitle gives a generic prompt.
+						string sPrompt = string.IsNullOrEmpty(this.PropTitle) ? "Please select a value." : "Please select " + this.globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+						StorageHelper.PropMessage.AppendLine(sPrompt);
+						this.toolTip.Content = sPrompt;
 						flag = true;
 					}
 				}
