@@ -136,6 +136,11 @@ namespace Backend.Tests.Core
             Assert.Equal(new Key<int>(eTables.Department, 5), new Key<int>(eTables.Department, 5));
             Assert.NotEqual(new Key<int>(eTables.DropDownList, 1), new Key<int>(eTables.DropDownList, 2));
             Assert.NotEqual(new Key<int>(eTables.Department, 2), new Key<int>(eTables.FieldKey, -6));
+
+            // FieldValues finds a value by a new key of the same table, primary key and field.
+            var values = new FieldValues { new FieldValue(eTables.Department, 5, 1, "a"), new FieldValue(eTables.Department, 5, 2, "b") };
+            Assert.Equal("b", values.FindFieldKey(new FieldKey(eTables.Department, 5, 2)).Value);
+            Assert.Null(values.FindFieldKey(new FieldKey(eTables.Department, 5, 3)));
         }
 
         [Fact]

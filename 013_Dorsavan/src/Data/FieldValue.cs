@@ -13,9 +13,10 @@ namespace Dorsavan.Data
 
             foreach (FieldValue l_FieldValue in this)
             {
-                // The == here compares references, not key values, so only the same FieldKey
-                // object matches. Returns null when nothing matches.
-                if (l_FieldValue == p_FieldKey)
+                // Equals compares the table and primary key, and Field is compared beside it, so
+                // any FieldKey with the same table, primary key and field matches. Returns null
+                // when nothing matches.
+                if (l_FieldValue.Equals(p_FieldKey) && l_FieldValue.Field == p_FieldKey.Field)
                 {
                     return l_FieldValue;
                 }
