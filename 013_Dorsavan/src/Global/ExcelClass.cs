@@ -27,6 +27,9 @@ namespace Dorsavan.Global
 
 		private			string						_mstrXLSFileFullName					= "" ;
 		private			string						_mstrWorkSheetName						= "MyWkShtName" ;
+
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		private static extern uint GetWindowThreadProcessId(IntPtr hWnd, out int lpdwProcessId) ;
 		#endregion
 
 		#region Constructor(s)
@@ -82,7 +85,7 @@ namespace Dorsavan.Global
 			_mWorkSheet.Activate();	
 
 			// The process id is found by matching each process's main window handle to Excel's
-			// window handle; if nothing matches, the id stays 0.
+			// window handle; if nothing matches, the id is taken from the owner of Excel's window.
 			System.Diagnostics.Process[]	myPsProcess					= System.Diagnostics.Process.GetProcesses() ;
 			for (int index = 0 ; index <= myPsProcess.GetUpperBound(0) ; index++)
 			{	
@@ -93,6 +96,9 @@ namespace Dorsavan.Global
 					return ;
 				}
 			}
+			int intOwnerPID = 0 ;
+			GetWindowThreadProcessId(new IntPtr(_mExcelApp.Hwnd), out intOwnerPID) ;
+			_mExcelPID		= intOwnerPID ;
 
 			
 		}
@@ -274,9 +280,9 @@ namespace Dorsavan.Global
 			_mExcelApp.DisplayAlerts	= false ;
 
 			//Print Workbook
-			((Microsoft.Office.Interop.Excel._Workbook)_mExcelApp.ActiveWorkbook)._PrintOut(_mstrXLSFileFullName,
-				Microsoft.Office.Interop.Excel.XlFileFormat.xlXMLSpreadsheet,1,false,
-				_mExcelApp.ActivePrinter,null,null) ;
+			((Microsoft.Office.Interop.Excel._Workbook)_mExcelApp.ActiveWorkbook)._PrintOut(System.Type.Missing,
+				System.Type.Missing,1,false,
+				_mExcelApp.ActivePrinter,System.Type.Missing,System.Type.Missing) ;
 		}
 
 
