@@ -68,10 +68,12 @@ namespace Dorsavan.MediaDatabase.Common
             if (key != null && key.GetValue("ImagePath") != null)
             {
                 path = key.GetValue("ImagePath").ToString();
-                // Assumes ImagePath is wrapped in double quotes, e.g. "\"C:\\Svc\\tv.exe\""
-                // becomes C:\Svc\tv.exe; an unquoted path loses its first and last characters
-                // instead.
-                path = path.Substring(1, path.Length - 2);
+                // When ImagePath is wrapped in double quotes, e.g. "\"C:\\Svc\\tv.exe\""
+                // becomes C:\Svc\tv.exe; an unquoted path is used as it is.
+                if (path.StartsWith("\""))
+                {
+                    path = path.Substring(1, path.Length - 2);
+                }
                 index = path.LastIndexOf("\\");
                 // Keeps everything before the last backslash, so C:\Svc\tv.exe gives C:\Svc; a
                 // path with no backslash makes index -1 and Substring throws.
