@@ -297,10 +297,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                         mpTvDbSQL.SaveChanges();
                     }
 
-                     // This overwrites the 2 set above only if it ran in the changed branch. When
-                     // nothing changed, result is still set to 0 here, so callers always see 0 on
-                     // a normal exit.
-                     result = 0;
+                     // This sets 0 only in the changed branch. When nothing changed, the 2 set
+                     // above is kept.
+                     if (isChanged == true)
+                     {
+                         result = 0;
+                     }
                 }
                 
                 return result;
