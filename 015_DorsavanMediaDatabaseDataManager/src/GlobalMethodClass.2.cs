@@ -476,8 +476,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         /// <summary>
         /// Removes every track whose strPath no longer points to an existing file, walking the
-        /// whole table in idTrack order. A path that FileInfo cannot resolve (for example one whose
-        /// directory access is denied) also reports Exists as false, so that track is removed too.
+        /// whole table in idTrack order. A path whose drive, share or directory cannot be reached or
+        /// read is kept, because its file may still exist.
         /// </summary>
         public bool PurgeOrphanedMusicData()
         {
@@ -506,7 +506,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // the whole purge.
                         finfo = new FileInfo(tmp.strPath);
 
-                        if (finfo.Exists == false)
+                        if (finfo.Exists == false && IsTrackFileMissing(finfo.FullName))
                         {
                             musicDatabaseV13.tracks.Remove(tmp);
                         }
@@ -526,7 +526,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         {
                             finfo = new FileInfo(tmp.strPath);
 
-                            if (finfo.Exists == false)
+                            if (finfo.Exists == false && IsTrackFileMissing(finfo.FullName))
                             {
                                 musicDatabaseV13.tracks.Remove(tmp);
                             }
@@ -552,6 +552,31 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
 
             return result;
+        }
+
+        private static bool IsTrackFileMissing(string path)
+        {
+            try
+            {
+                File.GetAttributes(path);
+                return false;
+            }
+            catch (FileNotFoundException)
+            {
+                return true;
+            }
+            catch (DirectoryNotFoundException)
+            {
+                return Directory.Exists(Path.GetPathRoot(path));
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return false;
+            }
+            catch (IOException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
