@@ -435,14 +435,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (mpTvDbSQL = (MpTvDbSQL)ConnectSQL())
                 {
                     mpTvDbSQL.Database.CommandTimeout = 900;
-                    // These statements run on mpTvDbSQLServer, not on the context just opened in
-                    // the using block.
-                    mpTvDbSQLServer.Database.ExecuteSqlCommand("DELETE from program");
-                    mpTvDbSQLServer.SaveChanges();
-                    mpTvDbSQLServer.Database.ExecuteSqlCommand("update SQLITE_SEQUENCE set seq = 0 where name = 'program'");
-                    mpTvDbSQLServer.SaveChanges();
-                    mpTvDbSQLServer.Database.ExecuteSqlCommand("update SQLITE_SEQUENCE set seq = 0 where name = 'program'");
-                    mpTvDbSQLServer.SaveChanges();
+                    // These statements run on the context just opened in the using block.
+                    mpTvDbSQL.Database.ExecuteSqlCommand("DELETE from program");
+                    mpTvDbSQL.SaveChanges();
+                    mpTvDbSQL.Database.ExecuteSqlCommand("update SQLITE_SEQUENCE set seq = 0 where name = 'program'");
+                    mpTvDbSQL.SaveChanges();
+                    mpTvDbSQL.Database.ExecuteSqlCommand("update SQLITE_SEQUENCE set seq = 0 where name = 'program'");
+                    mpTvDbSQL.SaveChanges();
                 }
             }
             catch (Exception ex)
