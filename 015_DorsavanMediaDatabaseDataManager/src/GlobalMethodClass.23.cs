@@ -46,9 +46,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                         if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex - 1].idProgram); }
                         else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = RemoveProgramByIDMySQL(pProgramList[programIndex - 1].idProgram); }
                         else { result = RemoveProgramByIDSQL(pProgramList[programIndex - 1].idProgram); }
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 2].idProgram, pStartTime); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
-                        else { result = SaveProgramEndTimeSQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                        if (programIndex >= 2)
+                        {
+                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                            else { result = SaveProgramEndTimeSQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                        }
                     }
                     else if (pStartTime > pProgramList[programIndex - 1].startTime)
                     {
@@ -90,7 +93,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramMySQL(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
                 else { result = SaveProgramSQL(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
             }
-            catch(Exception){ }
+            catch(Exception){ result = false; }
 
             return result;
         }
@@ -538,7 +541,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         lSchedule.programName = pTypeViewProgram.ProgramName;
 
                         lSchedule.preRecordInterval = lSettings.PreRecordInterval;
-                        lSchedule.postRecordInterval = lSettings.PreRecordInterval;
+                        lSchedule.postRecordInterval = lSettings.PostRecordInterval;
                         lSchedule.maxAirings = int.MaxValue;
                         lSchedule.priority = 0;
                         lSchedule.quality = 73;
