@@ -80,14 +80,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                         }
                     }
                     // In a batch run the shared context is used without opening a new one.
-                    foreach (Param item in pList)
-                    {
-                        foreach (Param item1 in pList)
-                        {
-                            fanartHandler.Params.Add(item1);
-                        }
-                        fanartHandler.SaveChanges();
-                    }
+                    foreach (Param item in pList) fanartHandler.Params.Add(item);
+                    fanartHandler.SaveChanges();
                 }
             }
             catch (Exception exceptionObj)
