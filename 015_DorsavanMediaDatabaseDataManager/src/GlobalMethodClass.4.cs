@@ -32,13 +32,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (folderDatabase3 = ConnectFolder())
                     {
-                        // Rows are only marked for deletion on the context here. In batch mode
-                        // they reach the database when SaveChangesFolder runs on the same open
-                        // context.
+                        // Rows are marked for deletion and saved here. In batch mode they reach
+                        // the database when SaveChangesFolder runs on the same open context.
                         foreach (tblSetting p in folderDatabase3.tblSettings.Where(p => !folderDatabase3.tblPaths.Any(s => s.idPath == p.idPath)).ToList())
                         {
                             folderDatabase3.tblSettings.Remove(p);
                         }
+                        folderDatabase3.SaveChanges();
                     }
                 }
                 else
@@ -124,15 +124,16 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (folderDatabase3 = ConnectFolder())
                     {
-                        // Removal is only tracked on the context here. Unlike the id overload,
-                        // this one does not call SaveChanges, so in batch mode the change is
-                        // written by a later SaveChangesFolder.
+                        // Removal is saved here. Unlike the id overload, the batch branch does
+                        // not call SaveChanges, so in batch mode the change is written by a
+                        // later SaveChangesFolder.
                         lTblPathList = folderDatabase3.tblPaths.Where(p => p.strPath.ToUpper() == pPathName.ToUpper()).ToList();
                         if (lTblPathList.Count > 0)
                         {
                             lTblPath = lTblPathList.First();
                             folderDatabase3.tblPaths.Remove(lTblPath);
                         }
+                        folderDatabase3.SaveChanges();
                     }
                 }
                 else
@@ -219,6 +220,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         {
                             folderDatabase3.tblSettings.Remove(lTblSetting);
                         }
+                        folderDatabase3.SaveChanges();
                     }
                 }
                 else
