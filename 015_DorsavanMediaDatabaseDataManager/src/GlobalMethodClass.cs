@@ -312,9 +312,9 @@ namespace Dorsavan.MediaDatabase.DataManager
     }
 
     /// <summary>
-    /// Marks the first row whose path matches, ignoring case, for deletion, but does not call
-    /// SaveChanges. The row is only deleted if SaveChanges later runs on the same context, which in
-    /// batch mode is the shared one.
+    /// Marks the first row whose path matches, ignoring case, for deletion. With batch mode off it
+    /// saves straight away on its own context. In batch mode it does not call SaveChanges, so the
+    /// row is only deleted if SaveChanges later runs on the shared context.
     /// </summary>
     public bool RemovePicture(string pFile)
     {
@@ -332,6 +332,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
               returnValue1 = returnValues.First();
               pictureDatabase.pictures.Remove(returnValue1);
+              pictureDatabase.SaveChanges();
             }
           }
         }
