@@ -940,6 +940,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         
         private void Save()
         {
+            if (backGroundWorker != null)
+            {
+                return;
+            }
+
             // PropMessage must be a fresh, empty builder before ValidateForm runs. ValidateForm
             // decides validity by its length, so messages left over from an earlier attempt would
             // make this save fail and would show up again in the dialog.

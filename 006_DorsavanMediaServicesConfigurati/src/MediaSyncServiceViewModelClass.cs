@@ -1454,6 +1454,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         private void Save()
         {
+            if (backGroundWorker != null)
+            {
+                return;
+            }
+
             //Clear previous messages
             Xaml.Storage.StorageHelper.PropMessage = new StringBuilder();
 
@@ -1534,6 +1539,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         if (MediaSyncController.Status == ServiceControllerStatus.Running)
                         {
                             MediaSyncController.Stop();
+                            MediaSyncController.WaitForStatus(ServiceControllerStatus.Stopped);
                             sStatus = "Running";
                         }
                     }
