@@ -79,6 +79,7 @@ namespace Dorsavan.Xaml.ScreenObject
     private string sToolTipBackup = "";
 
     private System.Windows.Media.Brush colorDefault;
+    private System.Windows.Media.Brush backgroundDefault;
     private Thickness thicknessDefault;
     #endregion
 
@@ -164,8 +165,9 @@ namespace Dorsavan.Xaml.ScreenObject
         isChanged = false;
 
         // This is only a first value. OnLoaded replaces it with the border brush, and undo then
-        // applies that brush to both Background and BorderBrush.
+        // applies that brush to BorderBrush and backgroundDefault to Background.
         colorDefault = this.Background;
+        backgroundDefault = this.Background;
 
         this.toolTip.Width = Double.NaN; // in order to dynamically resize
         ToolTipService.SetPlacement(this, PlacementMode.Bottom);
@@ -235,6 +237,7 @@ namespace Dorsavan.Xaml.ScreenObject
 
         // Captured after load so the defaults reflect the applied style and template.
         colorDefault = this.BorderBrush;
+        backgroundDefault = this.Background;
         thicknessDefault = this.BorderThickness;
       }
     }
@@ -271,7 +274,7 @@ namespace Dorsavan.Xaml.ScreenObject
 
           PropIsIgnoreChange = false;
 
-          this.Background = colorDefault;
+          this.Background = backgroundDefault;
           this.BorderBrush = colorDefault;
           this.BorderThickness = thicknessDefault;
         }
@@ -319,10 +322,11 @@ namespace Dorsavan.Xaml.ScreenObject
         {
           if (this.SelectedDate == null)
           {
-            // PropTitle must be set on a required picker, because ToLower is called on it here.
-            StorageHelper.PropMessage.AppendLine("Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".");
+            // An empty PropTitle gives a generic prompt.
+            string sPrompt = string.IsNullOrEmpty(this.PropTitle) ? "Please enter a value." : "Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+            StorageHelper.PropMessage.AppendLine(sPrompt);
 
-            toolTip.Content = "Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
+            toolTip.Content = sPrompt;
 
             isText = true; // display error
           }

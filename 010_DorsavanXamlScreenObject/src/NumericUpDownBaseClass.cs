@@ -31,10 +31,6 @@ namespace Dorsavan.Xaml.ScreenObject
     {
         #region Variable Section
 
-        /// <summary>
-        /// Never registered in this class, so PropIsUnique depends on registration elsewhere before
-        /// use.
-        /// </summary>
         public static DependencyProperty IsUniqueProperty;
         private Dorsavan.Xaml.Global.GlobalMethodClass globalMethod = new Dorsavan.Xaml.Global.GlobalMethodClass();
 
@@ -168,6 +164,7 @@ namespace Dorsavan.Xaml.ScreenObject
             PropIsRequiredProperty = DependencyProperty.Register(nameof(PropIsRequired), typeof(bool), typeof(NumericUpDownBaseClass), new PropertyMetadata(false));
             PropTitleProperty = DependencyProperty.Register(nameof(PropTitle), typeof(System.String), typeof(NumericUpDownBaseClass));
             PropToolTipTextProperty = DependencyProperty.Register(nameof(PropToolTipText), typeof(System.String), typeof(NumericUpDownBaseClass));
+            IsUniqueProperty = DependencyProperty.Register(nameof(PropIsUnique), typeof(bool), typeof(NumericUpDownBaseClass), new PropertyMetadata(false));
         }//Constructor - NumericUpDownBaseClass
 
         System.Windows.Controls.ToolTip toolTip = new System.Windows.Controls.ToolTip();
