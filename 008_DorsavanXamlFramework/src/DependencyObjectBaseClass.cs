@@ -326,8 +326,8 @@ namespace Dorsavan.Xaml.Framework
         }
 
         /// <summary>
-        /// Unhooks the toolbar handler only when the element was really in the grid. pElement must
-        /// be a Control, or the cast throws after the removal.
+        /// Unhooks the toolbar handler only when the element was really in the grid. Only a Control
+        /// can carry toolbar handlers; any other element is just removed.
         /// </summary>
         public virtual void RemoveElement(Grid pGrid, UIElement pElement)
         {
@@ -335,7 +335,10 @@ namespace Dorsavan.Xaml.Framework
             {
                 pGrid.Children.Remove(pElement);
 
-                CallbackToolbar((Control)pElement, false);
+                if (pElement is Control control)
+                {
+                    CallbackToolbar(control, false);
+                }
             }
         }
 

@@ -90,15 +90,18 @@ namespace Dorsavan.Xaml.ScreenObject
       }
 
       /// <summary>
-      /// Does nothing if the element is not a child of the grid. The element must be a Control, or
-      /// the cast throws after it has already been removed.
+      /// Does nothing if the element is not a child of the grid. Only a Control can carry toolbar
+      /// handlers; any other element is just removed.
       /// </summary>
       public void RemoveElement(Grid pGrid, UIElement pElement)
       {
         if (pGrid.Children.Contains(pElement))
         {
           pGrid.Children.Remove(pElement);
-          CallbackToolbar((Control)pElement, false);
+          if (pElement is Control control)
+          {
+            CallbackToolbar(control, false);
+          }
         }
       }
       #endregion
