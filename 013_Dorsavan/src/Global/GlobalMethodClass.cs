@@ -2607,7 +2607,10 @@ namespace Dorsavan.Global
             if (key.GetValue("ImagePath") != null)
             {
                 spPropRegistryValue = key.GetValue("ImagePath").ToString();
-                spPropRegistryValue = spPropRegistryValue.Substring(1, spPropRegistryValue.Length - 2);
+                if (spPropRegistryValue.StartsWith("\""))
+                {
+                    spPropRegistryValue = spPropRegistryValue.Substring(1, spPropRegistryValue.Length - 2);
+                }
 
                 npPos = spPropRegistryValue.LastIndexOf("\\");
                 spPropPathName = spPropRegistryValue.Substring(0, npPos);
