@@ -320,7 +320,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
         /// <summary>
         /// Same flow as EditProgramSQL, but for title and episode name. The status 2 is likewise
-        /// replaced by 0 before returning.
+        /// kept when nothing changed.
         /// </summary>
         public int EditProgramNameSQL(TypeViewProgram pTypeViewProgram, string pprogramName, string pEpisodeName)
         {
@@ -362,8 +362,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                         mpTvDbSQL.SaveChanges();
                     }
 
-                    // This also replaces the "unchanged" result of 2 with 0.
-                    result = 0;
+                    // This sets 0 only in the changed branch, so the "unchanged" result of 2 is
+                    // kept.
+                    if (isChanged == true)
+                    {
+                        result = 0;
+                    }
                 }
                
                 return result;

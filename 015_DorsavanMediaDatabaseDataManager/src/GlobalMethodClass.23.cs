@@ -410,7 +410,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         /// <summary>
         /// Updates episode name, episode number and series number of one programme. It returns 0
-        /// when it completes and throws a wrapped exception on failure.
+        /// when it completes, 2 when nothing changed, and throws a wrapped exception on failure.
         /// </summary>
         public int EditProgramSQLServer(Dorsavan.MediaDatabase.Common.TypeViewProgram pTypeViewProgram, string pEpisodeName, string pEpisodeNumber, string pSeriesNumber)
         {
@@ -444,7 +444,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                     if (lSaveChanges) { mpTvDbSQLServer.SaveChanges(); }
 
-                    result = 0;
+                    if (lSaveChanges) { result = 0; }
                 }
             }
             catch (Exception ex)
@@ -492,7 +492,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                     if (lSaveChanges) { mpTvDbSQLServer.SaveChanges(); }
 
-                    lResult = 0;
+                    if (lSaveChanges) { lResult = 0; }
                 }
             }
             catch (Exception ex)

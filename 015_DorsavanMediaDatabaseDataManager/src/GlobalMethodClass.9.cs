@@ -236,9 +236,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                         mpTvDbMySQL.SaveChanges();
                     }
 
-                    // This also overwrites the 2 set above, so the caller always gets 0 unless an
-                    // exception is thrown.
-                    o = 0;
+                    // This sets 0 only when something changed, so the 2 set above is kept.
+                    if (IsChange)
+                    {
+                        o = 0;
+                    }
                 }
             }
             catch (Exception ex)
@@ -307,9 +309,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                         mpTvDbMySQL.SaveChanges();
                     }
 
-                    // As in EditProgramMySQL, this overwrites 2, so 0 is returned even when
-                    // nothing changed.
-                    o = 0;
+                    // As in EditProgramMySQL, the 2 set above is kept when nothing changed.
+                    if (IsChange)
+                    {
+                        o = 0;
+                    }
                 }
             }
             catch (Exception ex)
