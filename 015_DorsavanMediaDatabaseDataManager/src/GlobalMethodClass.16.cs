@@ -420,9 +420,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         schedule.scheduleType = Convert.ToInt32(ScheduleType.Record);
                         schedule.programName = pTypeViewProgram.ProgramName;
                         schedule.preRecordInterval = TypeSetting.PreRecordInterval;
-                        // The post-record interval is filled from PreRecordInterval, so both
-                        // margins are the same value.
-                        schedule.postRecordInterval = TypeSetting.PreRecordInterval;
+                        schedule.postRecordInterval = TypeSetting.PostRecordInterval;
                         // int.MaxValue, so the number of airings is effectively unlimited.
                         schedule.maxAirings = 2147483647;
                         schedule.priority = 0;

@@ -75,9 +75,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                         if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex + 1].idProgram); }
                         else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = RemoveProgramByIDMySQL(pProgramList[programIndex + 1].idProgram); }
                         else { result = RemoveProgramByIDSQL(pProgramList[programIndex + 1].idProgram); }
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 2].idProgram, pEndTime); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
-                        else { result = SaveProgramStartTimeSQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                        if (programIndex + 2 < pProgramList.Count)
+                        {
+                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                            else { result = SaveProgramStartTimeSQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                        }
                     }
                     else if (pEndTime < pProgramList[programIndex + 1].endTime)
                     {

@@ -368,9 +368,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         schedule.scheduleType = Convert.ToInt32(ScheduleType.SingleRecording);
                         schedule.programName = pTypeViewProgram.ProgramName;
                         schedule.preRecordInterval = setting.PreRecordInterval;
-                        // Both intervals take PreRecordInterval, so the post-record margin equals
-                        // the pre-record one.
-                        schedule.postRecordInterval = setting.PreRecordInterval;
+                        schedule.postRecordInterval = setting.PostRecordInterval;
                         // int.MaxValue places no practical limit on airings for this single
                         // schedule.
                         schedule.maxAirings = int.MaxValue;
