@@ -58,7 +58,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             file = _file;
                             videoDatabaseV5.files.Remove(file);
                         }
-
+                        videoDatabaseV5.SaveChanges();
                     }
                 }
                 else
@@ -152,6 +152,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         {
                             videoDatabaseV5.movies.Remove(movie);
                         }
+                        videoDatabaseV5.SaveChanges();
                     }
                 }
                 else
@@ -226,7 +227,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             // handled.
                             videoDatabaseV5.paths.Remove(path);
                         }
-
+                        videoDatabaseV5.SaveChanges();
                     }
                 }
                 else
