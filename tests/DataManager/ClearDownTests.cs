@@ -74,6 +74,32 @@ namespace Backend.Tests.DataManager
 
             Assert.Equal(2L, Scalar(pictures, "SELECT idPicture FROM picture"));
         }
+
+        [Fact]
+        public void Removals_outside_a_batch_are_saved()
+        {
+            string folder = StorageHelper.FolderDatabase3 = Create("FolderDatabase3");
+            string pictures = StorageHelper.PictureDatabase = Create("PictureDatabase");
+            string video = StorageHelper.VideoDatabaseV5 = Create("VideoDatabaseV5");
+            Exec(folder, "INSERT INTO tblPath (idPath, strPath) VALUES (1, @p0), (2, @p1)", "/a/", "/b/");
+            Exec(folder, "INSERT INTO tblSetting (idSetting, idPath, tagName, tagValue) VALUES (1, 1, @p0, @p1), (2, 2, @p0, @p1), (3, 9, @p0, @p1)", "view", "list");
+            Exec(pictures, "INSERT INTO picture (idPicture, strFile) VALUES (1, @p0), (2, @p1)", "/a/1.jpg", "/a/2.jpg");
+            Exec(video, "INSERT INTO files (idFile, idPath, idMovie, strFilename) VALUES (1, 1, 1, @p0), (2, 1, 2, @p1)", "a.mkv", "b.mkv");
+            Exec(video, "INSERT INTO movie (idMovie, idPath) VALUES (1, 1), (2, 1)");
+
+            Assert.True(Gm.RemoveTblSettings("/A/"));
+            Assert.True(Gm.RemoveTblPath("/a/"));
+            Assert.True(Gm.PurgeOrphanedFolderData());
+            Assert.True(Gm.RemovePicture("/A/1.JPG"));
+            Assert.True(Gm.RemoveFile(1));
+            Assert.True(Gm.RemoveMovie(1));
+
+            Assert.Equal(2L, Scalar(folder, "SELECT idPath FROM tblPath"));
+            Assert.Equal(2L, Scalar(folder, "SELECT idSetting FROM tblSetting"));
+            Assert.Equal(2L, Scalar(pictures, "SELECT idPicture FROM picture"));
+            Assert.Equal(2L, Scalar(video, "SELECT idFile FROM files"));
+            Assert.Equal(2L, Scalar(video, "SELECT idMovie FROM movie"));
+        }
             [Fact]
         public void Batch_jobs_on_a_database_without_tables_throw_and_leave_batch_mode_off()
         {
