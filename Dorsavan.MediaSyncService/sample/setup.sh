@@ -8,10 +8,10 @@
 # the group whose database changes first may be missing, as the changed file seeds it. Here the
 # sync folder starts with empty music and picture databases and no video group. It writes <root> into the appSettings of
 # the service's <bin folder>/Dorsavan.MediaSyncService.exe.config in place of /srv/mediasync.
-# Needs sqlite3. The schemas are those shipped in 015_DorsavanMediaDatabaseDataManager/Schema.
+# Needs sqlite3. The schemas are those shipped in Dorsavan.MediaDatabase.DataManager/Schema.
 set -euo pipefail
 bin=$(realpath "$1"); root=${2:-/srv/mediasync}
-schema=$(realpath "$(dirname "$0")/../../015_DorsavanMediaDatabaseDataManager/Schema")
+schema=$(realpath "$(dirname "$0")/../../Dorsavan.MediaDatabase.DataManager/Schema")
 [ ! -e "$root/MpTvClient.db3" ] || { echo "$root is set up already" >&2; exit 1; }
 mkdir -p "$root"/{clientA,clientB,sync,queue,media/films,media/pictures,media/music}
 root=$(realpath "$root")
