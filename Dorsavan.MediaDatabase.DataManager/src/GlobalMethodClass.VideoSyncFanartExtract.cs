@@ -178,8 +178,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                             // unreachable at the moment, such as an offline drive or share, is
                             // treated as gone and its path, settings and file rows are all
                             // removed.
-                            bool pathExixts = new System.IO.DirectoryInfo(pathItem.strPath).Exists;
-                            if (pathExixts)
+                            bool pathExists = new System.IO.DirectoryInfo(pathItem.strPath).Exists;
+                            if (pathExists)
                             {
                                 atFiles = GetFilesByPathID(pathItem.idPath);
                                 if (atFiles != null)
@@ -813,7 +813,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<Image> ExtractImages(bool pIsClient)
         {
-            List<Image> imageListDiferences = new List<Image>();
+            List<Image> imageListDifferences = new List<Image>();
             List<Image> imageListA;
             List<Image> imageListB;
 
@@ -834,15 +834,15 @@ namespace Dorsavan.MediaDatabase.DataManager
                 // two list sizes.
                 foreach (Image item in imageListA)
                     if (imageListB.Find(d => d.Id == item.Id && d.Provider == item.Provider && d.Key1 == item.Key1) == null)
-                        imageListDiferences.Add(item);
+                        imageListDifferences.Add(item);
             }
             catch (Exception ex)
             {
-                imageListDiferences = null;
+                imageListDifferences = null;
                 throw new Exception("ExtractImages: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return imageListDiferences;
+            return imageListDifferences;
         }
 
         #endregion
@@ -856,7 +856,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<MovieCollection> ExtractMovieCollectionList(bool pIsClient)
         {
-            List<MovieCollection> movieCollectionListDiferences = new List<MovieCollection>();
+            List<MovieCollection> movieCollectionListDifferences = new List<MovieCollection>();
             List<MovieCollection> movieCollectionListA;
             List<MovieCollection> movieCollectionListB;
 
@@ -875,15 +875,15 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 foreach (MovieCollection item in movieCollectionListA)
                     if (movieCollectionListB.Find(d => d.ID == item.ID) == null)
-                        movieCollectionListDiferences.Add(item);
+                        movieCollectionListDifferences.Add(item);
             }
             catch (Exception ex)
             {
-                movieCollectionListDiferences = null;
+                movieCollectionListDifferences = null;
                 throw new Exception("ExtractMovieCollectionList: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return movieCollectionListDiferences;
+            return movieCollectionListDifferences;
         }
 
         /// <summary>
@@ -892,7 +892,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<Param> ExtractParams(bool pIsClient)
         {
-            List<Param> paramListDiferences = new List<Param>();
+            List<Param> paramListDifferences = new List<Param>();
             List<Param> paramListA;
             List<Param> paramListB;
 
@@ -912,16 +912,16 @@ namespace Dorsavan.MediaDatabase.DataManager
                 foreach (Param item in paramListA)
                     if (paramListB.Find(d => d.Param1 == item.Param1) == null)
                     {
-                        paramListDiferences.Add(item);
+                        paramListDifferences.Add(item);
                     }
             }
             catch (Exception ex)
             {
-                paramListDiferences = null;
+                paramListDifferences = null;
                 throw new Exception("ExtractParams: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return paramListDiferences;
+            return paramListDifferences;
         }
 
         /// <summary>
@@ -930,7 +930,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<RecordLabel> ExtractRecordLabels(bool pIsClient)
         {
-            List<RecordLabel> recordLabelListDiferences = new List<RecordLabel>();
+            List<RecordLabel> recordLabelListDifferences = new List<RecordLabel>();
             List<RecordLabel> recordLabelListA;
             List<RecordLabel> recordLabelListB;
 
@@ -949,15 +949,15 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 foreach (RecordLabel item in recordLabelListA)
                     if (recordLabelListB.Find(d => d.mbid == item.mbid) == null)
-                        recordLabelListDiferences.Add(item);
+                        recordLabelListDifferences.Add(item);
             }
             catch (Exception ex)
             {
-                recordLabelListDiferences = null;
+                recordLabelListDifferences = null;
                 throw new Exception("ExtractRecordLabels: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return recordLabelListDiferences;
+            return recordLabelListDifferences;
         }
                
         #endregion
