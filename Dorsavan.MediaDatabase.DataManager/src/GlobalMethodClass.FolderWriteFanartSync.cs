@@ -619,7 +619,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             movieCollectionMaxID = 0;
             paramMaxID = 0;
             recordLabelMaxID = 0;
-            recordLabelAlbuMaxID = 0;
+            recordLabelAlbumMaxID = 0;
             try
             {
                 PropFanartHandler = this.ConnectFanart();
@@ -627,7 +627,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 imageMaxID = GetImageMaxID();
                 movieCollectionMaxID = GetMovieCollectionListMaxID();
                 recordLabelMaxID = GetRecordLabelMaxID();
-                recordLabelAlbuMaxID = GetRecordLabelAlbumMaxID();
+                recordLabelAlbumMaxID = GetRecordLabelAlbumMaxID();
             }
             catch (Exception ex)
             {

@@ -36,7 +36,7 @@ namespace Dorsavan.MediaDatabase.DataManager
     private long movieCollectionMaxID = 0;
     private long paramMaxID = 0;
     private long recordLabelMaxID = 0;
-    private long recordLabelAlbuMaxID = 0;
+    private long recordLabelAlbumMaxID = 0;
     private long tblPathMaxID = 0;
     private long tblSettingMaxID = 0;
     private MpTvServiceLog mpTvServiceLog;
