@@ -14,7 +14,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         // GetVideoThumbBListMaxID
         public Int64 GetVideoThumbBListMaxID()
         {
-            Int64 vidLength = 0;
+            Int64 maxID = 0;
 
             try
             {
@@ -27,23 +27,23 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         // Any() is checked first because Max over an empty EF set throws rather
                         // than returning zero, so an empty table gives 0.
-                        vidLength = videoDatabaseV5.VideoThumbBLists.Any() ? videoDatabaseV5.VideoThumbBLists.Max(q => q.idVideoThumbBList) : 0;
+                        maxID = videoDatabaseV5.VideoThumbBLists.Any() ? videoDatabaseV5.VideoThumbBLists.Max(q => q.idVideoThumbBList) : 0;
                     }
                 }
                 //use connection from batch process
                 else
                 {
-                    vidLength = videoDatabaseV5.VideoThumbBLists.Any() ? videoDatabaseV5.VideoThumbBLists.Max(q => q.idVideoThumbBList) : 0;
+                    maxID = videoDatabaseV5.VideoThumbBLists.Any() ? videoDatabaseV5.VideoThumbBLists.Max(q => q.idVideoThumbBList) : 0;
                 }
             }
             catch (Exception e)
             {
-                vidLength = 0;
+                maxID = 0;
                 // Only the message text of the inner exception is kept in the new message; the
                 // original stack trace is lost.
                 throw new Exception("GetVideoThumbBListMaxID: error " + e.Message + " " + e.InnerException);
             }
-            return vidLength;
+            return maxID;
         }
         #endregion
     }
