@@ -15,7 +15,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<artist> GetArtistsMaxID()
         {
-            List<artist> tmp = new List<artist>();
+            List<artist> result = new List<artist>();
 
             try
             {
@@ -24,7 +24,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 // from any live context once it is disposed.
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.artists.
+                    result = musicDatabaseV13.artists.
                     Where(p => p.idArtist > artistMaxID).
                     OrderBy(o => o.idArtist).ToList();
                 }
@@ -32,7 +32,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.artists.
+                        result = musicDatabaseV13.artists.
                         Where(p => p.idArtist > artistMaxID).
                         OrderBy(o => o.idArtist).ToList();
                     }
@@ -40,14 +40,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 // The original exception is not kept as the inner exception; only its message and
                 // the text of its inner exception survive in the new message. Because this
                 // rethrows, the value set just above never reaches a caller.
                 throw new Exception("GetArtistsMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -56,13 +56,13 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<artistinfo> GetArtistInfosMaxID()
         {
-            List<artistinfo> tmp = new List<artistinfo>();
+            List<artistinfo> result = new List<artistinfo>();
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.artistinfos.
+                    result = musicDatabaseV13.artistinfos.
                     Where(p => p.idArtistInfo > artistInfoMaxID).
                     OrderBy(o => o.idArtistInfo).ToList();
                 }
@@ -70,7 +70,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.artistinfos.
+                        result = musicDatabaseV13.artistinfos.
                         Where(p => p.idArtistInfo > artistInfoMaxID).
                         OrderBy(o => o.idArtistInfo).ToList();
                     }
@@ -78,11 +78,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 throw new Exception("GetArtistInfosMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -91,13 +91,13 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<composer> GetComposersMaxID()
         {
-            List<composer> tmp = new List<composer>();
+            List<composer> result = new List<composer>();
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.composers.
+                    result = musicDatabaseV13.composers.
                     Where(p => p.idComposer > composerMaxID).
                     OrderBy(o => o.idComposer).ToList();
                 }
@@ -105,7 +105,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.composers.
+                        result = musicDatabaseV13.composers.
                         Where(p => p.idComposer > composerMaxID).
                         OrderBy(o => o.idComposer).ToList();
                     }
@@ -113,11 +113,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 throw new Exception("GetComposersMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -125,13 +125,13 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<genremusic> GetGenreMusicsMaxID()
         {
-            List<genremusic> tmp = new List<genremusic>();
+            List<genremusic> result = new List<genremusic>();
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.genremusics.
+                    result = musicDatabaseV13.genremusics.
                     Where(p => p.idGenre > genremusicMaxID).
                     OrderBy(o => o.idGenre).ToList();
                 }
@@ -139,7 +139,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.genremusics.
+                        result = musicDatabaseV13.genremusics.
                         Where(p => p.idGenre > genremusicMaxID).
                         OrderBy(o => o.idGenre).ToList();
                     }
@@ -147,13 +147,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 // The method name in this message differs from the method's own name, so a search
                 // by method name will not find it.
                 throw new Exception("GetGenresMusicMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -162,13 +162,13 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<lastfmuser> GetLastFMUsersMaxID()
         {
-            List<lastfmuser> tmp = new List<lastfmuser>();
+            List<lastfmuser> result = new List<lastfmuser>();
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.lastfmusers.
+                    result = musicDatabaseV13.lastfmusers.
                     Where(p => p.idLastFMUser > lastFMUserMaxID).
                     OrderBy(o => o.idLastFMUser).ToList();
                 }
@@ -176,7 +176,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.lastfmusers.
+                        result = musicDatabaseV13.lastfmusers.
                         Where(p => p.idLastFMUser > lastFMUserMaxID).
                         OrderBy(o => o.idLastFMUser).ToList();
                     }
@@ -184,11 +184,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 throw new Exception("GetLastFMUsersMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -197,13 +197,13 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<track> GetTracksMaxID()
         {
-            List<track> tmp = new List<track>();
+            List<track> result = new List<track>();
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.tracks.
+                    result = musicDatabaseV13.tracks.
                     Where(p => p.idTrack > trackMaxID).
                     OrderBy(o => o.idTrack).ToList();
                 }
@@ -211,7 +211,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.tracks.
+                        result = musicDatabaseV13.tracks.
                         Where(p => p.idTrack > trackMaxID).
                         OrderBy(o => o.idTrack).ToList();
                     }
@@ -219,11 +219,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                tmp = null;
+                result = null;
                 throw new Exception("GetTracksMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long GetAlbumArtistMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
@@ -241,25 +241,25 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // Max on an empty table would throw in Entity Framework because idAlbumArtist
                     // is not nullable, so Any guards it and an empty table yields 0. This costs
                     // two queries, and a row inserted between them is still counted by Max.
-                    tmp = musicDatabaseV13.albumartists.Any() ?
+                    result = musicDatabaseV13.albumartists.Any() ?
                         musicDatabaseV13.albumartists.Max(q => q.idAlbumArtist) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.albumartists.Any() ?
+                        result = musicDatabaseV13.albumartists.Any() ?
                             musicDatabaseV13.albumartists.Max(q => q.idAlbumArtist) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetAlbumArtistMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -268,31 +268,31 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long GetAlbumInfoMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.albuminfos.Any() ?
+                    result = musicDatabaseV13.albuminfos.Any() ?
                         musicDatabaseV13.albuminfos.Max(q => q.idAlbumInfo) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.albuminfos.Any() ?
+                        result = musicDatabaseV13.albuminfos.Any() ?
                             musicDatabaseV13.albuminfos.Max(q => q.idAlbumInfo) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetAlbumInfoMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -301,177 +301,177 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long GetArtistMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.artists.Any() ?
+                    result = musicDatabaseV13.artists.Any() ?
                         musicDatabaseV13.artists.Max(q => q.idArtist) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.artists.Any() ?
+                        result = musicDatabaseV13.artists.Any() ?
                             musicDatabaseV13.artists.Max(q => q.idArtist) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetArtistMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         public long GetArtistInfoMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.artistinfos.Any() ?
+                    result = musicDatabaseV13.artistinfos.Any() ?
                         musicDatabaseV13.artistinfos.Max(q => q.idArtistInfo) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.artistinfos.Any() ?
+                        result = musicDatabaseV13.artistinfos.Any() ?
                             musicDatabaseV13.artistinfos.Max(q => q.idArtistInfo) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetArtistInfoMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         public long GetComposerMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.composers.Any() ?
+                    result = musicDatabaseV13.composers.Any() ?
                         musicDatabaseV13.composers.Max(q => q.idComposer) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.composers.Any() ?
+                        result = musicDatabaseV13.composers.Any() ?
                             musicDatabaseV13.composers.Max(q => q.idComposer) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetComposerMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         public long GetGenreMusicMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.genremusics.Any() ?
+                    result = musicDatabaseV13.genremusics.Any() ?
                         musicDatabaseV13.genremusics.Max(q => q.idGenre) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.genremusics.Any() ?
+                        result = musicDatabaseV13.genremusics.Any() ?
                             musicDatabaseV13.genremusics.Max(q => q.idGenre) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 // The method name in this message differs from the method's own name.
                 throw new Exception("GetGenreMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         public long GetLastFMUserMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.lastfmusers.Any() ?
+                    result = musicDatabaseV13.lastfmusers.Any() ?
                         musicDatabaseV13.lastfmusers.Max(q => q.idLastFMUser) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.lastfmusers.Any() ?
+                        result = musicDatabaseV13.lastfmusers.Any() ?
                             musicDatabaseV13.lastfmusers.Max(q => q.idLastFMUser) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetLastFMUserMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         public long GetTrackMaxID()
         {
-            long tmp = 0;
+            long result = 0;
 
             try
             {
                 if (StorageHelper.IsBatchProcess)
                 {
-                    tmp = musicDatabaseV13.tracks.Any() ?
+                    result = musicDatabaseV13.tracks.Any() ?
                         musicDatabaseV13.tracks.Max(q => q.idTrack) : 0;
                 }
                 else
                 {
                     using (musicDatabaseV13 = ConnectMusic())
                     {
-                        tmp = musicDatabaseV13.tracks.Any() ?
+                        result = musicDatabaseV13.tracks.Any() ?
                             musicDatabaseV13.tracks.Max(q => q.idTrack) : 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                tmp = 0;
+                result = 0;
                 throw new Exception("GetTrackMaxID: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return tmp;
+            return result;
         }
 
         /// <summary>
@@ -499,16 +499,16 @@ namespace Dorsavan.MediaDatabase.DataManager
                     Select(p => p).OrderBy(o => o.idTrack).ToList();
                     FileInfo finfo;
 
-                    foreach (track tmp in tracks)
+                    foreach (track item in tracks)
                     {
                         // The FileInfo constructor throws on a null, empty or malformed path. That
                         // exception ends the loop and is rewrapped below, so one bad path stops
                         // the whole purge.
-                        finfo = new FileInfo(tmp.strPath);
+                        finfo = new FileInfo(item.strPath);
 
                         if (finfo.Exists == false && IsTrackFileMissing(finfo.FullName))
                         {
-                            musicDatabaseV13.tracks.Remove(tmp);
+                            musicDatabaseV13.tracks.Remove(item);
                         }
                     }
                 }
@@ -522,13 +522,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                         Select(p => p).OrderBy(o => o.idTrack).ToList();
                         FileInfo finfo;
 
-                        foreach (track tmp in tracks)
+                        foreach (track item in tracks)
                         {
-                            finfo = new FileInfo(tmp.strPath);
+                            finfo = new FileInfo(item.strPath);
 
                             if (finfo.Exists == false && IsTrackFileMissing(finfo.FullName))
                             {
-                                musicDatabaseV13.tracks.Remove(tmp);
+                                musicDatabaseV13.tracks.Remove(item);
                             }
                         }
 
@@ -627,12 +627,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (albumartist tmp in pList)
+                        foreach (albumartist item in pList)
                         {
                             // Add marks the whole object graph reachable from each entity as new.
                             // If related entities are already in the database, they are inserted
                             // again unless they are tracked or attached.
-                            musicDatabaseV13.albumartists.Add(tmp);
+                            musicDatabaseV13.albumartists.Add(item);
                         }
 
                         // In batch mode this save also writes any other changes still pending on
@@ -643,9 +643,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (albumartist tmp in pList)
+                            foreach (albumartist item in pList)
                             {
-                                musicDatabaseV13.albumartists.Add(tmp);
+                                musicDatabaseV13.albumartists.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -677,9 +677,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (albuminfo tmp in pList)
+                        foreach (albuminfo item in pList)
                         {
-                            musicDatabaseV13.albuminfos.Add(tmp);
+                            musicDatabaseV13.albuminfos.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -688,9 +688,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (albuminfo tmp in pList)
+                            foreach (albuminfo item in pList)
                             {
-                                musicDatabaseV13.albuminfos.Add(tmp);
+                                musicDatabaseV13.albuminfos.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -721,9 +721,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (artist tmp in pList)
+                        foreach (artist item in pList)
                         {
-                            musicDatabaseV13.artists.Add(tmp);
+                            musicDatabaseV13.artists.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -732,9 +732,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (artist tmp in pList)
+                            foreach (artist item in pList)
                             {
-                                musicDatabaseV13.artists.Add(tmp);
+                                musicDatabaseV13.artists.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -764,9 +764,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (artistinfo tmp in pList)
+                        foreach (artistinfo item in pList)
                         {
-                            musicDatabaseV13.artistinfos.Add(tmp);
+                            musicDatabaseV13.artistinfos.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -775,9 +775,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (artistinfo tmp in pList)
+                            foreach (artistinfo item in pList)
                             {
-                                musicDatabaseV13.artistinfos.Add(tmp);
+                                musicDatabaseV13.artistinfos.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -807,9 +807,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (composer tmp in pList)
+                        foreach (composer item in pList)
                         {
-                            musicDatabaseV13.composers.Add(tmp);
+                            musicDatabaseV13.composers.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -818,9 +818,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (composer tmp in pList)
+                            foreach (composer item in pList)
                             {
-                                musicDatabaseV13.composers.Add(tmp);
+                                musicDatabaseV13.composers.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -851,9 +851,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (genremusic tmp in pList)
+                        foreach (genremusic item in pList)
                         {
-                            musicDatabaseV13.genremusics.Add(tmp);
+                            musicDatabaseV13.genremusics.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -862,9 +862,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (genremusic tmp in pList)
+                            foreach (genremusic item in pList)
                             {
-                                musicDatabaseV13.genremusics.Add(tmp);
+                                musicDatabaseV13.genremusics.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
@@ -894,9 +894,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     if (StorageHelper.IsBatchProcess)
                     {
-                        foreach (lastfmuser tmp in pList)
+                        foreach (lastfmuser item in pList)
                         {
-                            musicDatabaseV13.lastfmusers.Add(tmp);
+                            musicDatabaseV13.lastfmusers.Add(item);
                         }
 
                         musicDatabaseV13.SaveChanges();
@@ -905,9 +905,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         using (musicDatabaseV13 = ConnectMusic())
                         {
-                            foreach (lastfmuser tmp in pList)
+                            foreach (lastfmuser item in pList)
                             {
-                                musicDatabaseV13.lastfmusers.Add(tmp);
+                                musicDatabaseV13.lastfmusers.Add(item);
                             }
 
                             musicDatabaseV13.SaveChanges();
