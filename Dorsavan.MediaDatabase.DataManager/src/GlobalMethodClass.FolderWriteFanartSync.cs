@@ -22,7 +22,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public bool PurgeOrphanedFolderData()
         {
             bool lResult = true;
-            List<tblSetting> lTblSettingList = new List<tblSetting>();
             try
             {
                 // When IsBatchProcess is false, a fresh context is opened and disposed here. When
@@ -165,7 +164,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public bool RemoveTblSettings(long pPathID)
         {
             bool lResult = true;
-            List<tblSetting> lTblSettingList = new List<tblSetting>();
             try
             {
                 if (StorageHelper.IsBatchProcess == false)

@@ -655,7 +655,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public List<tblSetting> GetTblSettingsMaxID()
         {
             List<tblSetting> localList = new List<tblSetting>();
-            tblSetting localTblSetting = new tblSetting();
             try
             {
                 if (!StorageHelper.IsBatchProcess)

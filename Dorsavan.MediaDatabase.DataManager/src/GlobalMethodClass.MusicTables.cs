@@ -483,7 +483,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             bool result = true;
             List<track> tracks = new List<track>();
-            track tr = new track();
 
             try
             {
@@ -548,7 +547,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                 // This only drops the local references. It has no effect on the tracks the context
                 // is tracking.
                 tracks = null;
-                tr = null;
             }
 
             return result;
