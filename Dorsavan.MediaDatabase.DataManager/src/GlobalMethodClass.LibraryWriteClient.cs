@@ -568,7 +568,6 @@ namespace Dorsavan.MediaDatabase.DataManager
             // when there are none.
             List<ClientDatabase> objList = new List<ClientDatabase>();
 
-            ClientDatabase cD = new ClientDatabase();
 
             try
             {
@@ -580,7 +579,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                         objList = (from db in mpTvClient.ClientDatabases
                                    select db).OrderBy(o => o.databaseName).ToList();
 
-                        int x = objList.Count;
 
 
 
@@ -591,7 +589,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                     objList = (from db in mpTvClient.ClientDatabases
                                select db).OrderBy(o => o.databaseName).ToList();
 
-                    int x = objList.Count;
 
                 }
 
@@ -673,7 +670,6 @@ namespace Dorsavan.MediaDatabase.DataManager
             // This returns all client folders ordered by name. The list is empty when there are
             // none.
             List<ClientFolder> objList = new List<ClientFolder>();
-            ClientFolder cF = new ClientFolder();
 
             try
             {
@@ -685,7 +681,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                         objList = (from db in mpTvClient.ClientFolders
                                    select db).OrderBy(o => o.folderName).ToList();
 
-                        int x = objList.Count;
 
  
 
@@ -696,7 +691,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                     objList = (from db in mpTvClient.ClientFolders
                                select db).OrderBy(o => o.folderName).ToList();
 
-                    int x = objList.Count;
 
                 }
 
