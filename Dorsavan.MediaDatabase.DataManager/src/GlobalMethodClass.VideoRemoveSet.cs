@@ -17,7 +17,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
 
             Boolean ok = true;
-            file file = null;
             try
             {
 
@@ -31,31 +30,26 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // ToList materialises the matching rows before the loop, so that calling
                         // Remove inside the loop does not change the query results being
                         // enumerated.
-                        foreach (file _file in videoDatabaseV5.files.Where(p => p.idFile == pFileID).ToList())
+                        foreach (file file in videoDatabaseV5.files.Where(p => p.idFile == pFileID).ToList())
                         {
-                            List<bookmark> bookmarkList = new List<bookmark>();
-                            foreach (bookmark bookmark in videoDatabaseV5.bookmarks.Where(p => p.idFile == _file.idFile).ToList())
+                            foreach (bookmark bookmark in videoDatabaseV5.bookmarks.Where(p => p.idFile == file.idFile).ToList())
                             {
                                 videoDatabaseV5.bookmarks.Remove(bookmark);
                             }
-                            List<duration> durationList = new List<duration>();
-                            foreach (duration duration in videoDatabaseV5.durations.Where(p => p.idFile == _file.idFile).ToList())
+                            foreach (duration duration in videoDatabaseV5.durations.Where(p => p.idFile == file.idFile).ToList())
                             {
                                 videoDatabaseV5.durations.Remove(duration);
                             }
-                            List<filesmediainfo> filesmediainfoList = new List<filesmediainfo>();
-                            foreach (filesmediainfo filesmediainfo in videoDatabaseV5.filesmediainfos.Where(p => p.idFile == _file.idFile).ToList())
+                            foreach (filesmediainfo filesmediainfo in videoDatabaseV5.filesmediainfos.Where(p => p.idFile == file.idFile).ToList())
                             {
                                 videoDatabaseV5.filesmediainfos.Remove(filesmediainfo);
                             }
-                            List<resume> resumeList = new List<resume>();
-                            foreach (resume resume in videoDatabaseV5.resumes.Where(p => p.idFile == _file.idFile).ToList())
+                            foreach (resume resume in videoDatabaseV5.resumes.Where(p => p.idFile == file.idFile).ToList())
                             {
                                 videoDatabaseV5.resumes.Remove(resume);
                             }
                             // The file row is removed only after its child rows, so the child rows
                             // and the file row are never deleted in the opposite order.
-                            file = _file;
                             videoDatabaseV5.files.Remove(file);
                         }
                         videoDatabaseV5.SaveChanges();
@@ -66,29 +60,24 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // Batch branch: removals are only tracked on the shared context and reach the
                     // database when SaveChanges is later called on it, for example through
                     // SaveChangesVideo.
-                    foreach (file _file in videoDatabaseV5.files.Where(p => p.idFile == pFileID).ToList())
+                    foreach (file file in videoDatabaseV5.files.Where(p => p.idFile == pFileID).ToList())
                     {
-                        List<bookmark> bookmarkList = new List<bookmark>();
-                        foreach (bookmark bookmark in videoDatabaseV5.bookmarks.Where(p => p.idFile == _file.idFile).ToList())
+                        foreach (bookmark bookmark in videoDatabaseV5.bookmarks.Where(p => p.idFile == file.idFile).ToList())
                         {
                             videoDatabaseV5.bookmarks.Remove(bookmark);
                         }
-                        List<duration> durationList = new List<duration>();
-                        foreach (duration duration in videoDatabaseV5.durations.Where(p => p.idFile == _file.idFile).ToList())
+                        foreach (duration duration in videoDatabaseV5.durations.Where(p => p.idFile == file.idFile).ToList())
                         {
                             videoDatabaseV5.durations.Remove(duration);
                         }
-                        List<filesmediainfo> filesmediainfoList = new List<filesmediainfo>();
-                        foreach (filesmediainfo filesmediainfo in videoDatabaseV5.filesmediainfos.Where(p => p.idFile == _file.idFile).ToList())
+                        foreach (filesmediainfo filesmediainfo in videoDatabaseV5.filesmediainfos.Where(p => p.idFile == file.idFile).ToList())
                         {
                             videoDatabaseV5.filesmediainfos.Remove(filesmediainfo);
                         }
-                        List<resume> resumeList = new List<resume>();
-                        foreach (resume resume in videoDatabaseV5.resumes.Where(p => p.idFile == _file.idFile).ToList())
+                        foreach (resume resume in videoDatabaseV5.resumes.Where(p => p.idFile == file.idFile).ToList())
                         {
                             videoDatabaseV5.resumes.Remove(resume);
                         }
-                        file = _file;
                         videoDatabaseV5.files.Remove(file);
                     }
 
