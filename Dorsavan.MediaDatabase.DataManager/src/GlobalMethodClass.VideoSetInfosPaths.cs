@@ -95,7 +95,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             var vResult = true;
             var movieinfos = new List<movieinfo>();
-            var dummy = new movieinfo();
             try
             {
                 if (pList.Count > 0)
@@ -250,7 +249,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public void SetPathsCDLabel()
         {
             var paths = new List<path>();
-            path path = new path();
             try
             {
                 if (!StorageHelper.IsBatchProcess)
@@ -260,9 +258,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // Loads the whole paths table into memory. The cost grows with the number
                         // of rows.
                         paths = videoDatabaseV5.paths.Select(p => p).ToList();
-                        foreach (var pa in paths)
+                        foreach (var path in paths)
                         {
-                            path = pa;
                             if (string.IsNullOrEmpty(path.cdlabel))
                                 path.cdlabel = "unknown";
                         }
@@ -275,9 +272,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     // Batch mode relies on videoDatabaseV5 already being open.
                     paths = videoDatabaseV5.paths.Select(p => p).ToList();
-                    foreach (var pa in paths)
+                    foreach (var path in paths)
                     {
-                        path = pa;
                         if (string.IsNullOrEmpty(path.cdlabel))
                             path.cdlabel = "unknown";
                     }
@@ -286,7 +282,6 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                path = null;
                 throw new Exception("SetPathsCDLabel: error " + ex.Message + " " + ex.InnerException);
             }
             finally
