@@ -65,7 +65,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public List<Image> GetImages()
 		{
 			var result = new System.Collections.Generic.List<Image>();
-			List<Image> result2;
 			try
 			{
 				// In batch mode the shared fanartHandler must already be open, because it is used
@@ -87,20 +86,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((Image o) => o.Id).ThenBy((Image o) => o.Provider).ThenBy((Image o) => o.Key1).ToList<Image>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetImages: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<Image> GetImages(string pCategory, string pSubCategory)
 		{
 			var result = new System.Collections.Generic.List<Image>();
-			List<Image> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -118,20 +115,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((Image o) => o.Id).ToList<Image>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetImages: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<Image> GetImages(string pCategory, string pSubCategory, string pProvider)
 		{
 			var result = new System.Collections.Generic.List<Image>();
-			List<Image> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -149,20 +144,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((Image o) => o.Id).ToList<Image>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetImages: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<MovieCollection> GetMovieCollectionList()
 		{
 			var result = new System.Collections.Generic.List<MovieCollection>();
-			List<MovieCollection> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -178,20 +171,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((MovieCollection o) => o.ID).ToList<MovieCollection>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetMovieCollectionList: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<Param> GetParams()
 		{
 			var result = new System.Collections.Generic.List<Param>();
-			List<Param> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -209,20 +200,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).ToList<Param>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetParams: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<RecordLabel> GetRecordLabels()
 		{
 			var result = new System.Collections.Generic.List<RecordLabel>();
-			List<RecordLabel> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -240,20 +229,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((RecordLabel o) => o.mbid).ToList<RecordLabel>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetRecordLabels: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public List<RecordLabelAlbum> GetRecordLabelAlbums()
 		{
 			var result = new System.Collections.Generic.List<RecordLabelAlbum>();
-			List<RecordLabelAlbum> result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -269,21 +256,19 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).OrderBy((RecordLabelAlbum o) => o.AlbumMBID).ToList<RecordLabelAlbum>();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = null;
 				throw new Exception("GetRecordLabelAlbums: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public long GetImageMaxID()
 		{
 			// Returns 0 in both modes. In per-call mode it only opens and disposes a context.
 			long result = 0L;
-			long result2;
 			try
 			{
 				if (!Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -292,20 +277,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = 0L;
 				throw new Exception("GetImageMaxID: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public long GetMovieCollectionListMaxID()
 		{
 			long result = 0L;
-			long result2;
 			try
 			{
 				if (!Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -314,20 +297,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = 0L;
 				throw new Exception("GetMovieCollectionListMaxID: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public long GetParamMaxID()
 		{
 			long result = 0L;
-			long result2;
 			try
 			{
 				if (!Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -336,20 +317,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = 0L;
 				throw new Exception("GetParamMaxID: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public long GetRecordLabelMaxID()
 		{
 			long result = 0L;
-			long result2;
 			try
 			{
 				if (!Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -358,20 +337,18 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = 0L;
 				throw new Exception("GetRecordLabelMaxID: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public long GetRecordLabelAlbumMaxID()
 		{
 			long result = 0L;
-			long result2;
 			try
 			{
 				if (!Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -380,14 +357,13 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = 0L;
 				throw new Exception("GetRecordLabelAlbumMaxID: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		/// <summary>
@@ -397,7 +373,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool PurgeOrphanedFanartData(System.Collections.Generic.List<moviecollection> pMovieCollection)
 		{
 			var result = true;
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -507,21 +482,19 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("PurgeOrphanedFanartData: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public bool RemoveImage(string pKey1ID, string pCategory, string pSubCategory)
 		{
 			var result = true;
 			List<Image> list = new System.Collections.Generic.List<Image>();
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -614,7 +587,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
@@ -625,7 +597,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 			{
 				list = null;
 			}
-			return result2;
+			return result;
 		}
 
 		/// <summary>
@@ -634,7 +606,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool RemoveImageID(string pID, string pCategory, string pSubCategory)
 		{
 			var result = true;
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -658,14 +629,13 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("RemoveImage: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		/// <summary>
@@ -674,7 +644,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool RemoveImageID(string pID, string pCategory, string pSubCategory, string pProvider)
 		{
 			var result = true;
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -698,14 +667,13 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("RemoveImage: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		/// <summary>
@@ -714,7 +682,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool RemoveMovieCollection(string pIMDBID)
 		{
 			var result = true;
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -738,14 +705,13 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("RemoveMovieCollection: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		/// <summary>
@@ -755,7 +721,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool SaveChangesFanart()
 		{
 			var result = true;
-			bool result2;
 			try
 			{
 				if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
@@ -769,21 +734,19 @@ namespace Dorsavan.MediaDatabase.DataManager
 						this.fanartHandler.SaveChanges();
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("SaveChangesFanart: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 
 		public bool SetImages(System.Collections.Generic.List<Image> pList)
 		{
 			var result = true;
 			var num = 0;
-			bool result2;
 			try
 			{
 				var count = pList.Count;
@@ -824,14 +787,13 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 					}
 				}
-				result2 = result;
 			}
 			catch (Exception ex)
 			{
 				result = false;
 				throw new Exception("SetImages: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result2;
+			return result;
 		}
 	}
 }
