@@ -390,8 +390,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 							// collection is removed only when no entry in pMovieCollection has the
 							// same name. An empty pMovieCollection therefore removes every stored
 							// collection.
-							var flag = pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current.Name.ToUpper()) == null;
-							if (flag)
+							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current.Name.ToUpper()) == null)
 							{
 								this.fanartHandler.MovieCollections.Remove(current);
 							}
@@ -407,8 +406,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						while (enumerator2.MoveNext())
 						{
 							var current2 = enumerator2.Current;
-							bool flag2 = pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current2.Key1.ToUpper()) == null;
-							if (flag2)
+							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current2.Key1.ToUpper()) == null)
 							{
 								// Any failure to delete the file is swallowed, so the row is
 								// removed even when the file stays on disk.
@@ -419,8 +417,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 										// Id holds the path of the image file on disk, so the file
 										// is deleted before its row is removed.
 										var fileInfo = new System.IO.FileInfo(current2.Id);
-										bool flag3 = fileInfo.Exists;
-										if (flag3)
+										if (fileInfo.Exists)
 										{
 											fileInfo.Delete();
 										}
@@ -444,8 +441,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 							while (enumerator3.MoveNext())
 							{
 								MovieCollection current3 = enumerator3.Current;
-								var flag4 = pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current3.Name.ToUpper()) == null;
-								if (flag4)
+								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current3.Name.ToUpper()) == null)
 								{
 									this.fanartHandler.MovieCollections.Remove(current3);
 								}
@@ -458,16 +454,14 @@ namespace Dorsavan.MediaDatabase.DataManager
 							while (enumerator4.MoveNext())
 							{
 								var current4 = enumerator4.Current;
-								bool flag5 = pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current4.Key1.ToUpper()) == null;
-								if (flag5)
+								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current4.Key1.ToUpper()) == null)
 								{
 									try
 									{
 										if (!string.IsNullOrEmpty(current4.Id))
 										{
 											var fileInfo2 = new System.IO.FileInfo(current4.Id);
-											bool flag6 = fileInfo2.Exists;
-											if (flag6)
+											if (fileInfo2.Exists)
 											{
 												fileInfo2.Delete();
 											}
@@ -507,8 +501,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 					// FanartTV movie images lose only their rows, with their files left in place.
 					// Scraped movie images also have their files deleted. For any other category
 					// pair the rows are read but nothing is removed.
-					var flag = pCategory == "FanartTV" && pSubCategory == "FanartTVMovie";
-					if (flag)
+					if (pCategory == "FanartTV" && pSubCategory == "FanartTVMovie")
 					{
 						foreach (var current in list)
 						{
@@ -517,19 +510,16 @@ namespace Dorsavan.MediaDatabase.DataManager
 					}
 					else
 					{
-						var flag2 = pCategory == "Movie" && pSubCategory == "MovieScraped";
-						if (flag2)
+						if (pCategory == "Movie" && pSubCategory == "MovieScraped")
 						{
 							foreach (var current2 in list)
 							{
 								try
 								{
-									var flag3 = !string.IsNullOrEmpty(current2.Id);
-									if (flag3)
+									if (!string.IsNullOrEmpty(current2.Id))
 									{
 										var fileInfo = new System.IO.FileInfo(current2.Id);
-										var flag4 = fileInfo.Exists;
-										if (flag4)
+										if (fileInfo.Exists)
 										{
 											fileInfo.Delete();
 										}
@@ -550,8 +540,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						list = (from p in this.fanartHandler.Images
 							where p.Key1 == pKey1ID && p.Category == pCategory & p.SubCategory == pSubCategory
 							select p).ToList<Image>();
-						var flag5 = pCategory == "FanartTV" && pSubCategory == "FanartTVMovie";
-						if (flag5)
+						if (pCategory == "FanartTV" && pSubCategory == "FanartTVMovie")
 						{
 							foreach (var current3 in list)
 							{
@@ -560,19 +549,16 @@ namespace Dorsavan.MediaDatabase.DataManager
 						}
 						else
 						{
-							var flag6 = pCategory == "Movie" && pSubCategory == "MovieScraped";
-							if (flag6)
+							if (pCategory == "Movie" && pSubCategory == "MovieScraped")
 							{
 								foreach (var current4 in list)
 								{
 									try
 									{
-										var flag7 = !string.IsNullOrEmpty(current4.Id);
-										if (flag7)
+										if (!string.IsNullOrEmpty(current4.Id))
 										{
 											var fileInfo2 = new System.IO.FileInfo(current4.Id);
-											var flag8 = fileInfo2.Exists;
-											if (flag8)
+											if (fileInfo2.Exists)
 											{
 												fileInfo2.Delete();
 											}
@@ -749,10 +735,9 @@ namespace Dorsavan.MediaDatabase.DataManager
 			var num = 0;
 			try
 			{
-				var count = pList.Count;
 				// An empty list opens no connection and returns true. A null list throws on Count
 				// and is rethrown.
-				if (count > 0)
+				if (pList.Count > 0)
 				{
 					if (Dorsavan.MediaDatabase.Storage.StorageHelper.IsBatchProcess)
 					{
@@ -763,8 +748,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 							// Saves after every 1000 added images so the tracked set stays
 							// bounded. For example, 2500 images are saved at 1000 and 2000. In
 							// batch mode the last 500 stay pending until SaveChangesFanart.
-							var flag = num % 1000 == 0;
-							if (flag)
+							if (num % 1000 == 0)
 							{
 								this.fanartHandler.SaveChanges();
 							}
@@ -778,8 +762,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 							{
 								num++;
 								this.fanartHandler.Images.Add(image2);
-								var flag2 = num % 1000 == 0;
-								if (flag2)
+								if (num % 1000 == 0)
 								{
 									this.fanartHandler.SaveChanges();
 								}
