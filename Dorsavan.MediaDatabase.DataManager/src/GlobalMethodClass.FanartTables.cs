@@ -20,46 +20,44 @@ namespace Dorsavan.MediaDatabase.DataManager
 		/// </summary>
 		public System.Collections.Generic.List<RecordLabelAlbum> ExtractRecordLabelAlbums(bool pIsClient)
 		{
-			var source = new System.Collections.Generic.List<RecordLabelAlbum>();
-			System.Collections.Generic.List<RecordLabelAlbum> list;
-			System.Collections.Generic.List<RecordLabelAlbum> list2;
+			var recordLabelAlbumListDifferences = new System.Collections.Generic.List<RecordLabelAlbum>();
+			System.Collections.Generic.List<RecordLabelAlbum> recordLabelAlbumListA;
+			System.Collections.Generic.List<RecordLabelAlbum> recordLabelAlbumListB;
 			// pIsClient sets the direction of the difference: true returns albums in
 			// recordLabelAlbumList that are absent from recordLabelAlbumListSync, false the
 			// reverse.
 			if (pIsClient)
 			{
-				list = this.recordLabelAlbumList;
-				list2 = this.recordLabelAlbumListSync;
+				recordLabelAlbumListA = this.recordLabelAlbumList;
+				recordLabelAlbumListB = this.recordLabelAlbumListSync;
 			}
 			else
 			{
-				list = this.recordLabelAlbumListSync;
-				list2 = this.recordLabelAlbumList;
+				recordLabelAlbumListA = this.recordLabelAlbumListSync;
+				recordLabelAlbumListB = this.recordLabelAlbumList;
 			}
-			List<RecordLabelAlbum> result;
 			try
 			{
-				foreach (var current in list)
+				foreach (var item in recordLabelAlbumListA)
 				{
 					// Albums are matched only by AlbumMBID, so other differing fields are ignored.
 					// Each entry of the first list is checked by a linear Find, so cost grows as
 					// the product of both list sizes. Duplicates in the first list are each added.
-					if (list2.Find((RecordLabelAlbum d) => d.AlbumMBID == current.AlbumMBID) == null)
+					if (recordLabelAlbumListB.Find((RecordLabelAlbum d) => d.AlbumMBID == item.AlbumMBID) == null)
 					{
-						source.Add(current);
+						recordLabelAlbumListDifferences.Add(item);
 					}
 				}
-				result = source;
 			}
 			catch (Exception ex)
 			{
-				result = null;
+				recordLabelAlbumListDifferences = null;
 				// Every method in this class rethrows as a plain Exception whose text joins the
 				// message and the inner exception. The original type and stack trace are not kept,
 				// and the value assigned before the throw is never returned.
 				throw new Exception("ExtractRecordLabelAlbums: error " + ex.Message + " " + ex.InnerException);
 			}
-			return result;
+			return recordLabelAlbumListDifferences;
 		}
 
 		public List<Image> GetImages()
@@ -379,44 +377,44 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					// ToList copies the collections into memory first, so Remove can run during
 					// the loop without changing the sequence being walked.
-					using (System.Collections.Generic.List<MovieCollection>.Enumerator enumerator = (from p in this.fanartHandler.MovieCollections
+					using (System.Collections.Generic.List<MovieCollection>.Enumerator collectionEnumerator = (from p in this.fanartHandler.MovieCollections
 					select p).ToList<MovieCollection>().GetEnumerator())
 					{
-						while (enumerator.MoveNext())
+						while (collectionEnumerator.MoveNext())
 						{
-							MovieCollection current = enumerator.Current;
+							MovieCollection movieCollection = collectionEnumerator.Current;
 							// Names are compared case-insensitively through ToUpper. A null
 							// strCollection or Name throws, which ends the whole purge. A
 							// collection is removed only when no entry in pMovieCollection has the
 							// same name. An empty pMovieCollection therefore removes every stored
 							// collection.
-							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current.Name.ToUpper()) == null)
+							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == movieCollection.Name.ToUpper()) == null)
 							{
-								this.fanartHandler.MovieCollections.Remove(current);
+								this.fanartHandler.MovieCollections.Remove(movieCollection);
 							}
 						}
 					}
 					// Only scraped movie images from MyVideos whose Key1 contains "collection" are
 					// candidates. Key1 is then compared with the collection names in the same
 					// case-insensitive way.
-					using (var enumerator2 = (from p in this.fanartHandler.Images
+					using (var imageEnumerator = (from p in this.fanartHandler.Images
 						where p.Category == "Movie" & p.SubCategory == "MovieScraped" & p.Provider == "MyVideos" & p.Key1.Contains("collection")
 						select p).ToList<Image>().GetEnumerator())
 					{
-						while (enumerator2.MoveNext())
+						while (imageEnumerator.MoveNext())
 						{
-							var current2 = enumerator2.Current;
-							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current2.Key1.ToUpper()) == null)
+							var image = imageEnumerator.Current;
+							if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == image.Key1.ToUpper()) == null)
 							{
 								// Any failure to delete the file is swallowed, so the row is
 								// removed even when the file stays on disk.
 								try
 								{
-									if (!string.IsNullOrEmpty(current2.Id))
+									if (!string.IsNullOrEmpty(image.Id))
 									{
 										// Id holds the path of the image file on disk, so the file
 										// is deleted before its row is removed.
-										var fileInfo = new System.IO.FileInfo(current2.Id);
+										var fileInfo = new System.IO.FileInfo(image.Id);
 										if (fileInfo.Exists)
 										{
 											fileInfo.Delete();
@@ -426,7 +424,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 								catch
 								{
 								}
-								this.fanartHandler.Images.Remove(current2);
+								this.fanartHandler.Images.Remove(image);
 							}
 						}
 					}
@@ -435,42 +433,42 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					using (this.fanartHandler = this.ConnectFanart())
 					{
-						using (System.Collections.Generic.List<MovieCollection>.Enumerator enumerator3 = (from p in this.fanartHandler.MovieCollections
+						using (System.Collections.Generic.List<MovieCollection>.Enumerator collectionEnumerator = (from p in this.fanartHandler.MovieCollections
 						select p).ToList<MovieCollection>().GetEnumerator())
 						{
-							while (enumerator3.MoveNext())
+							while (collectionEnumerator.MoveNext())
 							{
-								MovieCollection current3 = enumerator3.Current;
-								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current3.Name.ToUpper()) == null)
+								MovieCollection movieCollection = collectionEnumerator.Current;
+								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == movieCollection.Name.ToUpper()) == null)
 								{
-									this.fanartHandler.MovieCollections.Remove(current3);
+									this.fanartHandler.MovieCollections.Remove(movieCollection);
 								}
 							}
 						}
-						using (var enumerator4 = (from p in this.fanartHandler.Images
+						using (var imageEnumerator = (from p in this.fanartHandler.Images
 							where p.Category == "Movie" & p.SubCategory == "MovieScraped" & p.Provider == "MyVideos" & p.Key1.Contains("collection")
 							select p).ToList<Image>().GetEnumerator())
 						{
-							while (enumerator4.MoveNext())
+							while (imageEnumerator.MoveNext())
 							{
-								var current4 = enumerator4.Current;
-								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == current4.Key1.ToUpper()) == null)
+								var image = imageEnumerator.Current;
+								if (pMovieCollection.Find((moviecollection d) => d.strCollection.ToUpper() == image.Key1.ToUpper()) == null)
 								{
 									try
 									{
-										if (!string.IsNullOrEmpty(current4.Id))
+										if (!string.IsNullOrEmpty(image.Id))
 										{
-											var fileInfo2 = new System.IO.FileInfo(current4.Id);
-											if (fileInfo2.Exists)
+											var fileInfo = new System.IO.FileInfo(image.Id);
+											if (fileInfo.Exists)
 											{
-												fileInfo2.Delete();
+												fileInfo.Delete();
 											}
 										}
 									}
 									catch
 									{
 									}
-									this.fanartHandler.Images.Remove(current4);
+									this.fanartHandler.Images.Remove(image);
 								}
 							}
 						}
@@ -503,22 +501,22 @@ namespace Dorsavan.MediaDatabase.DataManager
 					// pair the rows are read but nothing is removed.
 					if (pCategory == "FanartTV" && pSubCategory == "FanartTVMovie")
 					{
-						foreach (var current in list)
+						foreach (var image in list)
 						{
-							this.fanartHandler.Images.Remove(current);
+							this.fanartHandler.Images.Remove(image);
 						}
 					}
 					else
 					{
 						if (pCategory == "Movie" && pSubCategory == "MovieScraped")
 						{
-							foreach (var current2 in list)
+							foreach (var image in list)
 							{
 								try
 								{
-									if (!string.IsNullOrEmpty(current2.Id))
+									if (!string.IsNullOrEmpty(image.Id))
 									{
-										var fileInfo = new System.IO.FileInfo(current2.Id);
+										var fileInfo = new System.IO.FileInfo(image.Id);
 										if (fileInfo.Exists)
 										{
 											fileInfo.Delete();
@@ -528,7 +526,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 								catch
 								{
 								}
-								this.fanartHandler.Images.Remove(current2);
+								this.fanartHandler.Images.Remove(image);
 							}
 						}
 					}
@@ -542,32 +540,32 @@ namespace Dorsavan.MediaDatabase.DataManager
 							select p).ToList<Image>();
 						if (pCategory == "FanartTV" && pSubCategory == "FanartTVMovie")
 						{
-							foreach (var current3 in list)
+							foreach (var image in list)
 							{
-								this.fanartHandler.Images.Remove(current3);
+								this.fanartHandler.Images.Remove(image);
 							}
 						}
 						else
 						{
 							if (pCategory == "Movie" && pSubCategory == "MovieScraped")
 							{
-								foreach (var current4 in list)
+								foreach (var image in list)
 								{
 									try
 									{
-										if (!string.IsNullOrEmpty(current4.Id))
+										if (!string.IsNullOrEmpty(image.Id))
 										{
-											var fileInfo2 = new System.IO.FileInfo(current4.Id);
-											if (fileInfo2.Exists)
+											var fileInfo = new System.IO.FileInfo(image.Id);
+											if (fileInfo.Exists)
 											{
-												fileInfo2.Delete();
+												fileInfo.Delete();
 											}
 										}
 									}
 									catch
 									{
 									}
-									this.fanartHandler.Images.Remove(current4);
+									this.fanartHandler.Images.Remove(image);
 								}
 							}
 						}
@@ -607,11 +605,11 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					using (this.fanartHandler = this.ConnectFanart())
 					{
-						foreach (Image image2 in (from p in this.fanartHandler.Images
+						foreach (Image image in (from p in this.fanartHandler.Images
 							where p.Id == pID && p.Category == pCategory & p.SubCategory == pSubCategory
 							select p).ToList<Image>())
 						{
-							this.fanartHandler.Images.Remove(image2);
+							this.fanartHandler.Images.Remove(image);
 						}
 					}
 				}
@@ -645,11 +643,11 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					using (this.fanartHandler = this.ConnectFanart())
 					{
-						foreach (Image image2 in (from p in this.fanartHandler.Images
+						foreach (Image image in (from p in this.fanartHandler.Images
 							where p.Id == pID && p.Category == pCategory && p.SubCategory == pSubCategory & p.Provider == pProvider
 							select p).ToList<Image>())
 						{
-							this.fanartHandler.Images.Remove(image2);
+							this.fanartHandler.Images.Remove(image);
 						}
 					}
 				}
@@ -683,11 +681,11 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					using (this.fanartHandler = this.ConnectFanart())
 					{
-						foreach (MovieCollection movieCollection2 in (from p in this.fanartHandler.MovieCollections
+						foreach (MovieCollection movieCollection in (from p in this.fanartHandler.MovieCollections
 							where p.ID == pIMDBID
 							select p).ToList<MovieCollection>())
 						{
-							this.fanartHandler.MovieCollections.Remove(movieCollection2);
+							this.fanartHandler.MovieCollections.Remove(movieCollection);
 						}
 					}
 				}
@@ -732,7 +730,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 		public bool SetImages(System.Collections.Generic.List<Image> pList)
 		{
 			var result = true;
-			var num = 0;
+			var addedCount = 0;
 			try
 			{
 				// An empty list opens no connection and returns true. A null list throws on Count
@@ -743,12 +741,12 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 						foreach (Image image in pList)
 						{
-							num++;
+							addedCount++;
 							this.fanartHandler.Images.Add(image);
 							// Saves after every 1000 added images so the tracked set stays
 							// bounded. For example, 2500 images are saved at 1000 and 2000. In
 							// batch mode the last 500 stay pending until SaveChangesFanart.
-							if (num % 1000 == 0)
+							if (addedCount % 1000 == 0)
 							{
 								this.fanartHandler.SaveChanges();
 							}
@@ -758,11 +756,11 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 						using (this.fanartHandler = this.ConnectFanart())
 						{
-							foreach (Image image2 in pList)
+							foreach (Image image in pList)
 							{
-								num++;
-								this.fanartHandler.Images.Add(image2);
-								if (num % 1000 == 0)
+								addedCount++;
+								this.fanartHandler.Images.Add(image);
+								if (addedCount % 1000 == 0)
 								{
 									this.fanartHandler.SaveChanges();
 								}
