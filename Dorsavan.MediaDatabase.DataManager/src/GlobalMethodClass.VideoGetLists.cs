@@ -226,7 +226,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 					{
 						// The command timeout is set in seconds: 900 s is 15 minutes, for paths
 						// that hold many files.
-						this.videoDatabaseV5.Database.CommandTimeout = new int?(900);
+						this.videoDatabaseV5.Database.CommandTimeout = 900;
 						files = (
 							from p in this.videoDatabaseV5.files
 							where p.idPath == pPathID
@@ -239,7 +239,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 				{
 					// On the shared batch context, this timeout remains in force for every later
 					// query on that context, not only for this one.
-					this.videoDatabaseV5.Database.CommandTimeout = new int?(900);
+					this.videoDatabaseV5.Database.CommandTimeout = 900;
 					files = (
 						from p in this.videoDatabaseV5.files
 						where p.idPath == pPathID
