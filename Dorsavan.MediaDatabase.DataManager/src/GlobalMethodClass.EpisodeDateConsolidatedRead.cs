@@ -940,10 +940,9 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 try
                 {
-                    strTime = System.Convert.ToDateTime(
-                    new DateTime(pDate.Year, pDate.Month, pDate.Day,
+                    strTime = new DateTime(pDate.Year, pDate.Month, pDate.Day,
                      System.Convert.ToInt32(pTime.Substring(0, 2)),
-                     System.Convert.ToInt32(pTime.Substring(2, 2)), 0)).ToString("dd MMM yyyy HH:mm", enGb);
+                     System.Convert.ToInt32(pTime.Substring(2, 2)), 0).ToString("dd MMM yyyy HH:mm", enGb);
                 }
                 catch (Exception)
                 {

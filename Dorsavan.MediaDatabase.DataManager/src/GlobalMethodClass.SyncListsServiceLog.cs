@@ -621,7 +621,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         dateTime = dateTime + TimeSpan.FromMinutes(Convert.ToDouble(pTime.Substring(2, 2)));
                         // The output always uses en-GB month names and a 24-hour clock, whatever
                         // the machine culture is.
-                        newDateTimeString = (Convert.ToDateTime(dateTime)).ToString("dd MMM yyyy HH:mm", newCulture);
+                        newDateTimeString = dateTime.ToString("dd MMM yyyy HH:mm", newCulture);
                     }
                 }
                 catch
