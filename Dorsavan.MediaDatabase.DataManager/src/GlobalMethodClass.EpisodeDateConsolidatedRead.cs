@@ -32,7 +32,6 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool IsFound = false;
             DirectoryInfo di;
             string Description = null;
-            string[] arr = new string[0];
             string sEpisodeNumber = null;
             string sSeriesNumber = null;
             string MyFolder;
@@ -40,8 +39,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 
             this.MyIdentity = System.Security.Principal.WindowsIdentity.GetCurrent();
             this.MyPrincipal = new WindowsPrincipal(this.MyIdentity);
-
-            ArrayList MyArray = new ArrayList();
 
             sEpisodeNumber = GetEpisodeNumber(spEpisodeNum);
             sSeriesNumber = spSeriesNum;
@@ -896,8 +893,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public DateTime? DateGetDate(string pDate)
         {
             CultureInfo enGb = new CultureInfo("en-GB");
-            DateTimeFormatInfo dateFormat = DateTimeFormatInfo.GetInstance(
-                                      enGb);
             DateTime? dtResult;
             dtResult = null;
             if (pDate != null)
@@ -924,8 +919,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public string SetTimeForDate(DateTime pDate, string pTime)
         {
             CultureInfo enGb = new CultureInfo("en-GB");
-            DateTimeFormatInfo dateFormat = DateTimeFormatInfo.GetInstance(
-                                      enGb);
             if (pTime != null)
             {
                 pTime = pTime.Trim();
@@ -1020,7 +1013,6 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         public List<consolidatedSchedule> GetConsolidatedSchedules()
         {
-            consolidatedSchedule MyConsolidatedSchedule = new consolidatedSchedule();
             List<consolidatedSchedule> MyConsolidatedSchedules = new List<consolidatedSchedule>();
             try
             {
@@ -1131,7 +1123,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
         public List<favoriteChannel> GetFavoriteChannels()
         {
-            favoriteChannel MyFavoriteChannel = new favoriteChannel();
             List<favoriteChannel> MyFavoriteChannels = new List<favoriteChannel>();
 
             try

@@ -250,7 +250,6 @@ namespace Dorsavan.MediaDatabase.DataManager
             // Adds one unacknowledged error row. The server and error type names are looked up
             // first, and any that are missing are created.
             tvServiceLog newTvServiceLog = new tvServiceLog();
-            List<tvServiceLog> tvServiceLogList = new List<tvServiceLog>();
 
             // A null or empty error type records nothing and returns silently.
             if (!string.IsNullOrEmpty(pErrorType))
@@ -414,7 +413,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<tvServiceLog> GetTvServiceLogs()
         {
-            tvServiceLog currTvServiceLog = new tvServiceLog();
             List<tvServiceLog> tvServiceLogList = new List<tvServiceLog>();
 
             try
@@ -454,7 +452,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                     //empty log table
                     this.mpTvServiceLog.Database.CommandTimeout = 900;
 
-                    List<tvServiceLog> tblTvServiceLogList = new List<tvServiceLog>();
                     // All rows are loaded and marked for removal before the single SaveChanges
                     // call, so the delete is written in one save.
                     foreach (var row in this.mpTvServiceLog.tvServiceLogs.Select(p => p).ToList())
@@ -593,7 +590,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         private string DateAddTime(DateTime? pDate, string pTime)
         {
             CultureInfo newCulture = new CultureInfo("en-GB");
-            DateTimeFormatInfo dtfi = DateTimeFormatInfo.GetInstance(newCulture);
             if (pTime != null)
             {
                 pTime = pTime.Trim();
