@@ -699,10 +699,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public libraryRecording GetLibraryRecordings(SortedDictionary<string, string> spDictionary, bool pIsTV)
         {
-            libraryCategory mpLibrarycategory = new libraryCategory();
             libraryRecording mpRecordings = new libraryRecording();
             List<libraryRecording> nlLibraryRecordingList = new List<libraryRecording>();
-            recordingCategory mpRecordingCategory = new recordingCategory();
             // Typed short? so it compares directly with idRecordingType inside the query.
             short? nRecordingType = 0;
 
