@@ -173,7 +173,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public void RemoveConsolidatedSchedule(long pIdSchedule)
         {
 
-            consolidatedSchedule mpConsolidatedSchedule1 = new consolidatedSchedule();
+            consolidatedSchedule mpConsolidatedScheduleRow = new consolidatedSchedule();
             List<consolidatedSchedule> nlconsolidatedScheduleList = new List<consolidatedSchedule>();
 
             try
@@ -186,8 +186,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                     if (nlconsolidatedScheduleList.Count > 0)
                     {
-                        mpConsolidatedSchedule1 = nlconsolidatedScheduleList.First();
-                        mpConsolidatedSchedule.consolidatedSchedules.Remove(mpConsolidatedSchedule1);
+                        mpConsolidatedScheduleRow = nlconsolidatedScheduleList.First();
+                        mpConsolidatedSchedule.consolidatedSchedules.Remove(mpConsolidatedScheduleRow);
                         mpConsolidatedSchedule.SaveChanges();
                     }
                 }
@@ -339,7 +339,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public void SetConsolidatedSchedule(long pIdSchedule, string pNameToMatch)
         {
 
-            consolidatedSchedule mpConsolidatedSchedule1 = new consolidatedSchedule();
+            consolidatedSchedule mpConsolidatedScheduleRow = new consolidatedSchedule();
             List<consolidatedSchedule> nlconsolidatedScheduleList = new List<consolidatedSchedule>();
             if (!string.IsNullOrEmpty(pNameToMatch))
             {
@@ -353,15 +353,15 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                         if (nlconsolidatedScheduleList.Count > 0)
                         {
-                            mpConsolidatedSchedule1 = nlconsolidatedScheduleList.First();
-                            mpConsolidatedSchedule1.nameToMatch = pNameToMatch;
+                            mpConsolidatedScheduleRow = nlconsolidatedScheduleList.First();
+                            mpConsolidatedScheduleRow.nameToMatch = pNameToMatch;
                         }
                         else
                         {
-                            mpConsolidatedSchedule1 = new consolidatedSchedule();
-                            mpConsolidatedSchedule1.idSchedule = pIdSchedule;
-                            mpConsolidatedSchedule1.nameToMatch = pNameToMatch;
-                            mpConsolidatedSchedule.consolidatedSchedules.Add(mpConsolidatedSchedule1);
+                            mpConsolidatedScheduleRow = new consolidatedSchedule();
+                            mpConsolidatedScheduleRow.idSchedule = pIdSchedule;
+                            mpConsolidatedScheduleRow.nameToMatch = pNameToMatch;
+                            mpConsolidatedSchedule.consolidatedSchedules.Add(mpConsolidatedScheduleRow);
                         }
 
 
