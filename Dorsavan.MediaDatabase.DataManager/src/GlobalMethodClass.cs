@@ -272,7 +272,7 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
       var returnValue = true;
       List<picture> returnValues = new List<picture>();
-      picture returnValue1 = new picture();
+      picture storedPicture = new picture();
       try
       {
         if (!StorageHelper.IsBatchProcess)
@@ -282,8 +282,8 @@ namespace Dorsavan.MediaDatabase.DataManager
             returnValues = pictureDatabase.pictures.Where(p => p.idPicture == pPictureID).ToList();
             if (returnValues.Count > 0)
             {
-              returnValue1 = returnValues.First();
-              pictureDatabase.pictures.Remove(returnValue1);
+              storedPicture = returnValues.First();
+              pictureDatabase.pictures.Remove(storedPicture);
               pictureDatabase.SaveChanges();
             }
           }
@@ -293,8 +293,8 @@ namespace Dorsavan.MediaDatabase.DataManager
           returnValues = pictureDatabase.pictures.Where(p => p.idPicture == pPictureID).ToList();
           if (returnValues.Count > 0)
           {
-            returnValue1 = returnValues.First();
-            pictureDatabase.pictures.Remove(returnValue1);
+            storedPicture = returnValues.First();
+            pictureDatabase.pictures.Remove(storedPicture);
             pictureDatabase.SaveChanges();
           }
         }
@@ -320,7 +320,7 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
       var returnValue = true;
       List<picture> returnValues = new List<picture>();
-      picture returnValue1 = new picture();
+      picture storedPicture = new picture();
       try
       {
         if (!StorageHelper.IsBatchProcess)
@@ -330,8 +330,8 @@ namespace Dorsavan.MediaDatabase.DataManager
             returnValues = pictureDatabase.pictures.Where(p => p.strFile.ToUpper() == pFile.ToUpper()).ToList();
             if (returnValues.Count > 0)
             {
-              returnValue1 = returnValues.First();
-              pictureDatabase.pictures.Remove(returnValue1);
+              storedPicture = returnValues.First();
+              pictureDatabase.pictures.Remove(storedPicture);
               pictureDatabase.SaveChanges();
             }
           }
@@ -341,8 +341,8 @@ namespace Dorsavan.MediaDatabase.DataManager
           returnValues = pictureDatabase.pictures.Where(p => p.strFile.ToUpper() == pFile.ToUpper()).ToList();
           if (returnValues.Count > 0)
           {
-            returnValue1 = returnValues.First();
-            pictureDatabase.pictures.Remove(returnValue1);
+            storedPicture = returnValues.First();
+            pictureDatabase.pictures.Remove(storedPicture);
           }
         }
       }
@@ -393,7 +393,7 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
       var returnValue = true;
       List<picture> returnValues = new List<picture>();
-      picture returnValue1 = new picture();
+      picture storedPicture = new picture();
       try
       {
         if (!StorageHelper.IsBatchProcess)
@@ -405,9 +405,9 @@ namespace Dorsavan.MediaDatabase.DataManager
               returnValues = pictureDatabase.pictures.Where(p => p.idPicture == picture.idPicture).ToList();
               if (returnValues.Count > 0)
               {
-                returnValue1 = returnValues.First();
-                if (returnValue1.iRotation != picture.iRotation)
-                  returnValue1.iRotation = picture.iRotation;
+                storedPicture = returnValues.First();
+                if (storedPicture.iRotation != picture.iRotation)
+                  storedPicture.iRotation = picture.iRotation;
               }
               else
                 pictureDatabase.pictures.Add(picture);
@@ -422,9 +422,9 @@ namespace Dorsavan.MediaDatabase.DataManager
             returnValues = pictureDatabase.pictures.Where(p => p.idPicture == picture.idPicture).ToList();
             if (returnValues.Count > 0)
             {
-              returnValue1 = returnValues.First();
-              if (returnValue1.iRotation != picture.iRotation)
-                returnValue1.iRotation = picture.iRotation;
+              storedPicture = returnValues.First();
+              if (storedPicture.iRotation != picture.iRotation)
+                storedPicture.iRotation = picture.iRotation;
             }
             else
               pictureDatabase.pictures.Add(picture);
