@@ -37,13 +37,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             );
 
             // The provider-services singleton is not public, so it is fetched by reflection; if
-            // the assembly or the field cannot be found, f or fi is null and construction throws.
-            var f = System.Type.GetType("System.Data.SQLite.EF6.SQLiteProviderServices, System.Data.SQLite.EF6");
-            var fi = f.GetField("Instance",
+            // the assembly or the field cannot be found, providerServicesType or instanceField is
+            // null and construction throws.
+            var providerServicesType = System.Type.GetType("System.Data.SQLite.EF6.SQLiteProviderServices, System.Data.SQLite.EF6");
+            var instanceField = providerServicesType.GetField("Instance",
                 System.Reflection.BindingFlags.NonPublic |
                 System.Reflection.BindingFlags.Static);
 
-            var instance = fi.GetValue(null);
+            var instance = instanceField.GetValue(null);
 
             // Provider services are registered under the plain "System.Data.SQLite" invariant
             // name, so a connection string must name that provider for EF to find them.
