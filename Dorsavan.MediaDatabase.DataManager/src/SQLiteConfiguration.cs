@@ -22,10 +22,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             SetProviderFactory("System.Data.SQLite.EF6", SQLiteProviderFactory.Instance);
             // SQLiteProviderServices.Instance is non-public, so it is read through reflection; a
             // null Type or field throws here.
-            var providerServices = Type.GetType("System.Data.SQLite.EF6.SQLiteProviderServices, System.Data.SQLite.EF6").GetField("Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            var instanceField = Type.GetType("System.Data.SQLite.EF6.SQLiteProviderServices, System.Data.SQLite.EF6").GetField("Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
             // Registers the EF services under the ADO provider name, so that connection strings
             // naming System.Data.SQLite resolve.
-            SetProviderServices("System.Data.SQLite", (DbProviderServices)providerServices.GetValue(null));
+            SetProviderServices("System.Data.SQLite", (DbProviderServices)instanceField.GetValue(null));
         }
 
     }
