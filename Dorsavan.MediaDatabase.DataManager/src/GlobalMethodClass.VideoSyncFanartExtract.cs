@@ -14,7 +14,6 @@ using Duration = Dorsavan.MediaDatabase.DataManager.duration;
 using Genre = Dorsavan.MediaDatabase.DataManager.genre;
 using GenreLinkMovie = Dorsavan.MediaDatabase.DataManager.genrelinkmovie;
 using Movie = Dorsavan.MediaDatabase.DataManager.movie;
-using MovieCollection = Dorsavan.MediaDatabase.DataManager.moviecollection;
 using MovieCollectionLinkMovie = Dorsavan.MediaDatabase.DataManager.moviecollectionlinkmovie;
 using MovieInfo = Dorsavan.MediaDatabase.DataManager.movieinfo;
 using Path = Dorsavan.MediaDatabase.DataManager.path;
