@@ -15,7 +15,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// validation.
         /// </summary>
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fullName { get; set; }
     }
 }

@@ -20,31 +20,31 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idArtistInfo { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strArtist { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strBorn { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strYearsActive { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenres { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTones { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strStyles { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strInstruments { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strImage { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAMGBio { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbums { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCompilations { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strSingles { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strMisc { get; set; }
     }
 
@@ -61,9 +61,9 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idLastFMUser { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strUserName { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strSK { get; set; }
     }
 
@@ -80,21 +80,21 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idTrack { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPath { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strArtist { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbumArtist { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbum { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strComposer { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strConductor { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTitle { get; set; }
         /// <summary>
         /// Numeric tag fields are plain longs with no declared range; zero is what an unset value
@@ -110,15 +110,15 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long iResumeAt { get; set; }
         public long iDisc { get; set; }
         public long iNumDisc { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strLyrics { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strComment { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFileType { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFullCodec { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strBitRateMode { get; set; }
         public long iBPM { get; set; }
         public long iBitRate { get; set; }
@@ -128,9 +128,9 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// Dates are held as text, so sorting or comparing them depends on the string format the
         /// writer used.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateLastPlayed { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateAdded { get; set; }
     }
 }

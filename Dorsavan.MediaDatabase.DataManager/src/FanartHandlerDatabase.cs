@@ -13,13 +13,13 @@ namespace Dorsavan.MediaDatabase.DataManager
     [Table("Image")]
     public class Image
     {
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Category { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string SubCategory { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Section { get; set; }
 
         /// <summary>
@@ -27,32 +27,32 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         [Key]
         [Column(Order = 1)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Provider { get; set; }
 
         [Key]
         [Column(Order = 2)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Key1 { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Key2 { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Info { get; set; }
 
         [Key]
         [Column(Order = 0)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Id { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string FullPath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string SourcePath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string MBID { get; set; }
 
         /// <summary>
@@ -75,10 +75,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// <summary>
         /// Time_Stamp and Last_Access are stored as text, so they compare as strings, not as dates.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Time_Stamp { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Last_Access { get; set; }
     }
 
@@ -86,13 +86,13 @@ namespace Dorsavan.MediaDatabase.DataManager
     public class MovieCollection
     {
         [Key]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string ID { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Name { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Time_Stamp { get; set; }
     }
 
@@ -105,10 +105,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         [Key]
         [Column("Param")]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Param1 { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Value { get; set; }
     }
 
@@ -116,13 +116,13 @@ namespace Dorsavan.MediaDatabase.DataManager
     public class RecordLabel
     {
         [Key]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string mbid { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string name { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Time_Stamp { get; set; }
     }
 
@@ -135,12 +135,12 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
         [Key]
         [Column(Order = 0)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string AlbumMBID { get; set; }
 
         [Key]
         [Column(Order = 1)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string RecordLabelMBID { get; set; }
     }
 

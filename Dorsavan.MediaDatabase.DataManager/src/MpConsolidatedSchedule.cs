@@ -17,7 +17,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idConsoldatedSchedule { get; set; }
         public long idSchedule { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string nameToMatch { get; set; }
     }
 
@@ -31,7 +31,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         public long idFavoriteChannel { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string channelName { get; set; }
 
     }
@@ -45,7 +45,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         public long idTimeshift { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fileName { get; set; }
         public double currentPosition { get; set; }
     }

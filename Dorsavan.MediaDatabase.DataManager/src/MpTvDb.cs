@@ -70,7 +70,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// value that fits here can fail there.
         /// </summary>
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string description { get; set; }
         [StringLength(1000)]
         public string genre { get; set; }
@@ -92,7 +92,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Required]
         [StringLength(2000)]
         public string title { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string description { get; set; }
         [StringLength(200)]
         public string seriesNum { get; set; }
@@ -108,9 +108,9 @@ namespace Dorsavan.MediaDatabase.DataManager
         public string classification { get; set; }
         public int starRating { get; set; }
         public int parentalRating { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string episodeName { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string episodePart { get; set; }
         public int state { get; set; }
     }

@@ -41,12 +41,12 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         public long idActorData { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string name { get; set; }
         /// <summary>
         /// Optional, unlike name, which must be non-null on save.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBActorID { get; set; }
     }
 
@@ -55,10 +55,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         public long idFilePath { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string path { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string filename { get; set; }
     }
 
@@ -67,7 +67,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         public long idGenre { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string name { get; set; }
     }
 
@@ -86,7 +86,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idMovie { get; set; }
         public long idActorData { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string role { get; set; }
     }
 
@@ -119,55 +119,55 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idFilePath { get; set; }
 
         public long idDirector { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string director { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string plotoutline { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string plot { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string tagline { get; set; }
         /// <summary>
         /// Votes and rating are kept as text, so numeric sorting needs a conversion.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string votes { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string rating { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string cast { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string credits { get; set; }
         public long? year { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string genre { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string pictureURL { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string title { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBID { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string mpaa { get; set; }
         public long? runtime { get; set; }
         /// <summary>
         /// Nullable long, so absent, 0 and other values are all distinct states.
         /// </summary>
         public long? iswatched { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string userreview { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fanartURL { get; set; }
         public System.DateTime? dateadded { get; set; }
         public System.DateTime? datewatched { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string studios { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string country { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string language { get; set; }
         public System.DateTime? lastupdate { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string sorttitle { get; set; }
     }
 

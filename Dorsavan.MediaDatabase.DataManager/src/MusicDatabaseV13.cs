@@ -45,7 +45,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// <summary>
         /// StringLength of int.MaxValue only marks the column as unbounded text for validation.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbumArtist { get; set; }
     }
 
@@ -56,26 +56,26 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idAlbumInfo { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbum { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strArtist { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strAlbumArtist { get; set; }
         /// <summary>
         /// Stored as long because SQLite integers are 64-bit.
         /// </summary>
         public long iYear { get; set; }
         public long idGenre { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTones { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strStyles { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strReview { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strImage { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTracks { get; set; }
         public long iRating { get; set; }
     }
@@ -87,7 +87,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idArtist { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strArtist { get; set; }
     }
 
@@ -98,7 +98,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idComposer { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strComposer { get; set; }
     }
 
@@ -112,7 +112,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idGenre { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
     }
 }

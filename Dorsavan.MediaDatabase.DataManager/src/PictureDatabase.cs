@@ -32,10 +32,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idPicture { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFile { get; set; }
         public long iRotation { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strDateTaken { get; set; }
     }
 }

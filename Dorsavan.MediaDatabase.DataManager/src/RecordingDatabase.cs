@@ -55,7 +55,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// <summary>
         /// A length of 2147483647 is int.MaxValue, which in effect places no limit on the text.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string episodeName { get; set; }
 
         [StringLength(200)]
@@ -64,7 +64,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [StringLength(200)]
         public string episodeNum { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string episodePart { get; set; }
 
         public bool isRecording { get; set; }
@@ -198,10 +198,10 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         public long? idRecordingType { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fileName { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string filePath { get; set; }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idRecordingCategory { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Name { get; set; }
     }
 
@@ -228,7 +228,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
         public long idRecordingType { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Name { get; set; }
     }
 
@@ -239,7 +239,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idClientDatabase { get; set; }
 
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string databaseName { get; set; }
 
         /// <summary>
@@ -256,7 +256,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idClientFolder { get; set; }
 
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string folderName { get; set; }
     }
 }

@@ -26,7 +26,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// strRole is part of the composite key, so one actor can hold several roles in the same
         /// movie, and changing a role means deleting and re-adding the row instead of updating it.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         [Key]
         [Column(Order = 2)]
         public string strRole { get; set; }
@@ -43,10 +43,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idActor { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strActor { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBActorID { get; set; }
     }
 
@@ -63,7 +63,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// The percentage is kept as text, so sorting and comparing follow string order rather than
         /// numeric order.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fPercentage { get; set; }
     }
 
@@ -95,7 +95,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         public long? idMovie { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFilename { get; set; }
     }
 
@@ -110,21 +110,21 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idFile { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string videoCodec { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string videoResolution { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string aspectRatio { get; set; }
 
         public bool? hasSubtitles { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string audioCodec { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string audioChannels { get; set; }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idGenre { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
 
     }
@@ -178,7 +178,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long? hasSubtitles { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string discid { get; set; }
 
         public bool? watched { get; set; }
@@ -197,10 +197,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idCollection { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCollection { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCollectionDescription { get; set; }
     }
 
@@ -236,97 +236,97 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long idDirector { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strDirector { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPlotOutline { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPlot { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTagLine { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strVotes { get; set; }
 
         /// <summary>
         /// Stored as text, like fPercentage, so rating comparisons in queries are string
         /// comparisons.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fRating { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCast { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCredits { get; set; }
 
         public long? iYear { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPictureURL { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTitle { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBID { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string mpaa { get; set; }
 
         public long runtime { get; set; }
 
         public bool iswatched { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strUserReview { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFanartURL { get; set; }
 
         /// <summary>
         /// Dates are held as text, so ordering depends on the stored format.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateAdded { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateWatched { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string studios { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string country { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string language { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string lastupdate { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strSortTitle { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string TMDBNumber { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string LocalDBNumber { get; set; }
 
         public long? iUserRating { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string MPAAText { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string Awards { get; set; }
     }
 
@@ -337,10 +337,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idPath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string cdlabel { get; set; }
     }
 
@@ -359,7 +359,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// MaxLength of int.MaxValue lets Entity Framework treat the column as unbounded binary
         /// data.
         /// </summary>
-        [MaxLength(2147483647)]
+        [MaxLength(int.MaxValue)]
         public byte[] resumeData { get; set; }
 
         public long? bdtitle { get; set; }
@@ -372,10 +372,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idGroup { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGroup { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strRule { get; set; }
     }
 

@@ -14,19 +14,19 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string idIMDB { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string idTmdb { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPlot { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCast { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCredits { get; set; }
 
         /// <summary>
@@ -34,16 +34,16 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long iYear { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPictureURL { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTitle { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string mpaa { get; set; }
     }
 
@@ -57,16 +57,16 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idVideoThumbBList { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strExpires { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFileDate { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strFileSize { get; set; }
     }
 
@@ -77,31 +77,31 @@ namespace Dorsavan.MediaDatabase.DataManager
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idActor { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateofbirth { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string placeofbirth { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string minibio { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string biography { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string thumbURL { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBActorID { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string dateofdeath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string placeofdeath { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string lastupdate { get; set; }
     }
 
@@ -118,45 +118,45 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         public long? idDirector { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPlotOutline { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPlot { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTagLine { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strVotes { get; set; }
 
         /// <summary>
         /// The rating and votes are stored as text, so sorting on them orders them as strings.
         /// </summary>
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string fRating { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCast { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strCredits { get; set; }
 
         public long iYear { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strGenre { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPictureURL { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strTitle { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string IMDBID { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string mpaa { get; set; }
 
         public long runtime { get; set; }
@@ -166,7 +166,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public long iswatched { get; set; }
 
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string role { get; set; }
 
         public long iUserRating { get; set; }

@@ -18,10 +18,10 @@ namespace Dorsavan.MediaDatabase.DataManager
         public long idSetting { get; set; }
         public long idPath { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string tagName { get; set; }
         [Required]
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string tagValue { get; set; }
     }
 
@@ -34,7 +34,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public long idPath { get; set; }
-        [StringLength(2147483647)]
+        [StringLength(int.MaxValue)]
         public string strPath { get; set; }
     }
 
