@@ -1058,7 +1058,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // DataSourceType 1 looks up the schedule through the SQL Server path. Any
                         // other value uses the alternative lookup, which leaves ScheduleName
                         // unset.
-                        if (StorageHelper.DataSourceType == 1)
+                        if (StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer)
                         {
                             sMySchedule = new Schedule();
                             sMySchedule = GetScheduleByIDSQLServer(System.Convert.ToInt32(MyPriorityConsolidatedSchedule.idSchedule));
