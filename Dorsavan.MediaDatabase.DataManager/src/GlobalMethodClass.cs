@@ -149,9 +149,8 @@ namespace Dorsavan.MediaDatabase.DataManager
       {
         foreach (var picture in first)
         {
-          var data = picture;
           // This is a linear search, so the cost grows as source count times target count.
-          if (second.Find(d => d.idPicture == data.idPicture) == null)
+          if (second.Find(d => d.idPicture == picture.idPicture) == null)
             updatePictures.Add(picture);
           else if (picture.iRotation > 0)
             updatePictures.Add(picture);
@@ -868,8 +867,7 @@ namespace Dorsavan.MediaDatabase.DataManager
       {
         foreach (var track in first)
         {
-          var data = track;
-          if (second.Find(d => d.idTrack == data.idTrack) == null)
+          if (second.Find(d => d.idTrack == track.idTrack) == null)
             tracks.Add(track);
           else if (track.dateLastPlayed != "0001-01-01 00:00:00" || track.iRating > 0 || track.iTimesPlayed > 0)
             tracks.Add(track);
