@@ -56,16 +56,16 @@ namespace Dorsavan.MediaDatabase.DataManager
             // Each call builds a new context and overrides its connection string with the
             // MpTvDbMySQL entry from the config file. A missing entry throws a
             // NullReferenceException.
-            MpTvDbMySQL o = new MpTvDbMySQL();
+            MpTvDbMySQL result = new MpTvDbMySQL();
 
             // Take the MpTvDbMySQL connection string
             connectionString = ConfigurationManager.ConnectionStrings["MpTvDbMySQL"].ConnectionString;
 
-            o.Database.Connection.ConnectionString = connectionString;
+            result.Database.Connection.ConnectionString = connectionString;
             // 900 seconds, so long-running queries get 15 minutes before they time out.
-            o.Database.CommandTimeout = 900;
+            result.Database.CommandTimeout = 900;
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public bool ConsolidateScheduleWithProgramsMySQL(int? pscheduleID, string pscheduleName, 
                                                          string pprogramName, bool pIsTodayCheck)
         {                
-            bool o = true;
+            bool result = true;
 
             program program = null;
 
@@ -166,7 +166,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 // The original exception is wrapped, so callers never see the false result; they
                 // get either true or an exception.
                 throw new Exception("ConsolidateScheduleWithPrograms: error " + ex.Message + " " + ex.InnerException);
@@ -178,7 +178,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 schedule = null;
             }
                         
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public int EditProgramMySQL(TypeViewProgram pTypeViewProgram, string pEpisodeName,
                                     string pEpisodeNumber, string pSeriesNumber)
         {
-            int o = 1;
+            int result = 1;
 
             bool IsChange = true;
 
@@ -222,7 +222,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         MessageBox.Show("You have not made any changes.\n\nPlease make changes and try again or press Cancel to abandon the edit.",
                                         "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                        o = 2;
+                        result = 2;
                     }
                     else if (lstepisode.Count > 0)
                     {
@@ -239,13 +239,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // This sets 0 only when something changed, so the 2 set above is kept.
                     if (IsChange)
                     {
-                        o = 0;
+                        result = 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = 1;
+                result = 1;
                 throw new Exception("SaveProgram: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -254,7 +254,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 program = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -262,7 +262,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public int EditProgramNameMySQL(TypeViewProgram pTypeViewProgram, string pprogramName, string pEpisodeName)
         {
-            int o = 1;
+            int result = 1;
 
             bool IsChange = true;
 
@@ -296,7 +296,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         MessageBox.Show("You have not made any changes.\n\nPlease make changes and try again or press Cancel to abandon the edit.",
                                         "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                        o = 2;
+                        result = 2;
                     }
                     else if (lstepisode.Count > 0)
                     {
@@ -312,13 +312,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // As in EditProgramMySQL, the 2 set above is kept when nothing changed.
                     if (IsChange)
                     {
-                        o = 0;
+                        result = 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = 1;
+                result = 1;
                 throw new Exception("SaveProgram: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -327,7 +327,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 program = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public int EditScheduleMySQL(TypeViewProgram pTypeViewProgram)
         {
-            int o = 1;
+            int result = 1;
 
             List<canceledschedule> lstcanceledschedule = null;
             TypeSetting setting = new TypeSetting();
@@ -426,13 +426,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // are saved together.
                         mpTvDbMySQL.SaveChanges();
 
-                        o = 0;
+                        result = 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = 1;
+                result = 1;
                 throw new Exception("EditSchedule: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -442,7 +442,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 schedule = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -450,7 +450,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public int EditScheduleNameMySQL(TypeSchedule pTypeSchedule, string pprogramName)
         {
-            int o = 1;
+            int result = 1;
 
             bool IsChange = true;
 
@@ -485,7 +485,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         MessageBox.Show("You have not made any changes.\n\nPlease make changes and try again or press Cancel to abandon the edit.",
                                         "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
 
-                        o = 2;
+                        result = 2;
                     }
                     else
                     {
@@ -507,13 +507,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                             }
                         }
 
-                        o = 0;
+                        result = 0;
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = 1;
+                result = 1;
                 throw new Exception("EditScheduleName: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -522,7 +522,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 schedule = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -530,7 +530,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<TypeChannel> GetChannelsMySQL()
         {
-            var o = new List<TypeChannel>();
+            var result = new List<TypeChannel>();
             try
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -551,17 +551,17 @@ namespace Dorsavan.MediaDatabase.DataManager
                         a = new TypeChannel(ch.displayName, ch.lastGrabTime, ch.visibleInGuide, ch.isTv, ch.grabEpg,
                                                  Convert.ToInt32(ch.idChannel), ch.sortOrder, ch.externalId);
 
-                        o.Add(a);
+                        result.Add(a);
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = new List<TypeChannel>();
+                result = new List<TypeChannel>();
                 throw new Exception("GetChannels: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -569,7 +569,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<TypeChannel> GetChannelsMySQL(List<favoriteChannel> pFavouriteChannelList)
         {
-            var o = new List<TypeChannel>();
+            var result = new List<TypeChannel>();
             var r = new TypeChannel();
             var p = new channel();
 
@@ -603,13 +603,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 r = new TypeChannel(p.displayName, p.lastGrabTime, p.visibleInGuide, p.isTv, p.grabEpg,
                                                          Convert.ToInt32(p.idChannel), p.sortOrder, p.externalId);
 
-                                o.Add(r);
+                                result.Add(r);
                             }
                         }
 
                         // Results are sorted by the channel sort order, not by the order of the
                         // favourites list.
-                        o = o.OrderBy(o1 => o1.SortOrder).ToList();
+                        result = result.OrderBy(o1 => o1.SortOrder).ToList();
                     }
                     else
                     {
@@ -625,18 +625,18 @@ namespace Dorsavan.MediaDatabase.DataManager
                             r = new TypeChannel(ch.displayName, ch.lastGrabTime, ch.visibleInGuide, ch.isTv, ch.grabEpg,
                                                         Convert.ToInt32(ch.idChannel), ch.sortOrder, ch.externalId);
 
-                            o.Add(r);
+                            result.Add(r);
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = new List<TypeChannel>();
+                result = new List<TypeChannel>();
                 throw new Exception("GetChannels: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -644,7 +644,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<TypeChannel> GetChannelMySQL(bool pIsTv)
         {
-            var o = new List<TypeChannel>();
+            var result = new List<TypeChannel>();
             try
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -665,17 +665,17 @@ namespace Dorsavan.MediaDatabase.DataManager
                         a = new TypeChannel(ch.displayName, ch.lastGrabTime, ch.visibleInGuide, ch.isTv, ch.grabEpg,
                                                  Convert.ToInt32(ch.idChannel), ch.sortOrder, ch.externalId);
 
-                        o.Add(a);
+                        result.Add(a);
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = new List<TypeChannel>();
+                result = new List<TypeChannel>();
                 throw new Exception("GetChannel: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -683,7 +683,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<TypeChannel> GetChannelEPGMySQL(bool pIsTv)
         {
-            var o = new List<TypeChannel>();
+            var result = new List<TypeChannel>();
             try
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -701,17 +701,17 @@ namespace Dorsavan.MediaDatabase.DataManager
                         a = new TypeChannel(ch.displayName, ch.lastGrabTime, ch.visibleInGuide, ch.isTv, ch.grabEpg,
                                                  Convert.ToInt32(ch.idChannel), ch.sortOrder, ch.externalId);
 
-                        o.Add(a);
+                        result.Add(a);
                     }
                 }
             }
             catch (Exception ex)
             {
-                o = new List<TypeChannel>();
+                result = new List<TypeChannel>();
                 throw new Exception("GetChannelEPG: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -722,7 +722,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             var lstchannel = new List<channel>();
             var channel = new channel();
 
-            long o = -1;
+            long result = -1;
             try
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -738,7 +738,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     if (lstchannel.Count > 0)
                     {
                         // -1 means no visible channel with that name.
-                        o = lstchannel.First().idChannel;
+                        result = lstchannel.First().idChannel;
                     }
 
                     lstchannel = null;
@@ -746,11 +746,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = -1;
+                result = -1;
                 throw new Exception("GetChannel: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -758,7 +758,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<program> GetProgramsMySQL(int pchannelID, DateTime pStartTime, int pNumberOfPrograms)
         {
-            var o = new List<program>();
+            var result = new List<program>();
             try
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -766,7 +766,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // Get programs
-                    o = (from p in mpTvDbMySQL.programs
+                    result = (from p in mpTvDbMySQL.programs
                               where (p.idChannel == pchannelID) && (p.startTime >= pStartTime)
                               orderby p.startTime
                               select p).Take(pNumberOfPrograms).ToList();
@@ -774,11 +774,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = null;
+                result = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>

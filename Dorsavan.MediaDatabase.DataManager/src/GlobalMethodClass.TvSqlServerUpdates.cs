@@ -15,7 +15,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool RemoveIllegalCharactersSQLServer()
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = null;
             try
             {
@@ -91,7 +91,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 // The exception is always rethrown, so a caller never sees a false return; the
                 // return value is true whenever the method returns at all.
                 throw new Exception("RemoveIllegalCharacters: error " + ex.Message + " " + ex.InnerException);
@@ -100,7 +100,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 tmpProgramList = null;
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -109,7 +109,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool RemovePrefixSQLServer(string pParameter)
         {
-            bool o = true;
+            bool result = true;
             bool changeDescription = false;
             string sParameter = null;
             // Split never returns an empty array, even for an empty string, so the length check
@@ -181,7 +181,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                     catch (Exception ex)
                     {
-                        o = false;
+                        result = false;
                         throw new Exception("RemovePrefix: error " + ex.Message + " " + ex.InnerException);
                     }
                     finally
@@ -190,7 +190,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                 }
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool RemoveProgramByIDSQLServer(int pProgramID)
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = null;
             Program tmpProgram = null;
             try
@@ -223,7 +223,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("RemoveProgramByID: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -231,7 +231,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 tmpProgramList = null;
                 tmpProgram = null;
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -241,7 +241,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public bool RemoveProgramScheduleSQLServer(TypeViewProgram pProgram)
         {
             int? nScheduleID = null;
-            bool o = true;
+            bool result = true;
             CanceledSchedule cs = null;
             List<Program> tmpProgramList = null;
             try 
@@ -290,7 +290,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
 	        catch (Exception ex)
 	        {
-                o = false;
+                result = false;
                 throw new Exception("RemoveProgramSchedule: error " + ex.Message + " " + ex.InnerException);
 	        }
             finally
@@ -299,7 +299,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 tmpProgramList = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -309,7 +309,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public bool RemoveProgramSchedulesSQLServer(List<TypeViewProgram> pProgramList)
         {
             int? nScheduleID = null;
-            bool o = true;
+            bool result = true;
             CanceledSchedule cs = null;
             List<Program> tmpProgramList = null;
             try
@@ -357,7 +357,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("RemoveProgramSchedules: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -366,7 +366,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 tmpProgramList = null;
             }
 
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -376,7 +376,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool RemoveScheduleSQLServer(List<TypeSchedule> pScheduleList)
         {
-            bool o = true;
+            bool result = true;
             List<CanceledSchedule> tmpCanceledSchedules = null;
             List<Schedule> tmpScheduleList = null;
             Schedule schedule = null;
@@ -432,7 +432,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("RemoveSchedule: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -440,7 +440,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 tmpScheduleList = null;
                 schedule = null;
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -449,7 +449,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool ResetEPGSQLServer()
         {
-            bool o = true;
+            bool result = true;
             try
             {
                 using (mpTvDbSQLServer = new MpTvDb())
@@ -468,10 +468,10 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("ResetEPG: error " + ex.Message + " " + ex.InnerException);
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -480,7 +480,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool SaveProgramSQLServer(int pIdProgram, string pTitle, DateTime pStartTime, DateTime pEndTime, int pState)
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = new List<Program>();
             Program tmpProgram = new Program();
             try
@@ -504,19 +504,19 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("SaveProgram: error " + ex.Message + " " + ex.InnerException);
             }
             finally
             {
                 tmpProgramList = null;
             }
-            return o;
+            return result;
         }
 
         public bool SaveProgramEndTimeSQLServer(int pIdProgram, DateTime pTime)
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = new List<Program>();
             Program tmpProgram = new Program();
             try
@@ -537,19 +537,19 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("SaveProgramEndTime: error " + ex.Message + " " + ex.InnerException);
             }
             finally
             {
                 tmpProgramList = null;
             }
-            return o;
+            return result;
         }
 
         public bool SaveProgramStartTimeSQLServer(int pIdProgram, DateTime pTime)
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = new List<Program>();
             Program tmpProgram = new Program();
             try
@@ -570,14 +570,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("SaveProgramStartTime: error " + ex.Message + " " + ex.InnerException);
             }
             finally
             {
                 tmpProgramList = null;
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool SaveProgramSQLServer(int pIdProgram, string pTitle, string pDescription, string pEpisodeName, string pSeriesNum, string pEpisodeNum)
         {
-            bool o = true;
+            bool result = true;
             List<Program> tmpProgramList = new List<Program>();
             Program tmpProgram = new Program();
             try
@@ -610,14 +610,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("SaveProgram: error " + ex.Message + " " + ex.InnerException);
             }
             finally
             {
                 tmpProgramList = null;
             }
-            return o;
+            return result;
         }
 
         /// <summary>
@@ -626,7 +626,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public bool SynchronizeScheduleSQLServer()
         {
-            bool o = true;
+            bool result = true;
             List<Setting> tmpSettingList = null;
             Schedule schedule = null;
             int seconds = 0;
@@ -713,7 +713,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                o = false;
+                result = false;
                 throw new Exception("SynchronizeSchedule: error " + ex.Message + " " + ex.InnerException);
             }
             finally
@@ -721,7 +721,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 tmpSettingList = null;
                 schedule = null;
             }
-            return o;
+            return result;
         }
     }
 }
