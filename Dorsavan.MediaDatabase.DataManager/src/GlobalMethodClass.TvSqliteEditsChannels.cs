@@ -422,7 +422,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         schedule.preRecordInterval = TypeSetting.PreRecordInterval;
                         schedule.postRecordInterval = TypeSetting.PostRecordInterval;
                         // int.MaxValue, so the number of airings is effectively unlimited.
-                        schedule.maxAirings = 2147483647;
+                        schedule.maxAirings = int.MaxValue;
                         schedule.priority = 0;
                         schedule.quality = 73;
                         schedule.keepMethod = 0;
