@@ -554,7 +554,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         lSchedule.keepDate = Convert.ToDateTime("2000-01-01");
                         lSchedule.canceled = Convert.ToDateTime("2000-01-01");
                         lSchedule.recommendedCard = -1;
-                        lSchedule.series = Convert.ToBoolean(false);
+                        lSchedule.series = false;
                         lSchedule.idParentSchedule = -1;
                         lSchedule.directory = "";
 

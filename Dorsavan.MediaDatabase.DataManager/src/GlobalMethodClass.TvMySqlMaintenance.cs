@@ -28,7 +28,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     // The command timeout is 900 seconds (15 minutes), allowing for full-table
                     // queries on large guides.
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
                     List<schedule> lstSchedules = new List<schedule>();
 
                     // get descriptions to load into a listing
@@ -136,7 +136,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // get the pre record seconds
                     List<setting> lstSettings = mpTvDbMySQL.settings.Where(p => p.tag == sPreRecordInterval).ToList();
@@ -215,7 +215,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // Every recording is loaded into memory, so the run time and memory use grow
                     // with the size of the recordings table.
@@ -301,7 +301,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // get the listing
                     var lstProgram = (from p in mpTvDbMySQL.programs
@@ -379,7 +379,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // get the listing
                     var lstProgram = (from p in mpTvDbMySQL.programs
@@ -474,7 +474,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // clean out all history from before today
                     List<history> lstHistory = new List<history>();
@@ -568,7 +568,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 using (mpTvDbMySQL = (MpTvDbMySQL) this.ConnectSQL())
                 {
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // cancel the schedule
                     if (MessageBox.Show(
@@ -660,7 +660,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     // All matching programs are loaded regardless of channel type, unlike the
                     // TV-only filters used elsewhere.
-                    mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+                    mpTvDbMySQL.Database.CommandTimeout = 900;
 
                     // first strip illegal stand-alone characters
                     List<program> lstPrograms = new List<program>();

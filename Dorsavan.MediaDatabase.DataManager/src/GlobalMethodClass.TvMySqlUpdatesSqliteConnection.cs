@@ -41,7 +41,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					{
 						using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 						{
-							this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+							this.mpTvDbMySQL.Database.CommandTimeout = 900;
 							new List<program>();
 
 							// TV channel programmes are selected if the title starts with the
@@ -141,7 +141,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					list = new List<program>();
 					program = new program();
 
@@ -190,7 +190,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					new List<canceledschedule>();
 					canceledschedule = new canceledschedule();
 
@@ -256,7 +256,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					foreach (TypeViewProgram current in pProgramList)
 					{
 						new List<canceledschedule>();
@@ -320,7 +320,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					foreach (TypeSchedule schedules in pscheduleList)
 					{
 						list2 = new List<schedule>();
@@ -401,7 +401,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					mpTvDbMySQL.Database.ExecuteSqlCommand("DELETE from program", new object[0]);
 					// ExecuteSqlCommand runs immediately; the SaveChanges calls have no tracked
 					// changes to write.
@@ -437,7 +437,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					list = (from p in mpTvDbMySQL.programs
 							where p.idProgram == pIdprogram
 							select p).ToList<program>();
@@ -478,7 +478,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					list = (from p in mpTvDbMySQL.programs
 							where p.idProgram == pIdprogram
 							select p).ToList<program>();
@@ -515,7 +515,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 
 					list = (from p in mpTvDbMySQL.programs
 							where p.idProgram == pIdprogram
@@ -556,7 +556,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 
 					list = (from p in mpTvDbMySQL.programs
 							where p.idProgram == pIdprogram
@@ -607,7 +607,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					this.mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					list = new List<setting>();
 					new setting();
 
@@ -714,7 +714,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					mpTvDbMySQL.Database.CommandTimeout = 900;
 					using (List<TypeChannel>.Enumerator enumerator = pTypeChannels.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
@@ -769,7 +769,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
-					mpTvDbMySQL.Database.CommandTimeout = new int?(900);
+					mpTvDbMySQL.Database.CommandTimeout = 900;
 					using (List<TypeChannel>.Enumerator enumerator = pTypeChannels.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
@@ -844,7 +844,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		{
 			var result = new MpTvDbSQL();
 			result.Database.Connection.ConnectionString = string.Format("data source={0}", Storage.StorageHelper.Database);
-			result.Database.CommandTimeout = new int?(900);
+			result.Database.CommandTimeout = 900;
 			return result;
 		}
 	}

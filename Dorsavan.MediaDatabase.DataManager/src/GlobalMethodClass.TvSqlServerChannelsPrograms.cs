@@ -32,7 +32,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     this.mpTvDbSQLServer = mpTvDb;
                     // The command timeout is in seconds, so 900 lets each query run for up to 15
                     // minutes before Entity Framework gives up.
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     List<Channel> channels = new List<Channel>();
                     new List<Channel>();
                     if (pFavouriteChannelList != null && pFavouriteChannelList.Count > 0)
@@ -83,7 +83,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     new List<Channel>();
                     foreach (Channel channel in this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.isTv == pIsTv).OrderBy<Channel, int>((Channel o) => o.sortOrder).ToList<Channel>())
                     {
@@ -109,7 +109,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     new List<Channel>();
                     foreach (Channel channel in this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.isTv == pIsTv && p.grabEpg).OrderBy<Channel, int>((Channel o) => o.sortOrder).ToList<Channel>())
                     {
@@ -141,7 +141,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     // Matches the display name exactly, as the database compares strings.
                     List<Channel> list = this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.displayName == pName && p.visibleInGuide).ToList<Channel>();
                     if (list.Count > 0)
@@ -169,7 +169,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     return Enumerable.ToList<Program>(
                         Queryable.Take<Program>(
                             Queryable.OrderBy<Program, DateTime>(
@@ -195,7 +195,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     // The start time must equal pStartTime exactly, so a value off by a second
                     // finds nothing and null is returned.
                     programList = this.mpTvDbSQLServer.Programs.Where<Program>((Program p) => p.title == pTitle && p.idChannel == pChannelID && p.startTime == pStartTime).OrderBy<Program, string>((Program o) => o.title).ToList<Program>();
@@ -229,7 +229,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewGuide> typeViewGuideList = new List<TypeViewGuide>();
             TypeViewGuide typeViewGuide = new TypeViewGuide();
             List<Program> programList = new List<Program>();
-            string ProgramLength = (string)null;
+            string ProgramLength = null;
 
             DateTime dtDate = DateTime.MinValue;
             DateTime dtTime = DateTime.MinValue;
@@ -249,7 +249,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     // In the favourites branch, each favourite is queried on its own. The result
                     // holds only programmes on channels whose display name equals a favourite
                     // name.
@@ -350,8 +350,8 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeViewProgram typeViewProgram = new TypeViewProgram();
             List<Program> programList = new List<Program>();
             Schedule schedule;
-            string pScheduleType = (string)null;
-            string ProgramLength = (string)null;
+            string pScheduleType = null;
+            string ProgramLength = null;
             int? ScheduleID;
             ScheduleID = new int?();
             try
@@ -359,7 +359,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                 using (MpTvDb mpTvDb = new MpTvDb())
                 {
                     this.mpTvDbSQLServer = mpTvDb;
-                    this.mpTvDbSQLServer.Database.CommandTimeout = new int?(900);
+                    this.mpTvDbSQLServer.Database.CommandTimeout = 900;
 
                     var programList1 = this.mpTvDbSQLServer.Programs.Join((IEnumerable<Channel>)this.mpTvDbSQLServer.Channels, (Expression<Func<Program, int>>)(p => p.idChannel), (Expression<Func<Channel, int>>)(s => s.idChannel), (p, s) => new
                     {
@@ -375,7 +375,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // The schedule values are reset for each row, so a row without a schedule
                         // never carries a type or id from an earlier row.
                         ScheduleID = new int?();
-                        pScheduleType = (string)null;
+                        pScheduleType = null;
                         // The schedule type and id are filled in only when a schedule is found.
                         // Otherwise both stay null.
                         schedule = this.ConvertCommonToScheduleSQLServer(this.GetScheduleSQLServer(local.p));
@@ -387,7 +387,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             switch (local.p.state)
                             {
                                 case 0:
-                                    pScheduleType = (string)null;
+                                    pScheduleType = null;
                                     break;
                                 case 32:
                                     pScheduleType = "Once";

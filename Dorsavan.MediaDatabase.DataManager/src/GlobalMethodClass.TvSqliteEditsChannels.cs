@@ -430,7 +430,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         schedule.keepDate = Convert.ToDateTime("2000-01-01");
                         schedule.canceled = Convert.ToDateTime("2000-01-01");
                         schedule.recommendedCard = -1;
-                        schedule.series = Convert.ToBoolean(false);
+                        schedule.series = false;
                         // -1 means no recommended card and no parent schedule.
                         schedule.idParentSchedule = -1;       
                         schedule.directory = "";
