@@ -181,7 +181,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             // declaration and initialisation
             bool bResult = true;
             bool bFound = false;
-            String sFilefFilter = null;
+            String sFileFilter = null;
 
             // set file filter
             String[] arrFileShares = new String[0];
@@ -239,7 +239,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         else
                         {
                             // find the full path
-                            sFilefFilter = new FileInfo(recordings.fileName).Name;
+                            sFileFilter = new FileInfo(recordings.fileName).Name;
 
                             foreach (string sFileShares in arrFileShares)
                             {
@@ -251,7 +251,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                                 // Stops at the first share that reports the file. Shares are tried
                                 // in the order they appear in pFileShares.
-                                if (!string.IsNullOrEmpty(sFileShares) && this.FileDirectorySearch(sFileShares, sFilefFilter, recordings.seriesNum, recordings.episodeNum, true))
+                                if (!string.IsNullOrEmpty(sFileShares) && this.FileDirectorySearch(sFileShares, sFileFilter, recordings.seriesNum, recordings.episodeNum, true))
                                     bFound = true;
                             }
                         }

@@ -124,7 +124,7 @@ namespace Dorsavan.MediaDatabase.DataManager
       private TypeScheduleCommon GetScheduleMySQL(program pProgram)
       {
           List<Dorsavan.MediaDatabase.Storage.schedule> schedule = null;
-          TypeScheduleCommon schedul = null;
+          TypeScheduleCommon result = null;
 
           mpTvDbMySQL.Database.CommandTimeout = (900);
           // Ordering by startTime makes the earliest schedule for this title and channel the one
@@ -132,8 +132,8 @@ namespace Dorsavan.MediaDatabase.DataManager
           schedule = mpTvDbMySQL.schedules.Where(p=>p.programName==pProgram.title && p.idChannel==pProgram.idChannel).OrderBy(o => o.startTime).ToList();
           
           if(schedule.Count() > 0)
-             schedul = ConvertScheduleToCommonSQL(schedule.First());
-          return schedul;
+             result = ConvertScheduleToCommonSQL(schedule.First());
+          return result;
       }
 
       public schedule GetScheduleByIDMySQL(int pscheduleID)

@@ -51,11 +51,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                         {
                             var _cs = new List<canceledschedule>();
                             var _c = new canceledschedule();
-                            var _canceldSchedules = mpTvDbSQL.canceledschedules;
+                            var _canceledSchedules = mpTvDbSQL.canceledschedules;
                             // A broadcast counts as cancelled only when a cancellation matches
                             // schedule, channel and the exact start time, so a one-off
                             // cancellation hides only that airing.
-                            var _cancelQuery = from p in _canceldSchedules where p.idSchedule == sc.id_Schedule && p.idChannel == sc.idChannel && p.cancelDateTime == programQueries.p.startTime select p;
+                            var _cancelQuery = from p in _canceledSchedules where p.idSchedule == sc.id_Schedule && p.idChannel == sc.idChannel && p.cancelDateTime == programQueries.p.startTime select p;
 
                             int _cancelCount = _cancelQuery.ToList().Count();
                             if (_cancelCount > 0)

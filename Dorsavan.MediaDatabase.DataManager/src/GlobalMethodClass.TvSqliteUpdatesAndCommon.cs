@@ -27,28 +27,28 @@ namespace Dorsavan.MediaDatabase.DataManager
             string strProgramDescription = null;
             string strTempTitle = null;
             string sParameter = null;
-            string[] arrayrParameter;
+            string[] arrayParameter;
 
             #endregion Local Variables
 
             // Several prefixes can be given in one string separated by ';'. Each is trimmed, and
             // empty ones are skipped.
-            arrayrParameter = pParameter.Split(';');
-            if (arrayrParameter.Length == 0)
+            arrayParameter = pParameter.Split(';');
+            if (arrayParameter.Length == 0)
             {
-                arrayrParameter[0] = pParameter;
+                arrayParameter[0] = pParameter;
             }
 
-            for (int i = 0; i < arrayrParameter.Length; i++)
+            for (int i = 0; i < arrayParameter.Length; i++)
             {
-                if (!string.IsNullOrEmpty(arrayrParameter[i]))
+                if (!string.IsNullOrEmpty(arrayParameter[i]))
                 {
-                    arrayrParameter[i] = arrayrParameter[i].Trim();
+                    arrayParameter[i] = arrayParameter[i].Trim();
                 }
 
-                if (!string.IsNullOrEmpty(arrayrParameter[i]))
+                if (!string.IsNullOrEmpty(arrayParameter[i]))
                 {
-                    sParameter = arrayrParameter[i];
+                    sParameter = arrayParameter[i];
 
                     try
                     {
