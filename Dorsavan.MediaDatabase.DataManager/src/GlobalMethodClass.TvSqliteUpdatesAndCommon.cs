@@ -24,8 +24,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
             bool boolUpdate = false;
             int intFindExtensionEnd = -1;
-            string strProgramDescription = null;
             string strTempTitle = null;
+            string strProgramDescription = null;
             string sParameter = null;
             string[] arrayParameter;
 
@@ -87,39 +87,39 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 //Load Missed Extension From Description
                                 if (entries.title.EndsWith("..."))
                                 {
-                                    strTempTitle = null;
+                                    strProgramDescription = null;
                                     // Keep the title without its trailing "..." so the completion
                                     // taken from the description can be appended to it.
-                                    strProgramDescription = entries.title.Substring(0, entries.title.Length - 3);
+                                    strTempTitle = entries.title.Substring(0, entries.title.Length - 3);
 
                                     // Only a description that also starts with "..." is taken as
                                     // the continuation of the truncated title; other descriptions
                                     // are left as they are.
                                     if (entries.description.StartsWith("..."))
                                     {
-                                        strTempTitle = entries.description.Substring(3);
+                                        strProgramDescription = entries.description.Substring(3);
 
                                         intFindExtensionEnd = -1;
-                                        intFindExtensionEnd = FindExtensionEnd(strTempTitle);
+                                        intFindExtensionEnd = FindExtensionEnd(strProgramDescription);
 
                                         // FindExtensionEnd must return a position inside
-                                        // strTempTitle; a result of zero or less leaves both title
+                                        // strProgramDescription; a result of zero or less leaves both title
                                         // and description unchanged.
-                                        if (intFindExtensionEnd > 0 && !string.IsNullOrEmpty(strTempTitle.Substring(0, intFindExtensionEnd)))
+                                        if (intFindExtensionEnd > 0 && !string.IsNullOrEmpty(strProgramDescription.Substring(0, intFindExtensionEnd)))
                                         {
-                                            entries.title = strProgramDescription + " " + strTempTitle.Substring(0, intFindExtensionEnd);
+                                            entries.title = strTempTitle + " " + strProgramDescription.Substring(0, intFindExtensionEnd);
                                             // A "[" at the cut position is kept as the start of
                                             // the new description, while any other character there
                                             // is dropped as a separator.
-                                            if (strTempTitle.Substring(intFindExtensionEnd, 1) == "[")
+                                            if (strProgramDescription.Substring(intFindExtensionEnd, 1) == "[")
                                             {
-                                                strTempTitle = strTempTitle.Substring(intFindExtensionEnd).Trim();
+                                                strProgramDescription = strProgramDescription.Substring(intFindExtensionEnd).Trim();
                                             }
                                             else
                                             {
-                                                strTempTitle = strTempTitle.Substring(intFindExtensionEnd + 1).Trim();
+                                                strProgramDescription = strProgramDescription.Substring(intFindExtensionEnd + 1).Trim();
                                             }
-                                            entries.description = strTempTitle;
+                                            entries.description = strProgramDescription;
                                         }
                                     }
                                 }
