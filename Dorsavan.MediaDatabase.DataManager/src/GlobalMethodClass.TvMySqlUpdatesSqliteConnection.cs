@@ -6,36 +6,36 @@ using System.Linq;
 namespace Dorsavan.MediaDatabase.DataManager {
 	public partial class GlobalMethodClass : IDisposable {
 		public bool RemovePrefixMySQL(string pParameter) {
-			bool flag = true;
-			bool flag2 = false;
-			int num = -1;
-			string text = null;
-			string text2 = null;
-			string text3 = null;
-			string[] array;
-			int num2 = 0;
+			bool result = true;
+			bool boolUpdate = false;
+			int intFindExtensionEnd = -1;
+			string strProgramDescription = null;
+			string strTempTitle = null;
+			string sParameter = null;
+			string[] arrayParameter;
+			int i = 0;
 
 			// Entries are separated by ';'; each non-empty trimmed entry is handled in turn with
 			// its own context and SaveChanges.
-			array = pParameter.Split(new char[]
+			arrayParameter = pParameter.Split(new char[]
 			{
 				';'
 			});
 			// Split never returns an empty array, so this branch is never taken; an empty
 			// pParameter yields one empty entry, which is skipped.
-			if (array.Length == 0)
+			if (arrayParameter.Length == 0)
 			{
-				array[0] = pParameter;
+				arrayParameter[0] = pParameter;
 			}
-			while (num2 < array.Length)
+			while (i < arrayParameter.Length)
 			{
-				if (!string.IsNullOrEmpty(array[num2]))
+				if (!string.IsNullOrEmpty(arrayParameter[i]))
 				{
-					array[num2] = array[num2].Trim();
+					arrayParameter[i] = arrayParameter[i].Trim();
 				}
-				if (!string.IsNullOrEmpty(array[num2]))
+				if (!string.IsNullOrEmpty(arrayParameter[i]))
 				{
-					text3 = array[num2];
+					sParameter = arrayParameter[i];
 
 					try
 					{
@@ -49,61 +49,61 @@ namespace Dorsavan.MediaDatabase.DataManager {
 							// description are rejoined even when no prefix is present.
 							foreach (program current in (from p in mpTvDbMySQL.programs
 														 join s in mpTvDbMySQL.channels on p.idChannel equals s.idChannel
-														 where s.isTv == true && (p.title.StartsWith(text3) || p.title.EndsWith("..."))
+														 where s.isTv == true && (p.title.StartsWith(sParameter) || p.title.EndsWith("..."))
 														 select p).ToList<program>())
 							{
-								flag2 = false;
+								boolUpdate = false;
 								// StartsWith here is culture-sensitive, while the query's
 								// StartsWith is translated to SQL; both must match for a title to
 								// be stripped.
-								if (current.title.StartsWith(text3))
+								if (current.title.StartsWith(sParameter))
 								{
 									// Example: prefix "New:" and title "New: Film" become "Film".
-									current.title = current.title.Substring(text3.Length).Trim();
-									flag2 = true;
+									current.title = current.title.Substring(sParameter.Length).Trim();
+									boolUpdate = true;
 								}
 								// A title ending in "..." is taken to continue at the start of the
 								// description, which then begins with "...".
 								if (current.title.EndsWith("..."))
 								{
-									text = null;
-									// Example: "The Long..." gives text2 "The Long".
-									text2 = current.title.Substring(0, current.title.Length - 3);
+									strProgramDescription = null;
+									// Example: "The Long..." gives strTempTitle "The Long".
+									strTempTitle = current.title.Substring(0, current.title.Length - 3);
 									if (current.description.StartsWith("..."))
 									{
-										text = current.description.Substring(3);
-										num = -1;
-										// num is where the continuation of the title ends inside
+										strProgramDescription = current.description.Substring(3);
+										intFindExtensionEnd = -1;
+										// intFindExtensionEnd is where the continuation of the title ends inside
 										// the description; a value of 0 or less leaves both title
 										// and description as they are.
-										num = FindExtensionEnd(text);
-										if (num > 0 && !string.IsNullOrEmpty(text.Substring(0, num)))
+										intFindExtensionEnd = FindExtensionEnd(strProgramDescription);
+										if (intFindExtensionEnd > 0 && !string.IsNullOrEmpty(strProgramDescription.Substring(0, intFindExtensionEnd)))
 										{
 											// Example: title "The Long..." with description
-											// "...Road. A film" becomes "The Long Road" if num
+											// "...Road. A film" becomes "The Long Road" if intFindExtensionEnd
 											// points at the '.'.
-											current.title = text2 + " " + text.Substring(0, num);
+											current.title = strTempTitle + " " + strProgramDescription.Substring(0, intFindExtensionEnd);
 											// A '[' that ends the extension is kept as the start
 											// of the new description; any other terminator
 											// character is dropped.
-											if (text.Substring(num, 1) == "[")
+											if (strProgramDescription.Substring(intFindExtensionEnd, 1) == "[")
 											{
-												text = text.Substring(num).Trim();
+												strProgramDescription = strProgramDescription.Substring(intFindExtensionEnd).Trim();
 											}
 											else
 											{
-												text = text.Substring(num + 1).Trim();
+												strProgramDescription = strProgramDescription.Substring(intFindExtensionEnd + 1).Trim();
 											}
-											current.description = text;
+											current.description = strProgramDescription;
 										}
 									}
 								}
 								// The stripped prefix is moved to the front of the description so
 								// it is not lost; this runs after the rejoin, so it precedes the
 								// shortened description.
-								if (flag2)
+								if (boolUpdate)
 								{
-									current.description = text3 + " " + current.description;
+									current.description = sParameter + " " + current.description;
 								}
 							}
 							// One SaveChanges per prefix entry; a failure for one entry leaves
@@ -113,8 +113,8 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					}
 					catch (Exception ex)
 					{
-						flag = false;
-						// The original exception is wrapped, so flag is never returned as false;
+						result = false;
+						// The original exception is wrapped, so result is never returned as false;
 						// callers see either true or an exception.
 						throw new Exception(string.Concat(new object[]
 						{
@@ -128,13 +128,13 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					{
 					}
 				}
-				num2++;
+				i++;
 			}
-			return flag;
+			return result;
 		}
 		public bool RemoveProgramByIDMySQL(int pProgramID)
 		{
-			bool flag = true;
+			bool result = true;
 			List<program> list = null;
 			program program = null;
 			try
@@ -160,7 +160,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"RemoveProgramByID: error ",
@@ -174,14 +174,14 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				list = null;
 				program = null;
 			}
-			return flag;
+			return result;
 		}
 		public bool RemoveProgramScheduleMySQL(TypeViewProgram pprogram)
 		{
 			// nullable stays null, so the duplicate check looks for cancellations whose idSchedule
 			// is null, not for this schedule's id.
 			int? nullable = null;
-			bool flag = true;
+			bool result = true;
 			canceledschedule canceledschedule = null;
 			List<program> list = null;
 
@@ -225,7 +225,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"RemoveProgramSchedule: error ",
@@ -239,7 +239,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				canceledschedule = null;
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Same as RemoveProgramScheduleMySQL for a list, but all changes are saved in a single
@@ -248,7 +248,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		public bool RemoveProgramSchedulesMySQL(List<TypeViewProgram> pProgramList)
 		{
 			int? nullable = null;
-			bool flag = true;
+			bool result = true;
 			canceledschedule canceledschedule = null;
 			List<program> list = null;
 			nullable = null;
@@ -290,7 +290,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"RemoveProgramSchedules: error ",
@@ -304,7 +304,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				canceledschedule = null;
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// For each schedule its cancellations are removed and programmes with the same channel and
@@ -312,7 +312,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		/// </summary>
 		public bool RemoveScheduleMySQL(List<TypeSchedule> pscheduleList)
 		{
-			bool flag = true;
+			bool result = true;
 			List<canceledschedule> list = null;
 			List<schedule> list2 = null;
 			schedule schedule = null;
@@ -373,7 +373,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"RemoveSchedule: error ",
@@ -387,7 +387,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				list2 = null;
 				schedule = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Deletes every programme row, then resets the table's auto-increment counter through
@@ -395,7 +395,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		/// </summary>
 		public bool ResetEPGMySQL()
 		{
-			bool flag = true;
+			bool result = true;
 
 			try
 			{
@@ -414,7 +414,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"ResetEPG: error ",
@@ -423,14 +423,14 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					ex.InnerException
 				}));
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Only title, start, end and state are overwritten; other fields keep their stored values.
 		/// </summary>
 		public bool SaveProgramMySQL(int pIdprogram, string pTitle, DateTime pStartTime, DateTime pEndTime, int pState)
 		{
-			bool flag = true;
+			bool result = true;
 			List<program> list = new List<program>();
 			new program();
 			try
@@ -454,7 +454,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"SaveProgram: error ",
@@ -467,11 +467,11 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		public bool SaveProgramEndTimeMySQL(int pIdprogram, DateTime pTime)
 		{
-			bool flag = true;
+			bool result = true;
 			List<program> list = new List<program>();
 			new program();
 			try
@@ -491,7 +491,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"SaveProgramEndTime: error ",
@@ -504,11 +504,11 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		public bool SaveProgramStartTimeMySQL(int pIdprogram, DateTime pTime)
 		{
-			bool flag = true;
+			bool result = true;
 			List<program> list = new List<program>();
 			new program();
 			try
@@ -529,7 +529,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"SaveProgramStartTime: error ",
@@ -542,14 +542,14 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Overload that edits the text details only; times and state are left unchanged.
 		/// </summary>
 		public bool SaveProgramMySQL(int pIdprogram, string pTitle, string pDescription, string pEpisodeName, string pSeriesNum, string pEpisodeNum)
 		{
-			bool flag = true;
+			bool result = true;
 			List<program> list = new List<program>();
 			new program();
 			try
@@ -575,7 +575,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"SaveProgram: error ",
@@ -588,7 +588,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			{
 				list = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Copies the global pre/post recording padding from settings into each schedule whose
@@ -596,12 +596,12 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		/// </summary>
 		public bool SynchronizeScheduleMySQL()
 		{
-			bool flag = true;
+			bool result = true;
 			List<setting> list = null;
 			schedule schedule = null;
 			int timePostRec = 0;
-			int num = 0;
-			int num2 = 0;
+			int timePreRec = 0;
+			int numRecordingActive = 0;
 
 			try
 			{
@@ -619,7 +619,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					{
 						// The settings value is stored as text; a non-numeric value makes Convert
 						// throw and nothing is saved. A missing setting leaves the padding at 0.
-						num = Convert.ToInt32(list.First<setting>().value.Trim());
+						timePreRec = Convert.ToInt32(list.First<setting>().value.Trim());
 					}
 					list = new List<setting>();
 					new setting();
@@ -643,11 +643,11 @@ namespace Dorsavan.MediaDatabase.DataManager {
 							schedule schedules = enumerator.Current;
 							// -1 means the schedule already matches the settings; 0 or more counts
 							// its active recordings.
-							num2 = -1;
+							numRecordingActive = -1;
 							schedule = schedules;
-							if (schedules.preRecordInterval != num || schedules.postRecordInterval != timePostRec)
+							if (schedules.preRecordInterval != timePreRec || schedules.postRecordInterval != timePostRec)
 							{
-								num2 = 0;
+								numRecordingActive = 0;
 								new List<recording>();
 								new recording();
 
@@ -662,18 +662,18 @@ namespace Dorsavan.MediaDatabase.DataManager {
 										// mid-recording.
 										if (enumerator2.Current.isRecording)
 										{
-											num2++;
+											numRecordingActive++;
 										}
 									}
 								}
 							}
 							// Only schedules with no active recording and a differing padding are
 							// updated.
-							if (num2 == 0)
+							if (numRecordingActive == 0)
 							{
-								if (schedules.preRecordInterval != num)
+								if (schedules.preRecordInterval != timePreRec)
 								{
-									schedule.preRecordInterval = num;
+									schedule.preRecordInterval = timePreRec;
 								}
 								if (schedules.postRecordInterval != timePostRec)
 								{
@@ -688,7 +688,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 			}
 			catch (Exception ex)
 			{
-				flag = false;
+				result = false;
 				throw new Exception(string.Concat(new object[]
 				{
 					"SynchronizeSchedule: error ",
@@ -702,7 +702,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				list = null;
 				schedule = null;
 			}
-			return flag;
+			return result;
 		}
 		/// <summary>
 		/// Flips grabEpg for each listed channel; listing a channel twice flips it back.
