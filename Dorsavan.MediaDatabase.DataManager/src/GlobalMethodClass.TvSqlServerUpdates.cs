@@ -631,7 +631,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             Schedule schedule = null;
             int seconds = 0;
             int secondsPre = 0;
-            int numRecordingEditable = 0;
+            int numRecordingActive = 0;
             try
             {
                 using (mpTvDbSQLServer = new MpTvDb())
@@ -669,12 +669,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         // The -1 marks a rule that already matches both settings, so the save
                         // below is skipped for it.
-                        numRecordingEditable = -1;
+                        numRecordingActive = -1;
                         schedule = schedules;
                         if (schedules.preRecordInterval != secondsPre || schedules.postRecordInterval != seconds)
                         {
                             //recording variable que contendrá todos los recording, incluso los canceled.
-                            numRecordingEditable = 0;
+                            numRecordingActive = 0;
                             List<Recording> tmpRecording = new List<Recording>();
                             Recording recording = new Recording();
                             //obténgo los recordings, incluyendo los canceled 
@@ -686,15 +686,15 @@ namespace Dorsavan.MediaDatabase.DataManager
                             {
                                 if (tmpRecordingView.isRecording)
                                 {
-                                    // Despite the name, this counts recordings in progress; any
+                                    // This counts recordings in progress; any
                                     // count above zero leaves the rule unchanged so an active
                                     // recording keeps its times.
-                                    numRecordingEditable++;
+                                    numRecordingActive++;
                                 }
                             }
                         }
                         //Si el número de grabaciones editables es cero, podré editar, sino no 
-                        if (numRecordingEditable == 0)
+                        if (numRecordingActive == 0)
                         {
                             if (schedules.preRecordInterval != secondsPre)
                             {
