@@ -27,7 +27,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                 string sType = null;
                 string sTimes = null;
-                long? programId = null;
+                long? scheduleId = null;
 
                 try
                 {
@@ -48,9 +48,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // so the cost grows with the number of upcoming programs.
                         foreach (var scheduleQueries in query1.OrderBy(o => o.p.startTime).ThenBy(o => o.p.title).ToList())
                         {
-                            // programId and sType are reset for each row so a program without a
+                            // scheduleId and sType are reset for each row so a program without a
                             // matching schedule does not inherit the previous row's schedule.
-                            programId = null;
+                            scheduleId = null;
                             sType = null;
 
                             var tvType = new TypeViewProgram();
@@ -73,7 +73,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 if (query.Count > 0)
                                 {
                                     scheduleQuery = query.First();
-                                    programId = scheduleQuery.id_Schedule;
+                                    scheduleId = scheduleQuery.id_Schedule;
                                 }
                             }
                             else
@@ -85,7 +85,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 if (query.Count > 0)
                                 {
                                     scheduleQuery = query.First();
-                                    programId = scheduleQuery.id_Schedule;
+                                    scheduleId = scheduleQuery.id_Schedule;
                                     sType = GetScheduleType(scheduleQuery.scheduleType);
                                 }
                             }
@@ -94,7 +94,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                             // Convert.ToInt32 of a null object yields 0, so an unmatched program
                             // gets schedule id 0 rather than an exception.
-                            tvType = new TypeViewProgram(scheduleQueries.s.displayName, scheduleQueries.p.title, sType, scheduleQueries.p.startTime, scheduleQueries.p.endTime, sTimes, scheduleQueries.p.episodeName, scheduleQueries.p.seriesNum, scheduleQueries.p.episodeNum, Convert.ToInt32(scheduleQueries.p.idProgram), Convert.ToInt32((object) programId), Convert.ToInt32(scheduleQueries.s.idChannel), Convert.ToInt32(scheduleQueries.p.state));
+                            tvType = new TypeViewProgram(scheduleQueries.s.displayName, scheduleQueries.p.title, sType, scheduleQueries.p.startTime, scheduleQueries.p.endTime, sTimes, scheduleQueries.p.episodeName, scheduleQueries.p.seriesNum, scheduleQueries.p.episodeNum, Convert.ToInt32(scheduleQueries.p.idProgram), Convert.ToInt32(scheduleId), Convert.ToInt32(scheduleQueries.s.idChannel), Convert.ToInt32(scheduleQueries.p.state));
 
                             tblProgramsUpcoming.Add(tvType);
                         }
