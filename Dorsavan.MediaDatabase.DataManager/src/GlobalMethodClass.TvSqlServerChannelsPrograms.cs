@@ -145,8 +145,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // Matches the display name exactly, as the database compares strings.
                     List<Channel> list = this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.displayName == pName && p.visibleInGuide).ToList<Channel>();
                     if (list.Count > 0)
-                        num1 = Enumerable.First<Channel>((IEnumerable<Channel>)list).idChannel;
-                    source = (List<Channel>)null;
+                        num1 = Enumerable.First<Channel>(list).idChannel;
+                    source = null;
                 }
             }
             catch (Exception ex)
@@ -205,12 +205,12 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                program = (Program)null;
+                program = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
             finally
             {
-                programList = (List<Program>)null;
+                programList = null;
             }
             return program;
         }
@@ -335,7 +335,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             catch (Exception ex)
             {
                 // On failure nothing is returned; the caller sees only the new exception.
-                typeViewGuideList = (List<TypeViewGuide>)null;
+                typeViewGuideList = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
             return typeViewGuideList;
@@ -353,7 +353,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             string pScheduleType = null;
             string ProgramLength = null;
             int? ScheduleID;
-            ScheduleID = new int?();
+            ScheduleID = null;
             try
             {
                 using (MpTvDb mpTvDb = new MpTvDb())
@@ -374,7 +374,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         // The schedule values are reset for each row, so a row without a schedule
                         // never carries a type or id from an earlier row.
-                        ScheduleID = new int?();
+                        ScheduleID = null;
                         pScheduleType = null;
                         // The schedule type and id are filled in only when a schedule is found.
                         // Otherwise both stay null.
@@ -411,7 +411,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception ex)
             {
-                typeViewProgram = (TypeViewProgram)null;
+                typeViewProgram = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
             return typeViewProgram;
