@@ -135,7 +135,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             List<Channel> source = new List<Channel>();
             new Channel();
-            int num1 = -1;
+            int result = -1;
             try
             {
                 using (MpTvDb mpTvDb = new MpTvDb())
@@ -145,16 +145,16 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // Matches the display name exactly, as the database compares strings.
                     List<Channel> list = this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.displayName == pName && p.visibleInGuide).ToList<Channel>();
                     if (list.Count > 0)
-                        num1 = Enumerable.First<Channel>(list).idChannel;
+                        result = Enumerable.First<Channel>(list).idChannel;
                     source = null;
                 }
             }
             catch (Exception ex)
             {
-                num1 = -1;
+                result = -1;
                 throw new Exception("GetChannel: error " + ex.Message + " " + ex.InnerException);
             }
-            return num1;
+            return result;
         }
 
         /// <summary>
