@@ -42,7 +42,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 						using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 						{
 							this.mpTvDbMySQL.Database.CommandTimeout = 900;
-							new List<program>();
 
 							// TV channel programmes are selected if the title starts with the
 							// prefix or ends with "...", so titles split across title and
@@ -191,7 +190,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
 				{
 					this.mpTvDbMySQL.Database.CommandTimeout = 900;
-					new List<canceledschedule>();
 					canceledschedule = new canceledschedule();
 
 					// A cancellation row is added only for programmes that belong to a schedule,
@@ -207,7 +205,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 						mpTvDbMySQL.canceledschedules.Add(canceledschedule);
 					}
 					list = new List<program>();
-					new program();
 
 					// state 0 marks the programme as not scheduled; programmes already at 0 are
 					// not reloaded.
@@ -259,7 +256,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					foreach (TypeViewProgram current in pProgramList)
 					{
-						new List<canceledschedule>();
 						canceledschedule = new canceledschedule();
 
 						// Added cancellations are not visible to this query before saving, so
@@ -274,7 +270,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 							mpTvDbMySQL.canceledschedules.Add(canceledschedule);
 						}
 						list = new List<program>();
-						new program();
 
 						list = (from p in mpTvDbMySQL.programs
 								where (p.idProgram == (long?)current.ProgramID && p.state != 0)
@@ -334,7 +329,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 						{
 							schedule = list2.First<schedule>();
 							list = new List<canceledschedule>();
-							new canceledschedule();
 
 							// Cancellations are removed before the schedule so no rows are left
 							// referring to a deleted schedule id.
@@ -349,8 +343,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 									mpTvDbMySQL.canceledschedules.Remove(current);
 								}
 							}
-							new List<program>();
-							new program();
 							// Programmes are matched by channel and exact title, because the
 							// schedule holds a programme name rather than programme ids.
 							using (List<program>.Enumerator enumerator2 = (from p in mpTvDbMySQL.programs
@@ -432,7 +424,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		{
 			bool result = true;
 			List<program> list = new List<program>();
-			new program();
 			try
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -473,7 +464,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		{
 			bool result = true;
 			List<program> list = new List<program>();
-			new program();
 			try
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -510,7 +500,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		{
 			bool result = true;
 			List<program> list = new List<program>();
-			new program();
 			try
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -551,7 +540,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 		{
 			bool result = true;
 			List<program> list = new List<program>();
-			new program();
 			try
 			{
 				using (mpTvDbMySQL = (MpTvDbMySQL)ConnectSQL())
@@ -609,7 +597,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 				{
 					this.mpTvDbMySQL.Database.CommandTimeout = 900;
 					list = new List<setting>();
-					new setting();
 
 					list = (from p in mpTvDbMySQL.settings
 							where p.tag == "preRecordInterval"
@@ -622,7 +609,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 						timePreRec = Convert.ToInt32(list.First<setting>().value.Trim());
 					}
 					list = new List<setting>();
-					new setting();
 
 					list = (from p in mpTvDbMySQL.settings
 							where p.tag == "postRecordInterval"
@@ -632,7 +618,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					{
 						timePostRec = Convert.ToInt32(list.First<setting>().value.Trim());
 					}
-					new List<schedule>();
 					schedule = new schedule();
 					using (List<schedule>.Enumerator enumerator = (from p in mpTvDbMySQL.schedules
 																   where p.scheduleType != 0
@@ -648,8 +633,6 @@ namespace Dorsavan.MediaDatabase.DataManager {
 							if (schedules.preRecordInterval != timePreRec || schedules.postRecordInterval != timePostRec)
 							{
 								numRecordingActive = 0;
-								new List<recording>();
-								new recording();
 
 								using (List<recording>.Enumerator enumerator2 = (from p in mpTvDbMySQL.recordings
 																				 where (long)p.idSchedule == schedules.id_Schedule

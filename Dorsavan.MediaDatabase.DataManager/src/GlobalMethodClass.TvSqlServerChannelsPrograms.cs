@@ -34,7 +34,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // minutes before Entity Framework gives up.
                     this.mpTvDbSQLServer.Database.CommandTimeout = 900;
                     List<Channel> channels = new List<Channel>();
-                    new List<Channel>();
                     if (pFavouriteChannelList != null && pFavouriteChannelList.Count > 0)
                     {
                         foreach (favoriteChannel FavoriteChannel in pFavouriteChannelList)
@@ -84,7 +83,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     this.mpTvDbSQLServer = mpTvDb;
                     this.mpTvDbSQLServer.Database.CommandTimeout = 900;
-                    new List<Channel>();
                     foreach (Channel channel in this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.isTv == pIsTv).OrderBy<Channel, int>((Channel o) => o.sortOrder).ToList<Channel>())
                     {
                         TypeChannel typeChannel = new TypeChannel();
@@ -110,7 +108,6 @@ namespace Dorsavan.MediaDatabase.DataManager
                 {
                     this.mpTvDbSQLServer = mpTvDb;
                     this.mpTvDbSQLServer.Database.CommandTimeout = 900;
-                    new List<Channel>();
                     foreach (Channel channel in this.mpTvDbSQLServer.Channels.Where<Channel>((Channel p) => p.isTv == pIsTv && p.grabEpg).OrderBy<Channel, int>((Channel o) => o.sortOrder).ToList<Channel>())
                     {
                         TypeChannel typeChannel = new TypeChannel();
@@ -134,7 +131,6 @@ namespace Dorsavan.MediaDatabase.DataManager
         public int GetChannelIDSQLServer(string pName)
         {
             List<Channel> source = new List<Channel>();
-            new Channel();
             int result = -1;
             try
             {
