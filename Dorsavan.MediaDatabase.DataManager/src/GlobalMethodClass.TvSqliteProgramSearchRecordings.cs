@@ -23,7 +23,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
 
 
-            List<TypeViewProgram> _programListViewrList = new List<TypeViewProgram>();
+            List<TypeViewProgram> _programViewList = new List<TypeViewProgram>();
 
             string _times;
             try
@@ -84,9 +84,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                         _times = SetTimes(programQueries.p.startTime, programQueries.p.endTime);
                         // Without a matching schedule the status stays null and the schedule id
                         // converts to 0.
-                        TypeViewProgram _programList = new TypeViewProgram(programQueries.s.displayName, programQueries.p.title, _LongStatus, programQueries.p.startTime, programQueries.p.endTime, _times, programQueries.p.episodeName, programQueries.p.seriesNum, programQueries.p.episodeNum, Convert.ToInt32(programQueries.p.idProgram), Convert.ToInt32(_idSchedule), Convert.ToInt32(programQueries.s.idChannel),programQueries.p.state);
+                        TypeViewProgram _programView = new TypeViewProgram(programQueries.s.displayName, programQueries.p.title, _LongStatus, programQueries.p.startTime, programQueries.p.endTime, _times, programQueries.p.episodeName, programQueries.p.seriesNum, programQueries.p.episodeNum, Convert.ToInt32(programQueries.p.idProgram), Convert.ToInt32(_idSchedule), Convert.ToInt32(programQueries.s.idChannel),programQueries.p.state);
 
-                        _programListViewrList.Add(_programList);
+                        _programViewList.Add(_programView);
                     }
                 }
             }
@@ -94,14 +94,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             {
                 // Resetting the list has no effect on callers, because the throw that follows
                 // means it is never returned.
-                _programListViewrList = new List<TypeViewProgram>();
+                _programViewList = new List<TypeViewProgram>();
                 throw new Exception("GetPrograms: error " + ex.Message + " " + ex.InnerException);
 
             }
             // Sorts again in memory by start time then title, so the returned order does not
             // depend on how the store's query sorted the rows.
-            _programListViewrList = _programListViewrList.OrderBy(o => o.StartTime).ThenBy(o => o.ProgramName).ToList();
-            return _programListViewrList;
+            _programViewList = _programViewList.OrderBy(o => o.StartTime).ThenBy(o => o.ProgramName).ToList();
+            return _programViewList;
         }
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         public List<TypeViewRecordings> GetRecordingsSQL()
         {
 
-            List<TypeViewRecordings> _recordingsViewrList = new List<TypeViewRecordings>();
+            List<TypeViewRecordings> _recordingViewList = new List<TypeViewRecordings>();
 
 
             string _times;
@@ -129,21 +129,21 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                         TypeViewRecordings _programTvs = new TypeViewRecordings();
                         _times = SetTimes(programQueries.p.startTime, programQueries.p.endTime);
-                        TypeViewRecordings _recordingsList = new TypeViewRecordings(programQueries.s.displayName, programQueries.p.title, programQueries.p.startTime, _times, programQueries.p.episodeName, programQueries.p.seriesNum, programQueries.p.episodeNum);
-                        _recordingsViewrList.Add(_recordingsList);
+                        TypeViewRecordings _recordingView = new TypeViewRecordings(programQueries.s.displayName, programQueries.p.title, programQueries.p.startTime, _times, programQueries.p.episodeName, programQueries.p.seriesNum, programQueries.p.episodeNum);
+                        _recordingViewList.Add(_recordingView);
                     }
                 }
             }
             catch (Exception ex)
             {
-                _recordingsViewrList = new List<TypeViewRecordings>();
+                _recordingViewList = new List<TypeViewRecordings>();
                 throw new Exception("GetRecordings: error " + ex.Message + " " + ex.InnerException);
 
             }
             // Sorts in memory by title then start time, giving the same order as the query's
             // OrderBy.
-            _recordingsViewrList = _recordingsViewrList.OrderBy(o => o.ProgramName).ThenBy(o => o.StartTime).ToList();
-            return _recordingsViewrList;
+            _recordingViewList = _recordingViewList.OrderBy(o => o.ProgramName).ThenBy(o => o.StartTime).ToList();
+            return _recordingViewList;
 
         }
 
