@@ -154,12 +154,12 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             var cm = new List<Dorsavan.MediaDatabase.Common.TypeViewProgram>();
 
-            var Tp = new Dorsavan.MediaDatabase.Common.TypeViewProgram();
-            schedule cm2;
+            var result = new Dorsavan.MediaDatabase.Common.TypeViewProgram();
+            schedule schedule;
 
 
-            string dtCompareEndTime = null;
-            string cLetter = null;
+            string times = null;
+            string scheduleType = null;
             long? lSchedId = 0;
             try
             {
@@ -183,34 +183,34 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // Reset per row so values from an earlier row never carry into a later
                         // one.
                         lSchedId = 0;
-                        cLetter = null;
-                        // The schedule lookup runs per programme; when none is found the letter
+                        scheduleType = null;
+                        // The schedule lookup runs per programme; when none is found the type
                         // stays null and the schedule id stays 0.
-                        cm2 = ConvertCommonToScheduleSQL(this.GetScheduleSQL(cmlist.p));
-                        if (cm2 != null)
+                        schedule = ConvertCommonToScheduleSQL(this.GetScheduleSQL(cmlist.p));
+                        if (schedule != null)
                         {
-                            // State 0 shows no schedule letter even when a schedule exists, state
+                            // State 0 shows no schedule type even when a schedule exists, state
                             // 32 always shows "Once", and any other state takes its label from the
                             // schedule type.
                             switch (cmlist.p.state)
                             {
                                 case 0:
-                                    cLetter = null;
+                                    scheduleType = null;
                                     break;
                                 case 32:
-                                    cLetter = "Once";
+                                    scheduleType = "Once";
                                     break;
                                 default:
-                                    cLetter = GetScheduleType(cm2.scheduleType);
+                                    scheduleType = GetScheduleType(schedule.scheduleType);
                                     break;
                             }
-                            lSchedId = cm2.id_Schedule;
+                            lSchedId = schedule.id_Schedule;
                         }
 
 
-                        dtCompareEndTime = SetTimes(cmlist.p.startTime,cmlist.p.endTime);
-                        Tp = new Dorsavan.MediaDatabase.Common.TypeViewProgram(cmlist.s.displayName, cmlist.p.title, cLetter, cmlist.p.startTime, cmlist.p.endTime, dtCompareEndTime, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, Convert.ToInt32(cmlist.p.idProgram), Convert.ToInt32(lSchedId), Convert.ToInt32(cmlist.s.idChannel), cmlist.p.state);
-                        cm.Add(Tp);
+                        times = SetTimes(cmlist.p.startTime,cmlist.p.endTime);
+                        result = new Dorsavan.MediaDatabase.Common.TypeViewProgram(cmlist.s.displayName, cmlist.p.title, scheduleType, cmlist.p.startTime, cmlist.p.endTime, times, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, Convert.ToInt32(cmlist.p.idProgram), Convert.ToInt32(lSchedId), Convert.ToInt32(cmlist.s.idChannel), cmlist.p.state);
+                        cm.Add(result);
                         // Only the first joined row is used; a program id joins to one channel, so
                         // at most one result is expected.
                         break;
@@ -220,14 +220,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             catch (Exception ex)
             {
 
-                Tp = null;
+                result = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
 
 
             // With no matching program, or a null id, the default empty TypeViewProgram built
             // above is returned rather than null.
-            return Tp;
+            return result;
 
         }
         /// <summary>
