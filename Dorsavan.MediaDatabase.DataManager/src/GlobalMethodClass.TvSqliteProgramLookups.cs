@@ -8,8 +8,8 @@ namespace Dorsavan.MediaDatabase.DataManager
     {
         public program GetProgramSQL(string pTitle, int pchannelID, DateTime pStartTime)
         {
-            List<program> cm1 = new List<program>();
-            program cm = null;
+            List<program> programList = new List<program>();
+            program result = null;
 
 
             try
@@ -23,20 +23,20 @@ namespace Dorsavan.MediaDatabase.DataManager
 					// Exact match on title, channel and start time; several rows can match, and
 					// ordering by title makes the choice of First deterministic only among
 					// distinct titles, which here are all equal.
-					cm1 = mpTvDbSQL.programs.Where(p => p.title == pTitle && p.idChannel == pchannelID && p.startTime == pStartTime).OrderBy(o => o.title).ToList();
-                    if (cm1.Count > 0)
+					programList = mpTvDbSQL.programs.Where(p => p.title == pTitle && p.idChannel == pchannelID && p.startTime == pStartTime).OrderBy(o => o.title).ToList();
+                    if (programList.Count > 0)
                     {
-                        cm = cm1.First();
+                        result = programList.First();
                     }
                     else
-                        cm = null;
+                        result = null;
                     
                 }
             }
             catch (Exception ex)
             {
 
-                cm = null;
+                result = null;
                 // Wraps every failure in a plain Exception carrying the message and inner
                 // exception text; callers never receive the original exception type.
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
@@ -44,11 +44,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             finally
             {
                 
-                cm1 = null;
+                programList = null;
             }
 
 
-            return cm;
+            return result;
         }
         /// <summary>
         /// Returns guide rows for TV channels only, sorted by channel sort order then start; a null
@@ -57,9 +57,9 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<Common.TypeViewGuide> GetProgramSQL(Common.TypeChannel pChannel, DateTime? pStartDate, DateTime? pStartTime, bool pIsNew, List<favoriteChannel> pFavouriteChannelList)
         {
-            var cm = new List<Common.TypeViewGuide>();
-            Common.TypeViewGuide Tv = new Common.TypeViewGuide();
-            string dtCompareEndTime = null;
+            var result = new List<Common.TypeViewGuide>();
+            Common.TypeViewGuide typeViewGuide = new Common.TypeViewGuide();
+            string times = null;
             DateTime dtDate = DateTime.MinValue;
             DateTime dtTime = DateTime.MinValue;
             if (pStartDate != null)
@@ -100,9 +100,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 // SetTimes builds the display string from start and end; the view
                                 // object gets only the start date, so the time of day reaches the
                                 // caller through this string.
-                                dtCompareEndTime = SetTimes(cmlist.p.startTime,cmlist.p.endTime);
-                                Tv = new Common.TypeViewGuide(cmlist.s.displayName, cmlist.p.title, cmlist.p.startTime.Date, dtCompareEndTime, cmlist.p.description, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, cmlist.s.sortOrder);
-                                cm.Add(Tv);
+                                times = SetTimes(cmlist.p.startTime,cmlist.p.endTime);
+                                typeViewGuide = new Common.TypeViewGuide(cmlist.s.displayName, cmlist.p.title, cmlist.p.startTime.Date, times, cmlist.p.description, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, cmlist.s.sortOrder);
+                                result.Add(typeViewGuide);
                             } 
 
                         }
@@ -110,7 +110,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // StartDate holds only the date part, so programmes on the same channel
                         // and day keep their query order (start time) only because the sort is
                         // stable.
-                        cm = cm.OrderBy(o => o.SortOrder).ThenBy(o => o.StartDate).ToList();
+                        result = result.OrderBy(o => o.SortOrder).ThenBy(o => o.StartDate).ToList();
                     }
                     else
                     {
@@ -128,9 +128,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                         {
 
 
-                            dtCompareEndTime = SetTimes(cmlist.p.startTime, cmlist.p.endTime);
-                            Tv = new Common.TypeViewGuide(cmlist.s.displayName, cmlist.p.title, cmlist.p.startTime.Date, dtCompareEndTime, cmlist.p.description, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, cmlist.s.sortOrder);
-                            cm.Add(Tv);
+                            times = SetTimes(cmlist.p.startTime, cmlist.p.endTime);
+                            typeViewGuide = new Common.TypeViewGuide(cmlist.s.displayName, cmlist.p.title, cmlist.p.startTime.Date, times, cmlist.p.description, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, cmlist.s.sortOrder);
+                            result.Add(typeViewGuide);
                         }
 
 
@@ -140,19 +140,19 @@ namespace Dorsavan.MediaDatabase.DataManager
             catch (Exception ex)
             {
 
-                cm = null;
+                result = null;
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
 
 
-            return cm;
+            return result;
         }
         /// <summary>
         /// Returns the program with its channel and recording schedule details for the given id.
         /// </summary>
         public Common.TypeViewProgram GetProgramSQL(int? pProgramID)
         {
-            var cm = new List<Dorsavan.MediaDatabase.Common.TypeViewProgram>();
+            var typeViewProgramList = new List<Dorsavan.MediaDatabase.Common.TypeViewProgram>();
 
             var result = new Dorsavan.MediaDatabase.Common.TypeViewProgram();
             schedule schedule;
@@ -210,7 +210,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                         times = SetTimes(cmlist.p.startTime,cmlist.p.endTime);
                         result = new Dorsavan.MediaDatabase.Common.TypeViewProgram(cmlist.s.displayName, cmlist.p.title, scheduleType, cmlist.p.startTime, cmlist.p.endTime, times, cmlist.p.episodeName, cmlist.p.seriesNum, cmlist.p.episodeNum, Convert.ToInt32(cmlist.p.idProgram), Convert.ToInt32(lSchedId), Convert.ToInt32(cmlist.s.idChannel), cmlist.p.state);
-                        cm.Add(result);
+                        typeViewProgramList.Add(result);
                         // Only the first joined row is used; a program id joins to one channel, so
                         // at most one result is expected.
                         break;
@@ -235,7 +235,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         /// </summary>
         public List<program> GetProgramSQL(string pColon)
         {
-            List<program> cm = new List<program>();
+            List<program> result = new List<program>();
             
 
             try
@@ -248,25 +248,25 @@ namespace Dorsavan.MediaDatabase.DataManager
                                                                                                    on p.idChannel equals s.idChannel
                              where s.isTv == true && p.title.Contains(pColon)
                              select p;
-					cm = qs.OrderBy(o => o.title).ToList();
+					result = qs.OrderBy(o => o.title).ToList();
                 }
             }
             catch (Exception ex)
             {
 
-                cm = new List<program>();
+                result = new List<program>();
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
 
 
-            return cm;
+            return result;
         }
         /// <summary>
         /// Lists TV programmes whose title is at least the given length, ordered by title.
         /// </summary>
         public List<program> GetProgramSQL(int pMinTitleLength)
         {
-            List<program> cm = new List<program>();
+            List<program> result = new List<program>();
             
 
             try
@@ -279,18 +279,18 @@ namespace Dorsavan.MediaDatabase.DataManager
                                                                                                    on p.idChannel equals s.idChannel
                              where s.isTv == true && p.title.Length >= pMinTitleLength
                              select p;
-					cm = qs.OrderBy(o => o.title).ToList();
+					result = qs.OrderBy(o => o.title).ToList();
                 }
             }
             catch (Exception ex)
             {
 
-                cm = new List<program>();
+                result = new List<program>();
                 throw new Exception("GetProgram: error " + ex.Message + " " + ex.InnerException);
             }
 
 
-            return cm;
+            return result;
         }
     }
 }
