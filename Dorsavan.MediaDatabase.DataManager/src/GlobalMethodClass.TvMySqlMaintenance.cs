@@ -468,7 +468,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             dtDate3 = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 0, 0, 0);
             // The cutoff is midnight at the start of yesterday. Programs, history and
             // cancellations from yesterday and today are kept; only older rows are purged.
-            dtDate3 = dtDate3.AddDays(-1f);
+            dtDate3 = dtDate3.AddDays(-1);
 
             try
             {
