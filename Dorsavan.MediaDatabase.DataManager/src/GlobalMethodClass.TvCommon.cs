@@ -26,11 +26,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                 // an unset or unknown one, fall through to the shared converter for the lowercase
                 // entity type. Adding a new backend therefore means adding a branch in every
                 // method of this class.
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ACommon = ConvertProgramToCommonSQLServer((Program) pProgram);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ACommon = ConvertProgramToCommonSQL((program)pProgram);
                 }
@@ -55,11 +55,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeScheduleCommon ACommon = new TypeScheduleCommon();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ACommon = ConvertScheduleToCommonSQLServer((Schedule) pSchedule);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ACommon = ConvertScheduleToCommonSQL((schedule)pSchedule);
                 }
@@ -85,11 +85,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ReturnCode = 1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ReturnCode = EditProgramSQLServer(pTypeViewProgram, pEpisodeName, pEpisodeNumber, pSeriesNumber);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ReturnCode = EditProgramMySQL(pTypeViewProgram, pEpisodeName, pEpisodeNumber, pSeriesNumber);
                 }
@@ -109,11 +109,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ReturnCode = 1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ReturnCode = EditProgramNameSQLServer(pTypeViewProgram, pProgramName, pEpisodeName);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ReturnCode = EditProgramNameMySQL(pTypeViewProgram, pProgramName, pEpisodeName);
                 }
@@ -133,11 +133,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ReturnCode = 1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ReturnCode = EditScheduleSQLServer(pTypeViewProgram);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ReturnCode = EditScheduleMySQL(pTypeViewProgram);
                 }
@@ -157,11 +157,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ReturnCode = 1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ReturnCode = EditScheduleNameSQLServer(pTypeSchedule, pProgramName);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ReturnCode = EditScheduleNameMySQL(pTypeSchedule, pProgramName);
                 }
@@ -185,11 +185,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeChannel> ChannelList = new List<TypeChannel>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ChannelList = GetChannelsSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ChannelList = GetChannelsMySQL();
                 }
@@ -213,11 +213,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeChannel> ChannelList = new List<TypeChannel>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ChannelList = GetChannelsSQLServer(pFavouriteChannelList);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ChannelList = GetChannelsMySQL(pFavouriteChannelList);
                 }
@@ -241,11 +241,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeChannel> ChannelList = new List<TypeChannel>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ChannelList =  GetChannelSQLServer(pIsTv);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ChannelList = GetChannelMySQL(pIsTv);
                 }
@@ -269,11 +269,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeChannel> ChannelList = new List<TypeChannel>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ChannelList = GetChannelEPGSQLServer(pIsTv);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ChannelList = GetChannelEPGMySQL(pIsTv);
                 }
@@ -300,11 +300,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ChannelID = -1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ChannelID = GetChannelIDSQLServer(pName);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     // Convert.ToInt32 throws on text that is not numeric or is out of range. The
                     // catch below then keeps ChannelID at -1.
@@ -336,7 +336,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<program> programSQLList = new List<program>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     programSQLServerList = GetProgramsSQLServer(pChannelID, pStartTime, pNumberOfPrograms);
                     foreach (Program program in programSQLServerList)
@@ -344,7 +344,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         ProgrammeList.Add(ConvertProgramToCommon(program));
                     }
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     programSQLList = GetProgramsMySQL(pChannelID, pStartTime, pNumberOfPrograms);
                     foreach (program program in programSQLList)
@@ -376,14 +376,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeProgramCommon ProgrammeCommon = null;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     // The backend lookup is passed straight to the converter. If the lookup
                     // returns null, the outcome depends on how the converter handles null, and any
                     // exception from it leaves the result as null.
                     ProgrammeCommon = ConvertProgramToCommonSQLServer(GetProgramSQLServer(pTitle,pChannelID,pStartTime));
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ProgrammeCommon = ConvertProgramToCommonSQL(GetProgramMySQL(pTitle, pChannelID, pStartTime));
                 }
@@ -409,11 +409,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewGuide> ProgrammeList = null;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ProgrammeList = GetProgramSQLServer(pChannel,pStartDate,pStartTime,pIsNew, pFavouriteChannelList);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ProgrammeList = GetProgramMySQL(pChannel,pStartDate,pStartTime,pIsNew, pFavouriteChannelList);
                 }
@@ -437,11 +437,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeViewProgram programme = new TypeViewProgram();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     programme = GetProgramSQLServer(pProgramID);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     programme = GetProgramMySQL(pProgramID);
                 }
@@ -467,7 +467,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<program> programSQLList = new List<program>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     programSQLServerList = GetProgramSQLServer(pColon);
                     foreach (Program program in programSQLServerList)
@@ -475,7 +475,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         ProgrammeCommonList.Add(ConvertProgramToCommon(program));
                     }
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     programSQLList = GetProgramMySQL(pColon);
                     foreach (program program in programSQLList)
@@ -509,7 +509,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<program> programSQLList = new List<program>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     programSQLServerList = GetProgramSQLServer(pMinTitleLength);
                     foreach (Program program in programSQLServerList)
@@ -517,7 +517,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         ProgrammeCommonList.Add(ConvertProgramToCommon(program));
                     }
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     programSQLList = GetProgramMySQL(pMinTitleLength);
                     foreach (program program in programSQLList)
@@ -549,11 +549,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewProgram> ProgrammeList = new List<TypeViewProgram>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ProgrammeList =  GetProgramsSQLServer(pSearchCriteria);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ProgrammeList =  GetProgramsMySQL(pSearchCriteria);
                 }
@@ -576,11 +576,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewRecordings> RecordingList = new List<TypeViewRecordings>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     RecordingList = GetRecordingsSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     RecordingList = GetRecordingsMySQL();
                 }
@@ -603,11 +603,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewProgram> ScheduleList = new List<TypeViewProgram>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ScheduleList = GetScheduleSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ScheduleList = GetScheduleMySQL();
                 }
@@ -631,11 +631,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeViewProgram ProgrammeSchedule = new TypeViewProgram();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ProgrammeSchedule = GetScheduleSQLServer(pScheduleID, pProgramID);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ProgrammeSchedule = GetScheduleMySQL(pScheduleID, pProgramID);
                 }
@@ -660,11 +660,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeSchedule> ScheduleList = new List<TypeSchedule>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ScheduleList = GetScheduleSQLServer(pScheduleID);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ScheduleList = GetScheduleMySQL(pScheduleID);
                 }
@@ -684,11 +684,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeSchedule> ScheduleList = new List<TypeSchedule>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ScheduleList = GetScheduleSQLServer(pAll);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ScheduleList = GetScheduleMySQL(pAll);
                 }
@@ -712,11 +712,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeScheduleCommon ScheduleCommon = new TypeScheduleCommon();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ScheduleCommon = ConvertScheduleToCommonSQLServer(GetScheduleByIDSQLServer(pScheduleID));
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ScheduleCommon = ConvertScheduleToCommonSQL(GetScheduleByIDMySQL(pScheduleID));
                 }
@@ -740,11 +740,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeViewProgram> ProgramList = new List<TypeViewProgram>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ProgramList = GetScheduleProgramsSQLServer(pName, pAll);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ProgramList = GetScheduleProgramsMySQL(pName, pAll);
                 }
@@ -768,11 +768,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             List<TypeSchedule> ScheduleList = new List<TypeSchedule>();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ScheduleList = GetScheduleToConsolidateSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ScheduleList = GetScheduleToConsolidateMySQL();
                 }
@@ -796,11 +796,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeSetting SettingCommonList = new TypeSetting();
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     SettingCommonList = GetSettingsSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     SettingCommonList = GetSettingsMySQL();
                 }
@@ -824,11 +824,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = ManageRecordingsSQLServer(pFileShares);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = ManageRecordingsMySQL(pFileShares);
                 }
@@ -869,11 +869,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = ProcessEpisodeSQLServer(pRegex);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = ProcessEpisodeMySQL(pRegex);
                 }
@@ -897,11 +897,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = ProcessTruncationsSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = ProcessTruncationsMySQL();
                 }
@@ -924,11 +924,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = PurgeDataSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = PurgeDataMySQL();
                 }
@@ -952,11 +952,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             int ReturnCode = 1;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     ReturnCode = ReinstateScheduleSQLServer(pTypeViewProgram);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     ReturnCode =ReinstateScheduleMySQL(pTypeViewProgram);
                 }
@@ -980,11 +980,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = RemoveIllegalCharactersSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = RemoveIllegalCharactersMySQL();
                 }
@@ -1008,11 +1008,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = RemovePrefixSQLServer(pParameter);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = RemovePrefixMySQL(pParameter);
                 }
@@ -1036,11 +1036,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = RemoveProgramScheduleSQLServer(pProgram);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = RemoveProgramScheduleMySQL(pProgram);
                 }
@@ -1064,11 +1064,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = RemoveProgramSchedulesSQLServer(pProgramList);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = RemoveProgramSchedulesMySQL(pProgramList);
                 }
@@ -1092,11 +1092,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = RemoveScheduleSQLServer(pScheduleList);
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = RemoveScheduleMySQL(pScheduleList);
                 }
@@ -1120,11 +1120,11 @@ namespace Dorsavan.MediaDatabase.DataManager
             bool result = true;
             try
             {
-                if (StorageHelper.DataSourceType == 1)
+                if (StorageHelper.DataSourceType == (int)DataSourceType.SQLServer)
                 {
                     result = ResetEPGSQLServer();
                 }
-                else if (StorageHelper.DataSourceType == 2)
+                else if (StorageHelper.DataSourceType == (int)DataSourceType.MySQL)
                 {
                     result = ResetEPGMySQL();
                 }

@@ -43,20 +43,20 @@ namespace Dorsavan.MediaDatabase.DataManager
                     {
                         // DataSourceType 1 selects SQL Server and 2 selects MySQL. Any other value
                         // goes to the plain SQL methods.
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex - 1].idProgram); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = RemoveProgramByIDMySQL(pProgramList[programIndex - 1].idProgram); }
+                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex - 1].idProgram); }
+                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = RemoveProgramByIDMySQL(pProgramList[programIndex - 1].idProgram); }
                         else { result = RemoveProgramByIDSQL(pProgramList[programIndex - 1].idProgram); }
                         if (programIndex >= 2)
                         {
-                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 2].idProgram, pStartTime); }
-                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 2].idProgram, pStartTime); }
+                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
                             else { result = SaveProgramEndTimeSQL(pProgramList[programIndex - 2].idProgram, pStartTime); }
                         }
                     }
                     else if (pStartTime > pProgramList[programIndex - 1].startTime)
                     {
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 1].idProgram, pStartTime); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 1].idProgram, pStartTime); }
+                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramEndTimeSQLServer(pProgramList[programIndex - 1].idProgram, pStartTime); }
+                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramEndTimeMySQL(pProgramList[programIndex - 1].idProgram, pStartTime); }
                         else { result = SaveProgramEndTimeSQL(pProgramList[programIndex - 1].idProgram, pStartTime); }
                     }
                 }
@@ -72,28 +72,28 @@ namespace Dorsavan.MediaDatabase.DataManager
                     }
                     else if (pEndTime == pProgramList[programIndex + 1].endTime)
                     {
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex + 1].idProgram); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = RemoveProgramByIDMySQL(pProgramList[programIndex + 1].idProgram); }
+                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = RemoveProgramByIDSQLServer(pProgramList[programIndex + 1].idProgram); }
+                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = RemoveProgramByIDMySQL(pProgramList[programIndex + 1].idProgram); }
                         else { result = RemoveProgramByIDSQL(pProgramList[programIndex + 1].idProgram); }
                         if (programIndex + 2 < pProgramList.Count)
                         {
-                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 2].idProgram, pEndTime); }
-                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                            if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 2].idProgram, pEndTime); }
+                            else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
                             else { result = SaveProgramStartTimeSQL(pProgramList[programIndex + 2].idProgram, pEndTime); }
                         }
                     }
                     else if (pEndTime < pProgramList[programIndex + 1].endTime)
                     {
-                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 1].idProgram, pEndTime); }
-                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 1].idProgram, pEndTime); }
+                        if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramStartTimeSQLServer(pProgramList[programIndex + 1].idProgram, pEndTime); }
+                        else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramStartTimeMySQL(pProgramList[programIndex + 1].idProgram, pEndTime); }
                         else { result = SaveProgramStartTimeSQL(pProgramList[programIndex + 1].idProgram, pEndTime); }
                     }
                 }
                 // The edited programme itself is written last, after its neighbours have been
                 // adjusted. result holds only the outcome of this last call, because each earlier
                 // call overwrites it.
-                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramSQLServer(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
-                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramMySQL(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
+                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramSQLServer(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
+                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramMySQL(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
                 else { result = SaveProgramSQL(pProgram.idProgram, pTitle, pStartTime, pEndTime, pState); }
             }
             catch(Exception){ result = false; }
@@ -108,8 +108,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
             try
             {
-                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SaveProgramSQLServer(pIdProgram, pTitle, pDescription, pEpisodeName, pSeriesNum, pEpisodeNum); }
-                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SaveProgramMySQL(pIdProgram, pTitle, pDescription, pEpisodeName, pSeriesNum, pEpisodeNum); }
+                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SaveProgramSQLServer(pIdProgram, pTitle, pDescription, pEpisodeName, pSeriesNum, pEpisodeNum); }
+                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SaveProgramMySQL(pIdProgram, pTitle, pDescription, pEpisodeName, pSeriesNum, pEpisodeNum); }
                 else { result = SaveProgramSQL(pIdProgram, pTitle, pDescription, pEpisodeName, pSeriesNum, pEpisodeNum); }
             }
             catch (Exception) { }
@@ -131,8 +131,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
             try
             {
-                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { result = SynchronizeScheduleSQLServer(); }
-                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { result = SynchronizeScheduleMySQL(); }
+                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { result = SynchronizeScheduleSQLServer(); }
+                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { result = SynchronizeScheduleMySQL(); }
                 else { result = SynchronizeScheduleSQL(); }
             }
             catch (Exception) { }
@@ -151,8 +151,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             try 
 	        {
-                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { ToggleChannelsSQLServer(pTypeChannels); }
-                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { ToggleChannelsMySQL(pTypeChannels); }
+                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { ToggleChannelsSQLServer(pTypeChannels); }
+                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { ToggleChannelsMySQL(pTypeChannels); }
                 else { ToggleChannelsSQL(pTypeChannels); }
 	        }
 	        catch (Exception) { }
@@ -162,8 +162,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         {
             try
             {
-                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 1) { ToggleFavouriteChannelsSQLServer(pTypeChannels); }
-                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == 2) { ToggleFavouriteChannelsMySQL(pTypeChannels); }
+                if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.SQLServer) { ToggleFavouriteChannelsSQLServer(pTypeChannels); }
+                else if (Dorsavan.MediaDatabase.Storage.StorageHelper.DataSourceType == (int)Dorsavan.MediaDatabase.Common.DataSourceType.MySQL) { ToggleFavouriteChannelsMySQL(pTypeChannels); }
                 else { ToggleFavouriteChannelsSQL(pTypeChannels); }
             }
             catch (Exception) { }
