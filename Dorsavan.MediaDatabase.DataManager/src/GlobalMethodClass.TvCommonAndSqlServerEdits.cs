@@ -229,7 +229,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     lSchedule = new Schedule();
                     // Schedules with type 0 are excluded, so the result is either one match for
                     // the id or none.
-                    lsSchedules = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType != 0 && p.id_Schedule == pScheduleID).ToList();
+                    lsSchedules = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType != (int)Dorsavan.MediaDatabase.Common.ScheduleType.Once && p.id_Schedule == pScheduleID).ToList();
                     if (lsSchedules.Count > 0)
                     {
                         lSchedule = lsSchedules.First();
@@ -241,7 +241,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // matches on any channel, other types only on the schedule's own channel.
                         // Titles already equal to pScheduleName are skipped, so a repeat run
                         // renames nothing twice.
-                        foreach (Program eProgram in mpTvDbSQLServer.Programs.Where(p => p.startTime > DateTime.Now && (lSchedule.scheduleType == 4 || (lSchedule.scheduleType != 4 && p.idChannel == lSchedule.idChannel))
+                        foreach (Program eProgram in mpTvDbSQLServer.Programs.Where(p => p.startTime > DateTime.Now && (lSchedule.scheduleType == (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel || (lSchedule.scheduleType != (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel && p.idChannel == lSchedule.idChannel))
                             && p.title.StartsWith(pProgramName) && p.title != pScheduleName).ToList())
                         {
                             lProgram = eProgram;

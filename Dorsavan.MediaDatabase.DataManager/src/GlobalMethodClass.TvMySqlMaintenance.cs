@@ -516,7 +516,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     // Only type-0 schedules whose end time has passed the cutoff are candidates.
                     // Recurring schedules are never purged here.
                     lstSchedules =
-                        mpTvDbMySQL.schedules.Where(p => p.scheduleType == 0 && p.endTime < dtDate3).ToList();
+                        mpTvDbMySQL.schedules.Where(p => p.scheduleType == (int)ScheduleType.Once && p.endTime < dtDate3).ToList();
                     foreach (schedule schedules in lstSchedules)
                     {
                         // definition

@@ -33,14 +33,14 @@ namespace Dorsavan.MediaDatabase.DataManager
                       // With pAll set, a schedule is kept when its type is above zero, or when a
                       // programme with the same title starts after now: on any channel for type 4,
                       // on the schedule's own channel for other types.
-                      recSchedule = mpTvDbMySQL.schedules.Where(p => p.scheduleType > 0 || (p.scheduleType==4 && mpTvDbMySQL.programs.Any(t=>t.title==p.programName && t.startTime>DateTime.Now)) || (p.scheduleType!=4 && mpTvDbMySQL.programs.Any(t => t.title == p.programName && t.idChannel==p.idChannel && t.startTime > DateTime.Now))).OrderBy(o => o.programName).ToList();
+                      recSchedule = mpTvDbMySQL.schedules.Where(p => p.scheduleType > 0 || (p.scheduleType==(int)ScheduleType.EveryTimeOnEveryChannel && mpTvDbMySQL.programs.Any(t=>t.title==p.programName && t.startTime>DateTime.Now)) || (p.scheduleType!=(int)ScheduleType.EveryTimeOnEveryChannel && mpTvDbMySQL.programs.Any(t => t.title == p.programName && t.idChannel==p.idChannel && t.startTime > DateTime.Now))).OrderBy(o => o.programName).ToList();
                   }
                   else
                   {
                       // Same as the pAll filter, except that for types other than 4 a title
                       // currently airing on any channel (started before now, ending after now)
                       // drops the schedule.
-                      recSchedule = mpTvDbMySQL.schedules.Where(p => p.scheduleType > 0 || (p.scheduleType==4 && mpTvDbMySQL.programs.Any(t=>t.title==p.programName && t.startTime>DateTime.Now)) || (p.scheduleType!=4 && (mpTvDbMySQL.programs.Any(t => t.title == p.programName && t.idChannel==p.idChannel && t.startTime > DateTime.Now) && !mpTvDbMySQL.programs.Any(s => s.title == p.programName && s.startTime < DateTime.Now && s.endTime > DateTime.Now)))).OrderBy(o => o.programName).ToList();
+                      recSchedule = mpTvDbMySQL.schedules.Where(p => p.scheduleType > 0 || (p.scheduleType==(int)ScheduleType.EveryTimeOnEveryChannel && mpTvDbMySQL.programs.Any(t=>t.title==p.programName && t.startTime>DateTime.Now)) || (p.scheduleType!=(int)ScheduleType.EveryTimeOnEveryChannel && (mpTvDbMySQL.programs.Any(t => t.title == p.programName && t.idChannel==p.idChannel && t.startTime > DateTime.Now) && !mpTvDbMySQL.programs.Any(s => s.title == p.programName && s.startTime < DateTime.Now && s.endTime > DateTime.Now)))).OrderBy(o => o.programName).ToList();
                   }
 
                   foreach (Dorsavan.MediaDatabase.Storage.schedule record in recSchedule)

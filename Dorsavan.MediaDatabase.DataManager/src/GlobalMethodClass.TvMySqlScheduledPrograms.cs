@@ -66,7 +66,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 //--get any running schedule 
                                 sType = "Once";
                                 query = (from p in mpTvDbMySQL.schedules
-                                    where p.scheduleType == 0 && p.programName == scheduleQueries.p.title &&
+                                    where p.scheduleType == (int)ScheduleType.Once && p.programName == scheduleQueries.p.title &&
                                           p.idChannel == scheduleQueries.p.idChannel
                                     select p).OrderBy(o => o.startTime).ToList();
 
@@ -79,7 +79,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             else
                             {
                                 query = (from p in mpTvDbMySQL.schedules
-                                    where p.scheduleType != 0 && p.programName == scheduleQueries.p.title &&
+                                    where p.scheduleType != (int)ScheduleType.Once && p.programName == scheduleQueries.p.title &&
                                           p.idChannel == scheduleQueries.p.idChannel
                                     select p).OrderBy(o => o.startTime).ToList();
                                 if (query.Count > 0)

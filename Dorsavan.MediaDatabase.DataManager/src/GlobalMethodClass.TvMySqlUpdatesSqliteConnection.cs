@@ -620,7 +620,7 @@ namespace Dorsavan.MediaDatabase.DataManager {
 					}
 					schedule = new schedule();
 					using (List<schedule>.Enumerator enumerator = (from p in mpTvDbMySQL.schedules
-																   where p.scheduleType != 0
+																   where p.scheduleType != (int)ScheduleType.Once
 																   select p).ToList<schedule>().GetEnumerator())
 					{
 						while (enumerator.MoveNext())

@@ -396,7 +396,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     dbSchedules = new List<Schedule>();
                     // Only one-off schedules (type 0) that have ended are purged, and only when no
                     // recording refers to them. Recurring schedules are never removed here.
-                    dbSchedules = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType == 0 && p.endTime < dtDate3).ToList();
+                    dbSchedules = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType == (int)ScheduleType.Once && p.endTime < dtDate3).ToList();
                     foreach (Schedule schedules in dbSchedules)
                     {
                         var recordings = default(List<Recording>);

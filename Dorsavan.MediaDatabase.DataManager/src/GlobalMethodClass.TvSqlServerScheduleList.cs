@@ -40,13 +40,13 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // every other type also requires the schedule's own channel. Type 0 rows
                         // are always excluded, so the case 0 branch below is never reached from
                         // this query.
-                        aScheduleList = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType > 0 && ((p.scheduleType == 4 && (from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.startTime > DateTime.Now select t).Any()) || (p.scheduleType != 4 && (from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.idChannel == p.idChannel && t.startTime > DateTime.Now select t).Any()))).OrderBy(o => o.programName).ToList();
+                        aScheduleList = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType > 0 && ((p.scheduleType == (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel && (from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.startTime > DateTime.Now select t).Any()) || (p.scheduleType != (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel && (from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.idChannel == p.idChannel && t.startTime > DateTime.Now select t).Any()))).OrderBy(o => o.programName).ToList();
                     }
                     else
                     {
                         // Exact negation of the filter above, so for a fixed moment each schedule
                         // with type above 0 lands in exactly one of the two lists.
-                        aScheduleList = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType > 0 && ((p.scheduleType == 4 && !(from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.startTime > DateTime.Now select t).Any()) || (p.scheduleType != 4 && !(from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.idChannel == p.idChannel && t.startTime > DateTime.Now select t).Any()))).OrderBy(o => o.programName).ToList();
+                        aScheduleList = mpTvDbSQLServer.Schedules.Where(p => p.scheduleType > 0 && ((p.scheduleType == (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel && !(from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.startTime > DateTime.Now select t).Any()) || (p.scheduleType != (int)Dorsavan.MediaDatabase.Common.ScheduleType.EveryTimeOnEveryChannel && !(from t in mpTvDbSQLServer.Programs where t.title == p.programName && t.idChannel == p.idChannel && t.startTime > DateTime.Now select t).Any()))).OrderBy(o => o.programName).ToList();
                     }
 
                     foreach (Schedule aSchedule in aScheduleList)

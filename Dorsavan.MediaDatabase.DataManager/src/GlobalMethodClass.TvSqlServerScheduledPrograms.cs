@@ -58,7 +58,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 // can be set while scheduleid is null.
                                 scheduleType = "Once";
                                 var scheduleQueries1 = from p in mpTvDbSQLServer.Schedules
-                                                       where p.scheduleType == 0 && p.programName == o.p.title && p.idChannel == o.p.idChannel                                                       
+                                                       where p.scheduleType == (int)Dorsavan.MediaDatabase.Common.ScheduleType.Once && p.programName == o.p.title && p.idChannel == o.p.idChannel                                                       
                                                        orderby p.startTime ascending
                                                        select p;
                                 lstSchedule = scheduleQueries1.ToList();
@@ -72,7 +72,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                                 break;
                             default:
                                 var scheduleQueries2 = from p in mpTvDbSQLServer.Schedules
-                                                       where (p.scheduleType != 0) && p.programName == o.p.title && p.idChannel == o.p.idChannel
+                                                       where (p.scheduleType != (int)Dorsavan.MediaDatabase.Common.ScheduleType.Once) && p.programName == o.p.title && p.idChannel == o.p.idChannel
                                                        orderby p.startTime ascending
                                                        select p;
                                 lstSchedule = scheduleQueries2.ToList();

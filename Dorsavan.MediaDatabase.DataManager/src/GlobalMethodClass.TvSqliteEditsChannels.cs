@@ -38,7 +38,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                        schedule = new schedule();
                        // scheduleType 0 is excluded here, so a plain type-0 schedule is never
                        // consolidated. A null pscheduleID matches no row.
-                       scheduleList = mpTvDbSQL.schedules.Where(p => p.scheduleType != 0 && p.id_Schedule == pscheduleID).ToList();
+                       scheduleList = mpTvDbSQL.schedules.Where(p => p.scheduleType != (int)ScheduleType.Once && p.id_Schedule == pscheduleID).ToList();
 
                                               
                        if (scheduleList.Count > 0)
@@ -53,7 +53,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                            // equal to pscheduleName are skipped, so running this twice renames
                            // nothing new. Only programmes starting after the current local time
                            // are touched.
-                           foreach (program itemTemp in mpTvDbSQL.programs.Where(p => p.startTime > DateTime.Now && (schedule.scheduleType == 4 || (schedule.scheduleType != 4 && p.idChannel == schedule.idChannel)) && p.title.StartsWith(pprogramName) && p.title != pscheduleName).ToList())
+                           foreach (program itemTemp in mpTvDbSQL.programs.Where(p => p.startTime > DateTime.Now && (schedule.scheduleType == (int)ScheduleType.EveryTimeOnEveryChannel || (schedule.scheduleType != (int)ScheduleType.EveryTimeOnEveryChannel && p.idChannel == schedule.idChannel)) && p.title.StartsWith(pprogramName) && p.title != pscheduleName).ToList())
                            {
                                item = itemTemp;
 

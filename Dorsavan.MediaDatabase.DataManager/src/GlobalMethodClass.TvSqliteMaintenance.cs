@@ -444,7 +444,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                     List<schedule> lstResult4 = new List<schedule>();
                     // A one-off schedule (type 0) that has ended is removed only while no
                     // recording row still refers to it.
-                    foreach (schedule schedules in mpTvDbSQL.schedules.Where(p => p.scheduleType == 0 && p.endTime < dtDate3).ToList())
+                    foreach (schedule schedules in mpTvDbSQL.schedules.Where(p => p.scheduleType == (int)ScheduleType.Once && p.endTime < dtDate3).ToList())
                     {
                         List<recording> lstResultSingle = new List<recording>();
 

@@ -31,11 +31,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // get schedules that have programs in future
                         lsSchedules = (from p in mpTvDbSQL.schedules
                                        where p.scheduleType > 0
-                                           && ((p.scheduleType == 4
+                                           && ((p.scheduleType == (int)ScheduleType.EveryTimeOnEveryChannel
                                                && (from t in mpTvDbSQL.programs
                                                        where t.title == p.programName && t.startTime > DateTime.Now
                                                        select t).Any())
-                                               || ((p.scheduleType != 4)
+                                               || ((p.scheduleType != (int)ScheduleType.EveryTimeOnEveryChannel)
                                                    && ((from t in mpTvDbSQL.programs
                                                            where t.title == p.programName
                                                            && t.idChannel == p.idChannel
@@ -49,11 +49,11 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // get schedules that have no programs in future
                         lsSchedules = (from p in mpTvDbSQL.schedules
                                        where p.scheduleType > 0
-                                           && ((p.scheduleType == 4
+                                           && ((p.scheduleType == (int)ScheduleType.EveryTimeOnEveryChannel
                                                && !(from t in mpTvDbSQL.programs
                                                        where t.title == p.programName && t.startTime > DateTime.Now
                                                        select t).Any())
-                                               || ((p.scheduleType != 4)
+                                               || ((p.scheduleType != (int)ScheduleType.EveryTimeOnEveryChannel)
                                                    && !((from t in mpTvDbSQL.programs
                                                        where t.title == p.programName
                                                        && t.idChannel == p.idChannel

@@ -53,7 +53,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             // A programme is linked to a schedule by title and channel, not by id,
                             // so when several schedules match, the earliest by start time wins.
                             mySchedules = (from p in mpTvDbSQL.schedules
-                                                   where p.scheduleType == 0 && p.programName == scheduleQueries.p.title && p.idChannel == scheduleQueries.p.idChannel
+                                                   where p.scheduleType == (int)ScheduleType.Once && p.programName == scheduleQueries.p.title && p.idChannel == scheduleQueries.p.idChannel
                                                    orderby p.startTime
                                                    select p).ToList();
 
@@ -70,7 +70,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                         else
                         {
                             mySchedules = (from p in mpTvDbSQL.schedules
-                                           where p.scheduleType != 0 && p.programName == scheduleQueries.p.title && p.idChannel == scheduleQueries.p.idChannel
+                                           where p.scheduleType != (int)ScheduleType.Once && p.programName == scheduleQueries.p.title && p.idChannel == scheduleQueries.p.idChannel
                                            orderby p.startTime
                                            select p).ToList();
 

@@ -676,7 +676,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                     // Schedules with scheduleType 0 are excluded from margin alignment.
                     _ListSchedule = (from p in mpTvDbSQL.schedules
-                                     where p.scheduleType != 0
+                                     where p.scheduleType != (int)ScheduleType.Once
                                      select p).ToList();
 
                     foreach (schedule _schedule1 in _ListSchedule)
