@@ -140,7 +140,7 @@ namespace Dorsavan.MediaDatabase.DataManager
       {
           List<Dorsavan.MediaDatabase.Storage.schedule> Schedule = new List<Dorsavan.MediaDatabase.Storage.schedule>();
 
-          schedule weekSchRec = new schedule();
+          schedule result = new schedule();
           try
           {
               
@@ -151,17 +151,17 @@ namespace Dorsavan.MediaDatabase.DataManager
                   Schedule = mpTvDbMySQL.schedules.Where(p => p.id_Schedule == pscheduleID).ToList();
                   if (Schedule.Count() > 0)
                   {
-                      weekSchRec = Schedule.First();
+                      result = Schedule.First();
                   }
                   else
                   {
-                      weekSchRec = null;
+                      result = null;
                   }
               }
           }
           catch (Exception ex)
           {
-              weekSchRec = null;
+              result = null;
               // Query failures are rethrown as a plain Exception whose message starts with
               // "GetScheduleByID: error".
               throw new Exception("GetScheduleByID: error " + ex.Message + " "+ ex.InnerException);
@@ -170,7 +170,7 @@ namespace Dorsavan.MediaDatabase.DataManager
           {
               Schedule = null;
           }
-          return weekSchRec;
+          return result;
       }
 
   }
