@@ -151,7 +151,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             TypeViewProgram mProgram = new TypeViewProgram();
             List<program> mProgramList = new List<program>();
 
-            schedule lstSchedule;
+            schedule schedule;
             string mLoc = null;
             string mTimes = null;
             long? mScheduleID = 0;
@@ -182,9 +182,9 @@ namespace Dorsavan.MediaDatabase.DataManager
                         // Reset for each row so values never carry over when no schedule is found.
                         mScheduleID = 0;
                         mLoc = null;
-                        lstSchedule = ConvertCommonToScheduleSQL(GetScheduleMySQL(o.p));
+                        schedule = ConvertCommonToScheduleSQL(GetScheduleMySQL(o.p));
 
-                        if (lstSchedule != null)
+                        if (schedule != null)
                         {
                             // A Fixed state leaves the location null and Once is labelled
                             // directly; any other state takes its label from the schedule's own
@@ -198,12 +198,12 @@ namespace Dorsavan.MediaDatabase.DataManager
                                     mLoc = "Once";
                                     break;                                
                                 default:
-                                    mLoc = GetScheduleType(lstSchedule.scheduleType);
+                                    mLoc = GetScheduleType(schedule.scheduleType);
                                     break;
                             }
                             // Without a schedule the id stays 0, which is then passed on as the
                             // schedule id.
-                            mScheduleID = lstSchedule.id_Schedule;
+                            mScheduleID = schedule.id_Schedule;
                         }
 
                         TypeViewProgram pProgram = new TypeViewProgram();
