@@ -271,14 +271,14 @@ namespace Dorsavan.Xaml.Storage
         public static int GetEnumValue<T>(String pDescription)
         {
             int nEnumValue = 0;
-            foreach (Enum _Enun in EnumHelper.GetValues(typeof(T)))
+            foreach (Enum _Enum in EnumHelper.GetValues(typeof(T)))
             {
-                if (GetDescription(_Enun) == pDescription)
+                if (GetDescription(_Enum) == pDescription)
                 {
                     // For int-based enums the hash code equals the underlying value, so
                     // Colour.Blue = 3 gives 3; other underlying types give a hash rather than the
                     // value.
-                    nEnumValue = _Enun.GetHashCode();
+                    nEnumValue = _Enum.GetHashCode();
                     break;
                 }
 
