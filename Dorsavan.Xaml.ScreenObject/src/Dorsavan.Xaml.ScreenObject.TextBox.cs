@@ -419,7 +419,6 @@ namespace Dorsavan.Xaml.ScreenObject
             BorderThickness = thicknessDefault;
             toolTip.Content = PropToolTipBackup;
             object data;
-            bool isFalse = true;
             if (PropIsRequired == true)
             {
                 // PropTitle must be set when a later check fails; a null title throws on ToLower there.
@@ -427,7 +426,7 @@ namespace Dorsavan.Xaml.ScreenObject
                 {
                     _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle?.ToLower() + ".");
                     toolTip.Content = "Please enter a value for " + PropTitle?.ToLower() + ".";
-                    isError = isFalse;
+                    isError = true;
                 }
             }
             if (isError == false)
@@ -444,7 +443,7 @@ namespace Dorsavan.Xaml.ScreenObject
                         {
                             _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle.ToLower() + " in boolean format.");
                             toolTip.Content = "Please enter a value for " + PropTitle.ToLower() + " in boolean format.";
-                            isError = isFalse;
+                            isError = true;
                         }
                     }
                     else if (PropDataType == "Date")
@@ -455,7 +454,7 @@ namespace Dorsavan.Xaml.ScreenObject
                         {
                             _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle.ToLower() + " in date format.");
                             toolTip.Content = "Please enter a value for " + PropTitle.ToLower() + " in date format.";
-                            isError = isFalse;
+                            isError = true;
                         }
                     }
                     else if (PropDataType == "Integer")
@@ -466,7 +465,7 @@ namespace Dorsavan.Xaml.ScreenObject
                         {
                             _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle.ToLower() + " in integer format.");
                             toolTip.Content = "Please enter a value for " + PropTitle.ToLower() + " in integer format.";
-                            isError = isFalse;
+                            isError = true;
                         }
                     }
                 }
@@ -482,7 +481,7 @@ namespace Dorsavan.Xaml.ScreenObject
                     {
                         _ = StorageHelper.PropMessage.AppendLine("Please enter a value for " + PropTitle.ToLower() + " as a valid expression.");
                         toolTip.Content = "Please enter a value for " + PropTitle.ToLower() + " as a valid expression.";
-                        isError = isFalse;
+                        isError = true;
                     }
                 }
             }

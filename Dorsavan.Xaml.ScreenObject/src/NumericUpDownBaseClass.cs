@@ -344,7 +344,7 @@ namespace Dorsavan.Xaml.ScreenObject
         /// </summary>
         public virtual void OnSetValidation(object sender, SetValidationEventArgs e)
         {
-            bool isValidated = false;
+            bool isError = false;
             if ((this.PropIsChangedSuppressed == false))
             {
                 BorderBrush = colorDefault;
@@ -362,13 +362,13 @@ namespace Dorsavan.Xaml.ScreenObject
                         string sPrompt = string.IsNullOrEmpty(this.PropTitle) ? "Please enter a value." : @"Please enter " + globalMethod.StringPrefixIndefiniteArticle(this.PropTitle.ToLower()) + ".";
                         StorageHelper.PropMessage.AppendLine(sPrompt);
                         toolTip.Content = sPrompt;
-                        isValidated = true;
+                        isError = true;
                     }
                 }//If                                                               
                 ToolTipService.SetToolTip(this, toolTip);
                 // A one-pixel red border marks the failing control until undo or the next
                 // validation.
-                if (isValidated == true)
+                if (isError == true)
                 {
                     BorderBrush = new SolidColorBrush(Colors.Red);
                     BorderThickness = new Thickness(1, 1, 1, 1);
