@@ -227,7 +227,7 @@ namespace Dorsavan.Xaml.Framework
                 // property, which skips the whole switch, so such a control never gets the change
                 // hook.
                 Type t = ctl.GetType();
-                var b1 = (bool)
+                var isObjectValueChanged = (bool)
                     t.InvokeMember("IsObjectValueChanged",
                         BindingFlags.Public | BindingFlags.NonPublic |
                         BindingFlags.Instance | BindingFlags.GetProperty,
@@ -314,7 +314,7 @@ namespace Dorsavan.Xaml.Framework
             try
             {
                 Type t = ctl.GetType();
-                var b1 = (bool)
+                var isObjectValueChanged = (bool)
                     t.InvokeMember("IsObjectValueChanged",
                         BindingFlags.Public | BindingFlags.NonPublic |
                         BindingFlags.Instance | BindingFlags.GetProperty,

@@ -159,7 +159,7 @@ namespace Dorsavan.Xaml.ScreenObject
                 // Read by reflection, including non-public members. If the child has no such
                 // property or it returns null, the cast or lookup throws and the subscription
                 // below is skipped entirely.
-                bool aa = (bool)ctype.InvokeMember(nameof(IsObjectValueChanged), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public |
+                bool isObjectValueChanged = (bool)ctype.InvokeMember(nameof(IsObjectValueChanged), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public |
                 System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, ctl, null);
 
                 // Matched by exact runtime type name. Subclasses with other names, and types not

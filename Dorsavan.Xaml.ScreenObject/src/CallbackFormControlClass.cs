@@ -68,7 +68,7 @@ namespace Dorsavan.Xaml.ScreenObject
         System.Type controlType = ctl.GetType();
         // Reading IsObjectValueChanged by reflection throws for controls that lack it, which skips
         // the switch below.
-        bool x = (bool)controlType.InvokeMember("IsObjectValueChanged", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty, null, ctl, null);
+        bool isObjectValueChanged = (bool)controlType.InvokeMember("IsObjectValueChanged", BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.GetProperty, null, ctl, null);
 
         // Matching is by exact runtime type name, so subclasses of these controls are not wired.
         switch (controlType.Name)

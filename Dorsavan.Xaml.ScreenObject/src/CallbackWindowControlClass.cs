@@ -104,69 +104,69 @@ namespace Dorsavan.Xaml.ScreenObject
       {
         // Each handler is bound by name and separately, so a control that lacks one of these
         // methods still gets the others.
-        Delegate dlgthndlr;
+        Delegate controlDelegate;
 
         try
         {
           // With throwOnBindFailure set to false, a missing or mismatched method gives null
           // instead of an exception, and adding null to an event changes nothing.
-          dlgthndlr = Delegate.CreateDelegate(typeof(EventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(EventHandler),
                                     ctl, "OnInitializeValue", false);
           // Each call adds the handler again, so calling this twice for the same control makes it
           // receive every notification twice.
-          InitializeValue += (EventHandler)dlgthndlr;
+          InitializeValue += (EventHandler)controlDelegate;
         }
         catch { }
 
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(EventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(EventHandler),
                                     ctl, "OnCloneValue", false);
-          CloneValue += (EventHandler)dlgthndlr;
+          CloneValue += (EventHandler)controlDelegate;
         }
         catch { }
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(EventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(EventHandler),
                                     ctl, "OnUndoChange", false);
-          UndoChange += (EventHandler)dlgthndlr;
+          UndoChange += (EventHandler)controlDelegate;
         }
         catch { }
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(EnableDisableChangedEventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(EnableDisableChangedEventHandler),
                                     ctl, "OnEnableDisableChanged", false);
-          EnableDisableChanged += (EnableDisableChangedEventHandler)dlgthndlr;
+          EnableDisableChanged += (EnableDisableChangedEventHandler)controlDelegate;
         }
         catch { }
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(IgnoreChangeEventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(IgnoreChangeEventHandler),
                                       ctl, "OnIgnoreChange", false);
-          IgnoreChange += (IgnoreChangeEventHandler)dlgthndlr;
+          IgnoreChange += (IgnoreChangeEventHandler)controlDelegate;
         }
         catch { }
 
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(GetChangeFlagEventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(GetChangeFlagEventHandler),
                                     ctl, "OnGetChangeFlag", false);
-          GetChangeFlag += (GetChangeFlagEventHandler)dlgthndlr;
+          GetChangeFlag += (GetChangeFlagEventHandler)controlDelegate;
         }
         catch { }
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(SetChangeFlagEventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(SetChangeFlagEventHandler),
                                     ctl, "OnSetChangeFlag", false);
-          SetChangeFlag += (SetChangeFlagEventHandler)dlgthndlr;
+          SetChangeFlag += (SetChangeFlagEventHandler)controlDelegate;
         }
         catch { }
 
         try
         {
-          dlgthndlr = Delegate.CreateDelegate(typeof(SetValidationEventHandler),
+          controlDelegate = Delegate.CreateDelegate(typeof(SetValidationEventHandler),
                                     ctl, "OnSetValidation", false);
-          SetValidation += (SetValidationEventHandler)dlgthndlr;
+          SetValidation += (SetValidationEventHandler)controlDelegate;
         }
         catch { }
 
