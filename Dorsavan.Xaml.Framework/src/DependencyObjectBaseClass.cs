@@ -257,8 +257,6 @@ namespace Dorsavan.Xaml.Framework
                 {
                     if (child is DependencyObject)
                     {
-                        string sTemp = child.GetType().Name;
-
                         switch (child.GetType().Name)
                         {
                             case "ButtonClass":
@@ -302,8 +300,6 @@ namespace Dorsavan.Xaml.Framework
                 {
                     if (child is DependencyObject)
                     {
-                        string sTemp = child.GetType().Name;
-
                         switch (child.GetType().Name)
                         {
                             case "ButtonClass":
@@ -375,7 +371,7 @@ namespace Dorsavan.Xaml.Framework
 
                     if (child is DependencyObject)
                     {
-                        string sTemp = child.GetType().Name;
+                        string sTypeName = child.GetType().Name;
 
                         switch (child.GetType().Name)
                         {
@@ -405,8 +401,8 @@ namespace Dorsavan.Xaml.Framework
                         // value is read again.
                         if (!bResult)
                         {
-                            sTemp = child.GetType().Name;
-                            switch (sTemp)
+                            sTypeName = child.GetType().Name;
+                            switch (sTypeName)
                             {
                                 case "CheckBoxClass":
                                     CheckBoxClass CheckBoxClass = new CheckBoxClass();
