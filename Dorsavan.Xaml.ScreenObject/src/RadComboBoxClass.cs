@@ -396,7 +396,7 @@ namespace Dorsavan.Xaml.ScreenObject
 				if (this.PropIsRequired)
 				{
 					// A null ID, 0, or Int16.MinValue (-32768) all count as no selection.
-					if (this.PropSelectedID == 0 || this.PropSelectedID == null || this.PropSelectedID == -32768)
+					if (this.PropSelectedID == 0 || this.PropSelectedID == null || this.PropSelectedID == Int16.MinValue)
 					{
 						// Appended to the shared StorageHelper message buffer. An empty
 						// PropTitle gives a generic prompt.
