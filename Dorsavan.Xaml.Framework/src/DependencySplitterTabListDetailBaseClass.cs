@@ -282,9 +282,7 @@ namespace Dorsavan.Xaml.Framework
         /// </summary>
         protected void ListViewNotEmpty()
         {
-            int lIndex = -1;
-            lIndex = PropSelectedListIndex;
-            splitterTabListDetailClass.ListViewStatusText = this.PropApplication + ": " + (lIndex + 1) + " of " + StorageHelper.RowTotal;
+            splitterTabListDetailClass.ListViewStatusText = this.PropApplication + ": " + (PropSelectedListIndex + 1) + " of " + StorageHelper.RowTotal;
             IsTabEnabled = true;
         }
         #endregion

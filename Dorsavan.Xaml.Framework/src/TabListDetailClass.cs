@@ -119,7 +119,6 @@ namespace Dorsavan.Xaml.Framework
             {
                 this.listView.SelectedIndex = nItems - 1;
             }
-            int selectedIndex = this.listView.SelectedIndex;
 
             switch (e.Request)
             {

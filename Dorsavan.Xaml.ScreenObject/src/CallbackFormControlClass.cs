@@ -95,8 +95,7 @@ namespace Dorsavan.Xaml.ScreenObject
 
           case "RadioButtonClass":
             RadioButtonClass RadioButton = new RadioButtonClass();
-            RadioButtonClass btn = (RadioButtonClass)(ctl);
-            btn.ObjectValueChanged += new Dorsavan.Xaml.ControlBase.ControlRadioButtonBaseClass.ObjectValueChangedEventHandler(OnObjectValueChanged);
+            ((RadioButtonClass)(ctl)).ObjectValueChanged += new Dorsavan.Xaml.ControlBase.ControlRadioButtonBaseClass.ObjectValueChangedEventHandler(OnObjectValueChanged);
             
             break;
 

@@ -82,7 +82,7 @@ namespace Dorsavan.Xaml.Global
             // Starting from year 1 and adding 1999 + pYear years gives year 2000 + pYear, so "24"
             // gives 2024. The parameter comment's "1999" is the added offset, not the resulting
             // base year.
-            DateTime oParameter = oReturn.AddYears(Convert.ToInt32(1999 + Convert.ToInt32(pYear)));
+            DateTime oParameter = oReturn.AddYears(1999 + Convert.ToInt32(pYear));
             oParameter = oParameter.AddMonths(Convert.ToInt32(pMonth) - 1);
             // Months and days are added as offsets from 1 January, so values out of range roll
             // over instead of failing. For example, month 2 with day 30 lands in March.

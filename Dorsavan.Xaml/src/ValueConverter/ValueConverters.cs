@@ -487,8 +487,7 @@ namespace Dorsavan.Xaml.ValueConverter
             // The value must be a boxed int. Minutes are added to midnight, so 135 gives "02:15".
             // Because the date part is dropped, 1500 minutes shows as "01:00".
             int nValue = (int)value;
-            double dValue = nValue;
-            dtTime = dtTime.AddMinutes(dValue);
+            dtTime = dtTime.AddMinutes(nValue);
             // No culture is passed, so the ":" separator comes from the current thread culture.
             return dtTime.ToString("HH:mm");
         }
