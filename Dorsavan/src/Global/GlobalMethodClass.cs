@@ -2541,24 +2541,24 @@ namespace Dorsavan.Global
         {
             CultureInfo myRequestingCulture = new System.Globalization.CultureInfo(pCulture);
             IFormatProvider culture = new CultureInfo(pCulture, true); // true = ignore culture
-            DateTime myDataTime = DateTime.MinValue;
+            DateTime myDateTime = DateTime.MinValue;
 
-            myDataTime = DateTime.Parse(pString.ToString(), culture);
-            if (myDataTime == DateTime.MinValue) return String.Empty;
+            myDateTime = DateTime.Parse(pString.ToString(), culture);
+            if (myDateTime == DateTime.MinValue) return String.Empty;
 
-            return myDataTime.ToString(pFormat, myRequestingCulture);
+            return myDateTime.ToString(pFormat, myRequestingCulture);
         }
 
         public String FormatDecimal(String pString, String pCulture, String pFormat)
         {
             CultureInfo myRequestingCulture = new System.Globalization.CultureInfo(pCulture);
             IFormatProvider culture = new CultureInfo(pCulture, true); // true = ignore culture
-            decimal myDataTime = 0;
+            decimal myDecimal = 0;
 
-            myDataTime = decimal.Parse(pString.ToString(), culture);
-            if (myDataTime == Decimal.MinValue) return String.Empty;
+            myDecimal = decimal.Parse(pString.ToString(), culture);
+            if (myDecimal == Decimal.MinValue) return String.Empty;
 
-            return myDataTime.ToString(pFormat, myRequestingCulture);
+            return myDecimal.ToString(pFormat, myRequestingCulture);
 
         }
 
@@ -3109,7 +3109,7 @@ namespace Dorsavan.Global
 
         public RegistryKey SetEnableLinkedConnections()
         {
-            UInt32 uInt32 = Convert.ToUInt32(1);
+            UInt32 linkedValue = Convert.ToUInt32(1);
 
             keyEnableLinkedConnections = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\System", true);
 
@@ -3117,7 +3117,7 @@ namespace Dorsavan.Global
             {
                 if (keyEnableLinkedConnections.GetValue("EnableLinkedConnections") == null)
                 {
-                    keyEnableLinkedConnections.SetValue("EnableLinkedConnections", uInt32, RegistryValueKind.DWord);
+                    keyEnableLinkedConnections.SetValue("EnableLinkedConnections", linkedValue, RegistryValueKind.DWord);
                     keyEnableLinkedConnections.Close();
                 }
             }
@@ -3299,37 +3299,37 @@ namespace Dorsavan.Global
             const int PropSqlErrorDuplicateIndex2 = 2627;
             const int PropSqlErrorDuplicateIndex3 = 3621;
 
-            String spPropPeso = "";
+            String spPropMessage = "";
 
             switch (sqlError.Number)
             {
                 case PropSqlErrorInvalidObjectName:
-                    spPropPeso = sqlError.Message + " for ";
+                    spPropMessage = sqlError.Message + " for ";
                     break;
                 case PropSqlErrorInvalidDateTime:
-                    spPropPeso = "Invalid field format. Please check that dates are in correct regional format.";
+                    spPropMessage = "Invalid field format. Please check that dates are in correct regional format.";
                     break;
                 case PropSqlErrorFormatDataType:
-                    spPropPeso = "Please enter a data type that matches the database for ";
+                    spPropMessage = "Please enter a data type that matches the database for ";
                     break;
                 case PropSqlErrorForeignKey:
-                    spPropPeso = "Dependant data exists for this item.";
+                    spPropMessage = "Dependant data exists for this item.";
                     break;
                 case PropSqlErrorDuplicateIndex1:
-                    spPropPeso = "Please enter a unique value.";
+                    spPropMessage = "Please enter a unique value.";
                     break;
                 case PropSqlErrorDuplicateIndex2:
-                    spPropPeso = "Please enter a unique value.";
+                    spPropMessage = "Please enter a unique value.";
                     break;
                 case PropSqlErrorDuplicateIndex3:
-                    spPropPeso = "Please enter a unique value.";
+                    spPropMessage = "Please enter a unique value.";
                     break;
                 default:
-                    spPropPeso = "";
+                    spPropMessage = "";
                     break;
             }
 
-            return spPropPeso;
+            return spPropMessage;
         }
 
         public bool SqlParameterSearch(SqlCommand pSqlCommand, String spValue)
@@ -3747,12 +3747,12 @@ namespace Dorsavan.Global
                                     spPropNodeValue = "";
                                     String spPropNodeArrayValue = "";
 
-                                    IEnumerator myEnumerator11 = spaArrayList.GetEnumerator();
-                                    while (myEnumerator11.MoveNext())
+                                    IEnumerator myEnumerator = spaArrayList.GetEnumerator();
+                                    while (myEnumerator.MoveNext())
                                     {
-                                        spPropNodeValue = myEnumerator11.Current.ToString();
-                                        myEnumerator11.MoveNext();
-                                        spPropNodeArrayValue = myEnumerator11.Current.ToString();
+                                        spPropNodeValue = myEnumerator.Current.ToString();
+                                        myEnumerator.MoveNext();
+                                        spPropNodeArrayValue = myEnumerator.Current.ToString();
                                         spPropNodeArrayValue = StringEncode(spPropNodeArrayValue, Constant.PropEncodingTypeEncode);
 
                                         spPropSpace = "\t\t";
@@ -3895,12 +3895,12 @@ namespace Dorsavan.Global
                                     spPropNodeValue = "";
                                     String spPropNodeArrayValue = "";
 
-                                    IEnumerator myEnumerator11 = spaArrayList.GetEnumerator();
-                                    while (myEnumerator11.MoveNext())
+                                    IEnumerator myEnumerator = spaArrayList.GetEnumerator();
+                                    while (myEnumerator.MoveNext())
                                     {
-                                        spPropNodeValue = myEnumerator11.Current.ToString();
-                                        myEnumerator11.MoveNext();
-                                        spPropNodeArrayValue = myEnumerator11.Current.ToString();
+                                        spPropNodeValue = myEnumerator.Current.ToString();
+                                        myEnumerator.MoveNext();
+                                        spPropNodeArrayValue = myEnumerator.Current.ToString();
                                         if (!String.IsNullOrEmpty(spPropNodeArrayValue))
                                         {
                                             if (!ArrayListSearch(spaEncodingSchema, spPropNodeValue) && ArrayListSearch(spaDataTypeString, spPropNodeValue))
@@ -4953,10 +4953,10 @@ namespace Dorsavan.Global
                                         npPos = 1;
                                         String spValue = "";
 
-                                        IEnumerator myEnumerator12 = spaValues.GetEnumerator();
-                                        while (myEnumerator12.MoveNext())
+                                        IEnumerator myEnumerator = spaValues.GetEnumerator();
+                                        while (myEnumerator.MoveNext())
                                         {
-                                            spValue = myEnumerator12.Current.ToString();
+                                            spValue = myEnumerator.Current.ToString();
                                             spPropLine = "\t\t<" + spPropCategory + npPos + ">" + spValue + "</" + spPropCategory + npPos + ">";
                                             swOutput.WriteLine(spPropLine);
                                             npPos++;
@@ -5348,7 +5348,7 @@ namespace Dorsavan.Global
 
             int npColumn = 0;
 
-            ArrayList spNoun = new ArrayList();
+            ArrayList spaColumnNumbers = new ArrayList();
 
             FileStream fsInput = new FileStream(spFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
             System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(fsInput);
@@ -5368,7 +5368,7 @@ namespace Dorsavan.Global
 
                         if (bpDataType && reader.Name == "xs:element" && reader.GetAttribute("type") == "xs:" + spDataType && reader.GetAttribute("name") != "timestamp")
                         {
-                            spNoun.Add(npColumn.ToString());
+                            spaColumnNumbers.Add(npColumn.ToString());
                         }
                         if (bpDataType && reader.Name == "xs:element")
                         {
@@ -5386,7 +5386,7 @@ namespace Dorsavan.Global
                 }
             }
 
-            return spNoun;
+            return spaColumnNumbers;
         }
 
         public String XmlSchemaQueryName(String spFileName, int npIndex)
