@@ -1615,11 +1615,11 @@ namespace Dorsavan.Global
                         {
                             int iFileSystemRight = Convert.ToInt32(Enum.Parse(typeof(FileSystemRights), FileSystemRightName));
                             if (
-                                (iFileSystemRight != 2032127) &&
-                                (iFileSystemRight != 197055) &&
-                                (iFileSystemRight != 131209) &&
-                                (iFileSystemRight != 131241) &&
-                                (iFileSystemRight != 278) &&
+                                (iFileSystemRight != (int)FileSystemRights.FullControl) &&
+                                (iFileSystemRight != (int)FileSystemRights.Modify) &&
+                                (iFileSystemRight != (int)FileSystemRights.Read) &&
+                                (iFileSystemRight != (int)FileSystemRights.ReadAndExecute) &&
+                                (iFileSystemRight != (int)FileSystemRights.Write) &&
                                 ((int)currRule.FileSystemRights & iFileSystemRight) > 0)
                             {
                                 if ((FileSystemRightName == "Read") ||
@@ -1728,11 +1728,11 @@ namespace Dorsavan.Global
                         {
                             int iFileSystemRight = Convert.ToInt32(Enum.Parse(typeof(FileSystemRights), FileSystemRightName));
                             if (
-                                (iFileSystemRight != 2032127) &&
-                                (iFileSystemRight != 197055) &&
-                                (iFileSystemRight != 131209) &&
-                                (iFileSystemRight != 131241) &&
-                                (iFileSystemRight != 278) &&
+                                (iFileSystemRight != (int)FileSystemRights.FullControl) &&
+                                (iFileSystemRight != (int)FileSystemRights.Modify) &&
+                                (iFileSystemRight != (int)FileSystemRights.Read) &&
+                                (iFileSystemRight != (int)FileSystemRights.ReadAndExecute) &&
+                                (iFileSystemRight != (int)FileSystemRights.Write) &&
                                 ((int)currRule.FileSystemRights & iFileSystemRight) > 0)
                             {
                                 if ((FileSystemRightName == "Read") ||
@@ -1908,11 +1908,11 @@ namespace Dorsavan.Global
                         {
                             int iFileSystemRight = Convert.ToInt32(Enum.Parse(typeof(FileSystemRights), FileSystemRightName));
                             if (
-                                (iFileSystemRight != 2032127) &&
-                                (iFileSystemRight != 197055) &&
-                                (iFileSystemRight != 131209) &&
-                                (iFileSystemRight != 131241) &&
-                                (iFileSystemRight != 278) &&
+                                (iFileSystemRight != (int)FileSystemRights.FullControl) &&
+                                (iFileSystemRight != (int)FileSystemRights.Modify) &&
+                                (iFileSystemRight != (int)FileSystemRights.Read) &&
+                                (iFileSystemRight != (int)FileSystemRights.ReadAndExecute) &&
+                                (iFileSystemRight != (int)FileSystemRights.Write) &&
                                 ((int)currRule.FileSystemRights & iFileSystemRight) > 0)
                             {
                                 if ((FileSystemRightName == "Read") ||
@@ -2012,11 +2012,11 @@ namespace Dorsavan.Global
                         {
                             int iFileSystemRight = Convert.ToInt32(Enum.Parse(typeof(FileSystemRights), FileSystemRightName));
                             if (
-                                (iFileSystemRight != 2032127) &&
-                                (iFileSystemRight != 197055) &&
-                                (iFileSystemRight != 131209) &&
-                                (iFileSystemRight != 131241) &&
-                                (iFileSystemRight != 278) &&
+                                (iFileSystemRight != (int)FileSystemRights.FullControl) &&
+                                (iFileSystemRight != (int)FileSystemRights.Modify) &&
+                                (iFileSystemRight != (int)FileSystemRights.Read) &&
+                                (iFileSystemRight != (int)FileSystemRights.ReadAndExecute) &&
+                                (iFileSystemRight != (int)FileSystemRights.Write) &&
                                 ((int)currRule.FileSystemRights & iFileSystemRight) > 0)
                             {
                                 if ((FileSystemRightName == "Read") ||
@@ -2111,11 +2111,11 @@ namespace Dorsavan.Global
                         {
                             int iFileSystemRight = Convert.ToInt32(Enum.Parse(typeof(FileSystemRights), FileSystemRightName));
                             if (
-                                (iFileSystemRight != 2032127) &&
-                                (iFileSystemRight != 197055) &&
-                                (iFileSystemRight != 131209) &&
-                                (iFileSystemRight != 131241) &&
-                                (iFileSystemRight != 278) &&
+                                (iFileSystemRight != (int)FileSystemRights.FullControl) &&
+                                (iFileSystemRight != (int)FileSystemRights.Modify) &&
+                                (iFileSystemRight != (int)FileSystemRights.Read) &&
+                                (iFileSystemRight != (int)FileSystemRights.ReadAndExecute) &&
+                                (iFileSystemRight != (int)FileSystemRights.Write) &&
                                 ((int)currRule.FileSystemRights & iFileSystemRight) > 0)
                             {
                                 if ((FileSystemRightName == "Read") ||
