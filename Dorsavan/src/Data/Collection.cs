@@ -51,7 +51,7 @@ namespace Dorsavan.Data
         }
 
         public virtual T this[int p_Index] {
-            get { return (T)m_Collection[p_Index]; }
+            get { return m_Collection[p_Index]; }
             set { m_Collection[p_Index] = value; }
         }
 
@@ -165,9 +165,7 @@ namespace Dorsavan.Data
         {
             foreach (T t in this)
             {
-                 TPrimaryType TestType = t.PrimaryKey;
-
-                if (Convert.ToInt32(TestType.ToString()) == Convert.ToInt32(p_Primary.ToString()))
+                if (Convert.ToInt32(t.PrimaryKey.ToString()) == Convert.ToInt32(p_Primary.ToString()))
                 {
                     return t;
                 }

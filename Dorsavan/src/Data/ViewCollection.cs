@@ -368,7 +368,7 @@ namespace Dorsavan.Data
             {
                 if (m_Collection is IDisposable)
                 {
-                    ((IDisposable)(object)m_Collection).Dispose();
+                    ((IDisposable)m_Collection).Dispose();
                 }
             }
         }

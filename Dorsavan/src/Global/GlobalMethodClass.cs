@@ -2565,7 +2565,7 @@ namespace Dorsavan.Global
         public DateTime GetDateTime(String pYear, String pMonth, String pDay, String pHour, String pMinute, String pSecond)
         {
             DateTime dtmPropDateTime = DateTime.MinValue;
-            DateTime DateTimeTemp = dtmPropDateTime.AddYears(Convert.ToInt32(1999 + Convert.ToInt32(pYear)));
+            DateTime DateTimeTemp = dtmPropDateTime.AddYears(1999 + Convert.ToInt32(pYear));
             DateTimeTemp = DateTimeTemp.AddMonths(Convert.ToInt32(pMonth) - 1);
             DateTimeTemp = DateTimeTemp.AddDays(Convert.ToInt32(pDay) - 1);
             DateTimeTemp = DateTimeTemp.AddHours(Convert.ToDouble(pHour));
