@@ -231,7 +231,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       public static readonly DependencyProperty IntervalSecondsProperty = DependencyProperty.Register(
          "IntervalSeconds", typeof(int), typeof(MediaServiceViewModelClass)
-         , new UIPropertyMetadata((int)(0))
+         , new UIPropertyMetadata(0)
       );
 
       public int IntervalSeconds
@@ -242,7 +242,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       public static readonly DependencyProperty IntervalSecondsStartupProperty = DependencyProperty.Register(
          "IntervalSecondsStartup", typeof(int), typeof(MediaServiceViewModelClass)
-         , new UIPropertyMetadata((int)(0))
+         , new UIPropertyMetadata(0)
       );
 
       public int IntervalSecondsStartup
@@ -253,7 +253,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       public static readonly DependencyProperty IntervalMaintainRecordingsProperty = DependencyProperty.Register(
          "IntervalMaintainRecordings", typeof(int), typeof(MediaServiceViewModelClass)
-         , new UIPropertyMetadata((int)(0))
+         , new UIPropertyMetadata(0)
       );
 
       public int IntervalMaintainRecordings
@@ -264,7 +264,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       public static readonly DependencyProperty IntervalPurgeXMLsProperty = DependencyProperty.Register(
          "IntervalPurgeXMLs", typeof(int), typeof(MediaServiceViewModelClass)
-         , new UIPropertyMetadata((int)(0))
+         , new UIPropertyMetadata(0)
       );
 
       public int IntervalPurgeXMLs
@@ -275,7 +275,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       public static readonly DependencyProperty OffSetProperty = DependencyProperty.Register(
          "OffSet", typeof(int), typeof(MediaServiceViewModelClass)
-         , new UIPropertyMetadata((int)(0))
+         , new UIPropertyMetadata(0)
       );
 
       public int OffSet

@@ -471,9 +471,9 @@ namespace Dorsavan.MediaServicesConfiguration
 
         public override void RemoveElement(Grid pGrid, UIElement pElement)
         {
-            if (pGrid.Children.Contains((UIElement)pElement))
+            if (pGrid.Children.Contains(pElement))
             {
-                pGrid.Children.Remove((UIElement)pElement);
+                pGrid.Children.Remove(pElement);
             }
         }
 
