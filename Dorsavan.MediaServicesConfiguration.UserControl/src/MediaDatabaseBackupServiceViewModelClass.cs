@@ -875,28 +875,28 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         #region CanExecute Methods
         private bool CanFind()
         {
-            bool b = true;
+            bool result = true;
 
             // This prevents any more queries while this query is running
             if (StorageHelper.PropProcessRunning == true)
             {
-                b = false;
+                result = false;
             }
 
-            return b;
+            return result;
         }
 
         private bool CanSave()
         {
-            bool b = true;
+            bool result = true;
 
             // This prevents any more queries while this query is running
             if (StorageHelper.PropProcessRunning == true || ValidateForm() == false)
             {
-                b = false;
+                result = false;
             }
 
-            return b;
+            return result;
         }
         
         #endregion
@@ -968,7 +968,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         private void SaveSettings()
         {
-            string sString  = null;
+            string sServiceName  = null;
             string sStatus = null;
             
             backGroundWorker = new BackgroundWorker();
@@ -1121,12 +1121,12 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         MediaDatabaseBackupController.Start();
                     }
                     
-                    sString = "Media Database Backup Service";
+                    sServiceName = "Media Database Backup Service";
 
                     // Inform
-                    if (!string.IsNullOrEmpty(sString))
+                    if (!string.IsNullOrEmpty(sServiceName))
                     {
-                        MessageBox.Show("Change settings has synchronized with " + sString + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                        MessageBox.Show("Change settings has synchronized with " + sServiceName + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     }
                 }
                 catch (Exception e)
@@ -1405,11 +1405,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         public override bool ValidateForm()
         {
-            string sString = null;
-            bool b = true;
+            string sConnectionString = null;
+            bool result = true;
 
             // Call this parent method first
-            b = base.ValidateForm();
+            result = base.ValidateForm();
 
             // A backup time is needed only while scheduled backups are on. With backups off a null
             // time is allowed, and SaveSettings then leaves the stored time untouched.
@@ -1418,7 +1418,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 if (DatabaseBackupTime == null)
                 {
                     Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter a value for database backup time");
-                    b = false;
+                    result = false;
                 }
             }
 
@@ -1428,7 +1428,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             if (string.IsNullOrEmpty(Credentials) || string.IsNullOrEmpty(FromEmailAddress) || string.IsNullOrEmpty(ToEmailAddress) || string.IsNullOrEmpty(SmtpServer))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter email details when this service is running on the MediaPortal server");
-                b = false;                
+                result = false;                
             }
             else
             {
@@ -1437,7 +1437,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     if (!globalMethodMedia.EmailValidate(FromEmailAddress))
                     {
                         Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter a valid from address format");
-                        b = false;
+                        result = false;
                     }
                 }
 
@@ -1446,7 +1446,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     if (!globalMethodMedia.EmailValidate(ToEmailAddress))
                     {
                         Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter a valid to address format");
-                        b = false;
+                        result = false;
                     }
                 }
 
@@ -1461,7 +1461,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         if (!globalMethodMedia.EmailValidate(BccEmailAddress))
                         {
                             Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter a valid bcc address format");
-                            b = false;
+                            result = false;
                         }
                     }
                     else
@@ -1471,7 +1471,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                             if (!globalMethodMedia.EmailValidate(sArray[i]))
                             {
                                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter a valid bcc address format");
-                                b = false;
+                                result = false;
                                 break;
                             }
                         }
@@ -1482,79 +1482,79 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             if (string.IsNullOrEmpty(DatabaseServer))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the MP database server name on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(DatabaseUsername))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the sync user name on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(DatabasePassword))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the sync password on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(DatabaseMP))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the MP database name on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(LibraryDatabase))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the library database name on the MediaPortal server");
-                b = false;
+                result = false;
             }
             
             if (string.IsNullOrEmpty(ClientDatabase))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the client database name on the MediaPortal server");
-                b = false;
+                result = false;
             }
             
             if (string.IsNullOrEmpty(SyncDatabase))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the sync database name on the MediaPortal server");
-                b = false;
+                result = false;
             }
             
             if (string.IsNullOrEmpty(DatabaseBackupFolder))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the database backup folder on the MediaPortal server");
-                b = false;
+                result = false;
             }
             
             if (string.IsNullOrEmpty(DatabaseBackupFolderSQL))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the MP database folder name on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(MediaFolder))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the media folder on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             if (string.IsNullOrEmpty(MediaDatabases))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter the media database names on the MediaPortal server");
-                b = false;
+                result = false;
             }
 
             // This check opens a real connection with the entered server, database and login, so
             // validation can take as long as the connection attempt. It also runs when required
             // fields are empty, in which case the earlier messages have already marked the form
             // invalid.
-            sString = globalMethod.ConnectionStringBuild(DatabaseServer, DatabaseMP, DatabaseUsername, DatabasePassword, "1");
+            sConnectionString = globalMethod.ConnectionStringBuild(DatabaseServer, DatabaseMP, DatabaseUsername, DatabasePassword, "1");
 
-            if (!globalMethod.IsServerConnected(sString))
+            if (!globalMethod.IsServerConnected(sConnectionString))
             {
                 Dorsavan.Xaml.Storage.StorageHelper.PropMessage.AppendLine("Please enter valid sync database credentials");
-                b = false;
+                result = false;
             }
 
             // The result comes only from the message length, which replaces the running flag,
@@ -1563,14 +1563,14 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             // in PropMessage makes the form invalid.
             if (Dorsavan.Xaml.Storage.StorageHelper.PropMessage.Length == 0)
             {
-                b = true;
+                result = true;
             }
             else
             {
-                b = false;
+                result = false;
             }
 
-            return b;
+            return result;
         }
 
         #endregion

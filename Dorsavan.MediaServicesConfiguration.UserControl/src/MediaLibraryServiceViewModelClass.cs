@@ -630,7 +630,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         private void SaveSettings()
         {
-            string sString = null;
+            string sServiceName = null;
             string sStatus = null;
 
             backGroundWorker = new BackgroundWorker
@@ -738,12 +738,12 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                         MediaController.Start();
                     }
 
-                    sString = "Media Library Service";
+                    sServiceName = "Media Library Service";
 
                     // Update the user.
-                    if (!string.IsNullOrEmpty(sString))
+                    if (!string.IsNullOrEmpty(sServiceName))
                     {
-                        System.Windows.MessageBox.Show("Change settings has synchronized with " + sString + " successfully.", "Information", MessageBoxButton.OK,
+                        System.Windows.MessageBox.Show("Change settings has synchronized with " + sServiceName + " successfully.", "Information", MessageBoxButton.OK,
                             MessageBoxImage.Warning);
                     }
                 }

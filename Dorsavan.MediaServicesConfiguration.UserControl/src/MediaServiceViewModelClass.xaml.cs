@@ -988,7 +988,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       private void SaveSettings()
       {
-         String sString = null;
+         String sServiceName = null;
          String sStatus = null;
 
          backGroundWorker = new BackgroundWorker();
@@ -1137,11 +1137,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                   MediaController.Start();
                }
                
-               sString = "Media Service";
+               sServiceName = "Media Service";
 
-               if (!String.IsNullOrEmpty(sString))
+               if (!String.IsNullOrEmpty(sServiceName))
                {
-                  MessageBox.Show("Change settings has synchronized with " + sString + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                  MessageBox.Show("Change settings has synchronized with " + sServiceName + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Exclamation);
                }
             }
             catch (Exception ex)

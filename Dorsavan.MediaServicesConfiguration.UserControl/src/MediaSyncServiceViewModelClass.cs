@@ -1482,7 +1482,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         private void SaveSettings()
         {
-            string sString = null;
+            string sServiceName = null;
             string sStatus = null;
 
             backGroundWorker = new System.ComponentModel.BackgroundWorker();
@@ -1584,10 +1584,10 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     }
 
                     //Feedback
-                    sString = "Media Sync Service";
-                    if (!string.IsNullOrEmpty(sString))
+                    sServiceName = "Media Sync Service";
+                    if (!string.IsNullOrEmpty(sServiceName))
                     {
-                        System.Windows.MessageBox.Show("Change settings has synchronized with " + sString + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
+                        System.Windows.MessageBox.Show("Change settings has synchronized with " + sServiceName + " successfully.", "Information", MessageBoxButton.OK, MessageBoxImage.Warning);
                     }
                 }
                 catch (Exception e)
