@@ -494,11 +494,11 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     //  Check to see if Library database already within selected folder.
                     DirectoryInfo DirInfo = new DirectoryInfo(sNewFolder);
 
-                    foreach (FileInfo XMLFile in DirInfo.GetFiles())
+                    foreach (FileInfo file in DirInfo.GetFiles())
                     {
                         // The name is matched exactly and is case-sensitive, against the same file
                         // name that the open dialog filters on.
-                        if (XMLFile.Name == sDatabase)
+                        if (file.Name == sDatabase)
                         {
                             DBFound = true;
                             break;

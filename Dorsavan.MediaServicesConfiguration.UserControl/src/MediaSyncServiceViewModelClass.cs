@@ -653,7 +653,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
         #region "PresentClientVideoDatabases"
 
-        private void PresentClientVideoDatabases(List<ClientFolder> typeMovies)
+        private void PresentClientVideoDatabases(List<ClientFolder> pClientVideoDatabases)
         {
             //Present client video databjases
             Present(clientVideoDatabaseList);
@@ -673,9 +673,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             ClientVideoDatabaseList = new ObservableCollection<ClientFolder>();
 
             //Reload client video databases
-            foreach (var typeMovie in pClientVideoDatabases)
+            foreach (var clientVideoDatabase in pClientVideoDatabases)
             {
-                ClientVideoDatabaseList.Add(typeMovie);
+                ClientVideoDatabaseList.Add(clientVideoDatabase);
             }
         }
         #endregion
@@ -757,7 +757,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
         /// </summary>
         private bool CopyFile(FileInfo pFileInfo, string pToFile)
         {
-            var sSuccessful = true;
+            var isSuccessful = true;
 
             var toFileInfo = new FileInfo(pToFile);
             try
@@ -771,9 +771,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             }
             catch
             {
-                sSuccessful = false;
+                isSuccessful = false;
             }
-            return sSuccessful;
+            return isSuccessful;
         }
         #endregion
 
@@ -852,7 +852,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             FileInfo fileInfo;
 
             // Find default client database and folders
-            string tableName = "MpTvClient.db3";
+            string databaseFileName = "MpTvClient.db3";
             string sFolderPath = null;
             string sFile = null;
             string sFolder = null;
@@ -860,7 +860,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             sFolderPath = AppDomain.CurrentDomain.BaseDirectory;
             // The template is read from the application's own base folder. That folder may already
             // end in a backslash, so the joined path can contain a doubled separator.
-            sFile = sFolderPath + @"\" + tableName;
+            sFile = sFolderPath + @"\" + databaseFileName;
 
             // Default folder
             if (!string.IsNullOrEmpty(ClientDatabase))
@@ -914,7 +914,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     // different case does not trigger the overwrite warning.
                     foreach (FileInfo file in directoryInfo.GetFiles())
                     {
-                        if (file.Name == tableName)
+                        if (file.Name == databaseFileName)
                         {
                             isFound = true;
                             break;
@@ -934,12 +934,12 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 {
                     // Copy client database from current folder
                     fileInfo = new FileInfo(sFile);
-                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + tableName);
+                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + databaseFileName);
 
                     if (isResult)
                     {
                         // Update client database reference
-                        ClientDatabase = sFolder + @"\" + tableName;
+                        ClientDatabase = sFolder + @"\" + databaseFileName;
 
                         // Replace "\\" with "/" for connection sting
                         ClientDatabase = ClientDatabase.Replace(@"\", @"/");
@@ -1003,13 +1003,13 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             FileInfo fileInfo;
 
             // Find default sync database and folders
-            string tableName = "VideoDatabaseV5.db3";
+            string databaseFileName = "VideoDatabaseV5.db3";
             string sFolderPath = null;
             string sFile = null;
             string sFolder = null;
             folderBrowser = new FolderBrowserDialog();
             sFolderPath = AppDomain.CurrentDomain.BaseDirectory;
-            sFile = sFolderPath + @"\" + tableName;
+            sFile = sFolderPath + @"\" + databaseFileName;
 
             // Default folder
             if (!string.IsNullOrEmpty(SyncDatabase))
@@ -1058,7 +1058,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     var directoryInfo = new DirectoryInfo(sFolder);
                     foreach (FileInfo file in directoryInfo.GetFiles())
                     {
-                        if (file.Name == tableName)
+                        if (file.Name == databaseFileName)
                         {
                             isFound = true;
                             break;
@@ -1079,7 +1079,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 {
                     // Copy sync database from current folder
                     fileInfo = new FileInfo(sFile);
-                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + tableName);
+                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + databaseFileName);
 
                     if (isResult)
                     {
@@ -1145,13 +1145,13 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             }
 
             // Find default video database and folders
-            string tableName = "VideoDatabaseV5.db3";
+            string databaseFileName = "VideoDatabaseV5.db3";
             string sFolderPath = null;
             string sFile = null;
             string sFolder = null;
             folderBrowser = new FolderBrowserDialog();
             sFolderPath = AppDomain.CurrentDomain.BaseDirectory;
-            sFile = sFolderPath + @"\" + tableName;
+            sFile = sFolderPath + @"\" + databaseFileName;
 
             // Default folder
             if (!string.IsNullOrEmpty(clientVideoDatabaseList[0].folderName))
@@ -1200,7 +1200,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                     var directoryInfo = new DirectoryInfo(sFolder);
                     foreach (FileInfo file in directoryInfo.GetFiles())
                     {
-                        if (file.Name == tableName)
+                        if (file.Name == databaseFileName)
                         {
                             isFound = true;
                             break;
@@ -1220,7 +1220,7 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 if (isResult)
                 {
                     fileInfo = new FileInfo(sFile);
-                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + tableName);
+                    isResult = globalMethod.CopyFile(fileInfo, sFolder + @"\" + databaseFileName);
                     if (isResult)
                     {
                         // Set up current sync database
@@ -1228,9 +1228,9 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
                         // Set up current video database
                         //Replace "\\" with "/" for connection sting
-                        MediaDatabase.Storage.StorageHelper.VideoDatabaseV5 = sFolder + @"\" + tableName.Replace(@"\", "/");
+                        MediaDatabase.Storage.StorageHelper.VideoDatabaseV5 = sFolder + @"\" + databaseFileName.Replace(@"\", "/");
 
-                        fileInfo = new FileInfo(sFolder + @"\" + tableName);
+                        fileInfo = new FileInfo(sFolder + @"\" + databaseFileName);
                         // This runs on a background worker and shows its own success message. Only
                         // failure is reported here.
                         ProcessVideoDatabase(fileInfo, clientVideoDatabaseList);
