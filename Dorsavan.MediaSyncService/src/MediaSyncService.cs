@@ -810,24 +810,24 @@ namespace Dorsavan.MediaSyncService
                                 databaseFolderList.Add(fileinfo.DirectoryName); // Source of sync always in the first entry in list
                                 databaseFolderList.Add(sFolderSync);
                                 databaseNameList = new List<string>();
-                                foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                                foreach (ClientDatabase listedDatabase in clientDatabaseList)
                                 {
-                                    if (clientDatabaseList.isPrimary == 1)
+                                    if (listedDatabase.isPrimary == 1)
                                     {
-                                        switch (clientDatabaseList.databaseName)
+                                        switch (listedDatabase.databaseName)
                                         {
                                             case "FanartHandler.db3":
                                             case "FolderDatabase3.db3":
                                             case "VideoDatabaseV5.db3":
-                                                fileinfoLock = new FileInfo(sFolderSync + "\\" + clientDatabaseList.databaseName);
+                                                fileinfoLock = new FileInfo(sFolderSync + "\\" + listedDatabase.databaseName);
                                                 if (!fileinfoLock.Exists)
                                                 {
-                                                    FileInfo fileinfoFrom = new FileInfo(fileinfo.DirectoryName + "\\" + clientDatabaseList.databaseName);
+                                                    FileInfo fileinfoFrom = new FileInfo(fileinfo.DirectoryName + "\\" + listedDatabase.databaseName);
                                                     CopyFile(fileinfoFrom, fileinfoLock.FullName);
                                                 }
                                                 else
                                                 {
-                                                    databaseNameList.Add(clientDatabaseList.databaseName);
+                                                    databaseNameList.Add(listedDatabase.databaseName);
                                                 }
                                                 break;
                                         }
@@ -872,22 +872,22 @@ namespace Dorsavan.MediaSyncService
                         clearDownMusic = new List<string>();
                         clearDownPicture = new List<string>();
                         clearDownVideo = new List<string>();
-                        foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                        foreach (ClientDatabase listedDatabase in clientDatabaseList)
                         {
-                            if (clientDatabaseList.isPrimary == 1)
+                            if (listedDatabase.isPrimary == 1)
                             {
-                                switch (clientDatabaseList.databaseName)
+                                switch (listedDatabase.databaseName)
                                 {
                                     case "MusicDatabaseV13.db3":
-                                        clearDownMusic.Add(clientDatabaseList.databaseName);
+                                        clearDownMusic.Add(listedDatabase.databaseName);
                                         break;
                                     case "PictureDatabase.db3":
-                                        clearDownPicture.Add(clientDatabaseList.databaseName);
+                                        clearDownPicture.Add(listedDatabase.databaseName);
                                         break;
                                     case "FanartHandler.db3":
                                     case "FolderDatabase3.db3":
                                     case "VideoDatabaseV5.db3":
-                                        clearDownVideo.Add(clientDatabaseList.databaseName);
+                                        clearDownVideo.Add(listedDatabase.databaseName);
                                         break;
                                 }
                             }
@@ -911,16 +911,16 @@ namespace Dorsavan.MediaSyncService
                             case "FanartHandler.db3":
                             case "FolderDatabase3.db3":
                             case "VideoDatabaseV5.db3":
-                                foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                                foreach (ClientDatabase listedDatabase in clientDatabaseList)
                                 {
-                                    if (clientDatabaseList.isPrimary == 1)
+                                    if (listedDatabase.isPrimary == 1)
                                     {
-                                        switch (clientDatabaseList.databaseName)
+                                        switch (listedDatabase.databaseName)
                                         {
                                             case "FanartHandler.db3":
                                             case "FolderDatabase3.db3":
                                             case "VideoDatabaseV5.db3":
-                                                databaseFolderList.Add(clientDatabaseList.databaseName);
+                                                databaseFolderList.Add(listedDatabase.databaseName);
                                                 break;
                                         }
                                     }
@@ -963,20 +963,20 @@ namespace Dorsavan.MediaSyncService
 
                         // Every listed database, not only the one that changed, is pushed from the
                         // changed folder to the other client folders.
-                        foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                        foreach (ClientDatabase listedDatabase in clientDatabaseList)
                         {
-                            fileinfoTo = new FileInfo(clientFolder.folderName + "\\" + clientDatabaseList.databaseName);
+                            fileinfoTo = new FileInfo(clientFolder.folderName + "\\" + listedDatabase.databaseName);
 
                             // If the database is locked in any other client folder, it is not
                             // distributed anywhere. The changed folder's copy goes to the queue
                             // folder for ProcessQueue.
-                            if (!IsLocked(clientFolder.folderName, clientDatabaseList.databaseName))
+                            if (!IsLocked(clientFolder.folderName, listedDatabase.databaseName))
                             {
-                                DistributeVideo(fileinfoTo.FullName, clientFolder.folderName + "\\" + clientDatabaseList.databaseName);
+                                DistributeVideo(fileinfoTo.FullName, clientFolder.folderName + "\\" + listedDatabase.databaseName);
                             }
                             else
                             {
-                                fileinfoQueue = new FileInfo(sFolderQueue + "\\" + clientDatabaseList.databaseName);
+                                fileinfoQueue = new FileInfo(sFolderQueue + "\\" + listedDatabase.databaseName);
                                 CopyFile(fileinfoTo, fileinfoQueue.FullName);
                             }
                         }
@@ -1038,30 +1038,30 @@ namespace Dorsavan.MediaSyncService
                 // The first configured client folder is the reference copy for maintenance.
                 clientFolder = clientFolderList[0];
 
-                foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                foreach (ClientDatabase listedDatabase in clientDatabaseList)
                 {
-                    if (clientDatabaseList.isPrimary == 1)
+                    if (listedDatabase.isPrimary == 1)
                     {
-                        switch (clientDatabaseList.databaseName)
+                        switch (listedDatabase.databaseName)
                         {
                             case "FanartHandler.db3":
-                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\","/") + "/" + clientDatabaseList.databaseName);
+                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\","/") + "/" + listedDatabase.databaseName);
                                 lastWriteTimeTo[0] = fileinfoFrom.LastWriteTime;
                                 break;
                             case "FolderDatabase3.db3":
-                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + clientDatabaseList.databaseName);
+                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + listedDatabase.databaseName);
                                 lastWriteTimeTo[1] = fileinfoFrom.LastWriteTime;
                                 break;
                             case "MusicDatabaseV13.db3":
-                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + clientDatabaseList.databaseName);
+                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + listedDatabase.databaseName);
                                 lastWriteTimeTo[2] = fileinfoFrom.LastWriteTime;
                                 break;
                             case "PictureDatabase.db3":
-                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + clientDatabaseList.databaseName);
+                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + listedDatabase.databaseName);
                                 lastWriteTimeTo[3] = fileinfoFrom.LastWriteTime;
                                 break;
                             case "VideoDatabaseV5.db3":
-                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + clientDatabaseList.databaseName);
+                                fileinfoFrom = new FileInfo(clientFolder.folderName.Replace("\\", "/") + "/" + listedDatabase.databaseName);
                                 lastWriteTimeTo[4] = fileinfoFrom.LastWriteTime;
                                 break;
                         }
@@ -1071,22 +1071,22 @@ namespace Dorsavan.MediaSyncService
                 clearDownMusic = new List<string>();
                 clearDownPicture = new List<string>();
                 clearDownVideo = new List<string>();
-                foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                foreach (ClientDatabase listedDatabase in clientDatabaseList)
                 {
-                    if (clientDatabaseList.isPrimary == 1)
+                    if (listedDatabase.isPrimary == 1)
                     {
-                        switch (clientDatabaseList.databaseName)
+                        switch (listedDatabase.databaseName)
                         {
                             case "MusicDatabaseV13.db3":
-                                clearDownMusic.Add(clientDatabaseList.databaseName);
+                                clearDownMusic.Add(listedDatabase.databaseName);
                                 break;
                             case "PictureDatabase.db3":
-                                clearDownPicture.Add(clientDatabaseList.databaseName);
+                                clearDownPicture.Add(listedDatabase.databaseName);
                                 break;
                             case "FanartHandler.db3":
                             case "FolderDatabase3.db3":
                             case "VideoDatabaseV5.db3":
-                                clearDownVideo.Add(clientDatabaseList.databaseName);
+                                clearDownVideo.Add(listedDatabase.databaseName);
                                 break;
                         }
                     }
@@ -1098,11 +1098,11 @@ namespace Dorsavan.MediaSyncService
 
                 // ClearDown left StorageHelper pointing at the reference folder's files, so these
                 // are the same files as above, read after clear-down.
-                foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                foreach (ClientDatabase listedDatabase in clientDatabaseList)
                 {
-                    if (clientDatabaseList.isPrimary == 1)
+                    if (listedDatabase.isPrimary == 1)
                     {
-                        switch (clientDatabaseList.databaseName)
+                        switch (listedDatabase.databaseName)
                         {
                             case "FanartHandler.db3":
                                 fileinfoFrom = new FileInfo(StorageHelper.FanartHandler.Replace("/", "\\"));
@@ -1136,12 +1136,12 @@ namespace Dorsavan.MediaSyncService
                 {
                     LogEvent("The Media Sync Service has cleared down the client databases.", EventLogEntryType.Information);
 
-                    foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                    foreach (ClientDatabase listedDatabase in clientDatabaseList)
                     {
-                        if (clientDatabaseList.isPrimary == 1)
+                        if (listedDatabase.isPrimary == 1)
                         {
                             hasChanged = false;
-                            switch (clientDatabaseList.databaseName)
+                            switch (listedDatabase.databaseName)
                             {
                                 case "FanartHandler.db3":
                                     if (lastWriteTimeFrom[0] != lastWriteTimeTo[0]) { hasChanged = true; }
@@ -1165,10 +1165,10 @@ namespace Dorsavan.MediaSyncService
                         // folders. A database locked in another folder is left for a later pass.
                         if (hasChanged)
                         {
-                            fileinfoTo = new FileInfo(clientFolder.folderName + "\\" + clientDatabaseList.databaseName);
-                            if (!IsLocked(clientFolder.folderName, clientDatabaseList.databaseName))
+                            fileinfoTo = new FileInfo(clientFolder.folderName + "\\" + listedDatabase.databaseName);
+                            if (!IsLocked(clientFolder.folderName, listedDatabase.databaseName))
                             {
-                                DistributeVideo(fileinfoTo.FullName, clientFolder.folderName + "\\" + clientDatabaseList.databaseName);
+                                DistributeVideo(fileinfoTo.FullName, clientFolder.folderName + "\\" + listedDatabase.databaseName);
                             }
                         }
                     }
@@ -1226,11 +1226,11 @@ namespace Dorsavan.MediaSyncService
                                 Set(sFolderQueue, databaseList);
                             }
 
-                            foreach (ClientDatabase clientDatabaseList in clientDatabaseList)
+                            foreach (ClientDatabase listedDatabase in clientDatabaseList)
                             {
-                                if (clientDatabaseList.isPrimary == 1)
+                                if (listedDatabase.isPrimary == 1)
                                 {
-                                    fileinfoSource = new FileInfo(sFolderQueue + "\\" + clientDatabaseList.databaseName);
+                                    fileinfoSource = new FileInfo(sFolderQueue + "\\" + listedDatabase.databaseName);
                                     // No folder is excluded, so every client folder receives the
                                     // queued copy. If a primary database has no queued copy,
                                     // CopyFile absorbs the error.
