@@ -149,9 +149,9 @@ namespace Dorsavan.MediaDatabase.Storage
             {
                 // Enum.GetName returns the first declared name for a value; members sharing a
                 // value each produce a pair but all carry that same name.
-                String sDescription = Enum.GetName(typeof(T), oItem);
+                String sName = Enum.GetName(typeof(T), oItem);
 
-                oReturn.Add(new KeyValuePair<String, int>(sDescription, oItem));
+                oReturn.Add(new KeyValuePair<String, int>(sName, oItem));
             }
 
             return oReturn;
