@@ -45,8 +45,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
 
 #if TVSERVER_DATABASE
-        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
-        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // Left out of the build with the TV-server database code (the GlobalMethodClass.Tv*.cs
+        // files), which declares the schedule lookups and ScheduleType members
         // used here.
         /// <summary>
         /// Same purge as PurgeConsolidatedScheduleData, but it always checks the local store,
@@ -98,8 +98,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 
 
 #if TVSERVER_DATABASE
-        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
-        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // Left out of the build with the TV-server database code (the GlobalMethodClass.Tv*.cs
+        // files), which declares the schedule lookups and ScheduleType members
         // used here.
         /// <summary>
         /// Deletes consolidated entries whose schedule no longer exists in the active back end.

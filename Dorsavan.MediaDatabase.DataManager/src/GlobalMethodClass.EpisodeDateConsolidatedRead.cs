@@ -426,8 +426,8 @@ namespace Dorsavan.MediaDatabase.DataManager
             return strResult;
         }
 #if TVSERVER_DATABASE
-        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
-        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // Left out of the build with the TV-server database code (the GlobalMethodClass.Tv*.cs
+        // files), which declares the schedule lookups and ScheduleType members
         // used here.
         /// <summary>
         /// Maps a stored ScheduleType value to its description text. Unknown values give null.
@@ -1036,8 +1036,8 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
 
 #if TVSERVER_DATABASE
-        // Left out of the build with the TV-server database code (GlobalMethodClass.9.cs to
-        // GlobalMethodClass.29.cs), which declares the schedule lookups and ScheduleType members
+        // Left out of the build with the TV-server database code (the GlobalMethodClass.Tv*.cs
+        // files), which declares the schedule lookups and ScheduleType members
         // used here.
         public List<TypeConsolidatedSchedule> GetConsolidatedScheduleList()
         {
