@@ -966,14 +966,14 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
 
       private void Save()
       {
-         // A fresh message buffer for every save, so errors from an earlier attempt are not shown
-         // again and do not fail this validation.
-         XStorage.StorageHelper.PropMessage = new StringBuilder();
-
-         if (backGroundWorker != null && backGroundWorker.IsBusy)
+         if (backGroundWorker != null)
          {
             return;
          }
+
+         // A fresh message buffer for every save, so errors from an earlier attempt are not shown
+         // again and do not fail this validation.
+         XStorage.StorageHelper.PropMessage = new StringBuilder();
 
          if (ValidateForm() == true)
          {
