@@ -816,8 +816,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
 
         /// <summary>
-        /// The result starts as true, so an exception in the backend is still reported as success.
-        /// A false value only comes from the backend itself.
+        /// An exception in the backend is reported as false, as is a false from the backend itself.
         /// </summary>
         public bool ManageRecordings(string pFileShares)
         {
@@ -839,6 +838,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
@@ -862,7 +862,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
         /// <summary>
         /// The pattern string is passed unchanged to the backend. As with the other bool jobs, an
-        /// exception leaves the return value true.
+        /// exception returns false.
         /// </summary>
         public bool ProcessEpisode(string pRegex)
         {
@@ -884,13 +884,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// This clean-up job reports true when it throws. Only a false returned by the backend
-        /// signals failure.
+        /// This clean-up job reports false when it throws or when the backend returns false.
         /// </summary>
         public bool ProcessTruncations()
         {
@@ -912,12 +912,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// Purging follows the same rule: exceptions are swallowed, and the caller sees true.
+        /// Purging follows the same rule: exceptions are swallowed, and the caller sees false.
         /// </summary>
         public bool PurgeData()
         {
@@ -939,6 +940,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
@@ -972,8 +974,7 @@ namespace Dorsavan.MediaDatabase.DataManager
         }
 
         /// <summary>
-        /// This returns true unless the backend itself returns false, because exceptions are
-        /// swallowed.
+        /// This returns true unless the backend returns false or throws.
         /// </summary>
         public bool RemoveIllegalCharacters()
         {
@@ -995,12 +996,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// The parameter is forwarded unchanged to the backend, and the caller still receives true
+        /// The parameter is forwarded unchanged to the backend, and the caller receives false
         /// after an exception.
         /// </summary>
         public bool RemovePrefix(string pParameter)
@@ -1023,13 +1025,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// When the removal throws, true is still returned, so the caller cannot use the result to
-        /// confirm that the schedule was deleted.
+        /// When the removal throws, false is returned, so the caller can use the result to confirm
+        /// that the schedule was deleted.
         /// </summary>
         public bool RemoveProgramSchedule(TypeViewProgram pProgram)
         {
@@ -1051,13 +1054,14 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// The whole list goes to one backend call. If it throws partway through, true is returned,
-        /// and it is not visible here how many items were removed.
+        /// The whole list goes to one backend call. If it throws partway through, false is
+        /// returned, and it is not visible here how many items were removed.
         /// </summary>
         public bool RemoveProgramSchedules(List<TypeViewProgram> pProgramList)
         {
@@ -1079,12 +1083,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// This has the same list semantics as RemoveProgramSchedules. An exception yields true,
+        /// This has the same list semantics as RemoveProgramSchedules. An exception yields false,
         /// and any partial progress depends on the backend.
         /// </summary>
         public bool RemoveSchedule(List<TypeSchedule> pScheduleList)
@@ -1107,13 +1112,13 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
 
         /// <summary>
-        /// The reset is reported as true when it throws. The backend result is the only way false
-        /// can be returned.
+        /// The reset is reported as false when it throws or when the backend returns false.
         /// </summary>
         public bool ResetEPG()
         {
@@ -1135,6 +1140,7 @@ namespace Dorsavan.MediaDatabase.DataManager
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
