@@ -365,8 +365,8 @@ namespace Dorsavan.MediaDatabase.DataManager
 		}
 
 		/// <summary>
-		/// Returns true when no exception occurs. Removals are only staged on the context; in batch
-		/// mode they are written by SaveChangesFanart.
+		/// Returns true when no exception occurs. In batch mode the removals are only staged on the
+		/// context and written by SaveChangesFanart; otherwise they are saved here.
 		/// </summary>
 		public bool PurgeOrphanedFanartData(System.Collections.Generic.List<moviecollection> pMovieCollection)
 		{
@@ -472,6 +472,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 								}
 							}
 						}
+						this.fanartHandler.SaveChanges();
 					}
 				}
 			}
@@ -569,6 +570,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 								}
 							}
 						}
+						this.fanartHandler.SaveChanges();
 					}
 				}
 			}
@@ -611,6 +613,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						{
 							this.fanartHandler.Images.Remove(image);
 						}
+						this.fanartHandler.SaveChanges();
 					}
 				}
 			}
@@ -649,6 +652,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						{
 							this.fanartHandler.Images.Remove(image);
 						}
+						this.fanartHandler.SaveChanges();
 					}
 				}
 			}
@@ -687,6 +691,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 						{
 							this.fanartHandler.MovieCollections.Remove(movieCollection);
 						}
+						this.fanartHandler.SaveChanges();
 					}
 				}
 			}
@@ -765,6 +770,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 									this.fanartHandler.SaveChanges();
 								}
 							}
+							this.fanartHandler.SaveChanges();
 						}
 					}
 				}

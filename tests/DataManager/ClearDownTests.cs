@@ -81,11 +81,14 @@ namespace Backend.Tests.DataManager
             string folder = StorageHelper.FolderDatabase3 = Create("FolderDatabase3");
             string pictures = StorageHelper.PictureDatabase = Create("PictureDatabase");
             string video = StorageHelper.VideoDatabaseV5 = Create("VideoDatabaseV5");
+            string fanart = StorageHelper.FanartHandler = Create("FanartHandler");
             Exec(folder, "INSERT INTO tblPath (idPath, strPath) VALUES (1, @p0), (2, @p1)", "/a/", "/b/");
             Exec(folder, "INSERT INTO tblSetting (idSetting, idPath, tagName, tagValue) VALUES (1, 1, @p0, @p1), (2, 2, @p0, @p1), (3, 9, @p0, @p1)", "view", "list");
             Exec(pictures, "INSERT INTO picture (idPicture, strFile) VALUES (1, @p0), (2, @p1)", "/a/1.jpg", "/a/2.jpg");
             Exec(video, "INSERT INTO files (idFile, idPath, idMovie, strFilename) VALUES (1, 1, 1, @p0), (2, 1, 2, @p1)", "a.mkv", "b.mkv");
             Exec(video, "INSERT INTO movie (idMovie, idPath) VALUES (1, 1), (2, 1)");
+            Exec(fanart, "INSERT INTO Image (Id, Provider, Key1, Category, SubCategory) VALUES (@p0, @p2, @p2, @p3, @p4), (@p1, @p2, @p2, @p3, @p4)", "1.jpg", "2.jpg", "Local", "MusicFanart", "MusicFanartScraped");
+            Exec(fanart, "INSERT INTO MovieCollections (ID, Name) VALUES (@p0, @p1), (@p2, @p3)", "tt1", "A", "tt2", "B");
 
             Assert.True(Gm.RemoveTblSettings("/A/"));
             Assert.True(Gm.RemoveTblPath("/a/"));
@@ -93,12 +96,16 @@ namespace Backend.Tests.DataManager
             Assert.True(Gm.RemovePicture("/A/1.JPG"));
             Assert.True(Gm.RemoveFile(1));
             Assert.True(Gm.RemoveMovie(1));
+            Assert.True(Gm.RemoveImageID("1.jpg", "MusicFanart", "MusicFanartScraped"));
+            Assert.True(Gm.RemoveMovieCollection("tt1"));
 
             Assert.Equal(2L, Scalar(folder, "SELECT idPath FROM tblPath"));
             Assert.Equal(2L, Scalar(folder, "SELECT idSetting FROM tblSetting"));
             Assert.Equal(2L, Scalar(pictures, "SELECT idPicture FROM picture"));
             Assert.Equal(2L, Scalar(video, "SELECT idFile FROM files"));
             Assert.Equal(2L, Scalar(video, "SELECT idMovie FROM movie"));
+            Assert.Equal("2.jpg", Scalar(fanart, "SELECT Id FROM Image"));
+            Assert.Equal("tt2", Scalar(fanart, "SELECT ID FROM MovieCollections"));
         }
             [Fact]
         public void Batch_jobs_on_a_database_without_tables_throw_and_leave_batch_mode_off()
