@@ -94,10 +94,9 @@ namespace Dorsavan.MediaDatabase.DataManager
             // decompress
             if ((di.Attributes & FileAttributes.Compressed) != 0)
             {
-                // This sets the folder's attributes to Normal, which clears every attribute and
-                // not only Compressed. Because it runs before the hidden and system tests, a
-                // compressed folder always passes them.
-                di.Attributes = FileAttributes.Normal;
+                // Only Compressed is cleared, so the hidden, system and read-only flags stay on
+                // disk and the tests below still see them.
+                di.Attributes &= ~FileAttributes.Compressed;
             }
             // hidden
             if ((di.Attributes & FileAttributes.Hidden) != 0)
@@ -133,14 +132,14 @@ namespace Dorsavan.MediaDatabase.DataManager
                         if (fi.Extension != ".ts")
                         {
                             // now check episode order if in the filename
-                            Description = fi.Name.Replace(fi.Extension, null);
+                            Description = Path.GetFileNameWithoutExtension(fi.Name);
                             if (!string.IsNullOrEmpty(Description))
                             {
                                 MyEpisode = new Episode();
                                 MyEpisode = GetEpisodeData(Description);
                                 // The wanted name only has to start with the parsed description. A
                                 // file described as "Show" matches spFilename "Show - 1 - 2.mkv".
-                                if (spFilename.ToUpper().StartsWith(MyEpisode.Description.ToUpper()))
+                                if (MyEpisode.Description != null && spFilename.ToUpper().StartsWith(MyEpisode.Description.ToUpper()))
                                 {
                                     // A file name with no series or episode number counts as a
                                     // match once its description matches.
@@ -664,7 +663,7 @@ namespace Dorsavan.MediaDatabase.DataManager
 
             if (!string.IsNullOrEmpty(pExclusions))
             {
-                arrprogram = pExclusions.Split(';');
+                arrprogram = pExclusions.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 for (int i = 0; i < arrprogram.Length; i++)
                 {
                     if (pprogramName.StartsWith(arrprogram[i]))
