@@ -384,8 +384,8 @@ namespace Dorsavan.MediaDatabase.DataManager
                         schedule.idParentSchedule = -1;
                         schedule.directory = "";
 
-                        // The new schedule has no database ID until SaveChanges. Its id_Schedule
-                        // is still the default when used in the cancellation query below.
+                        // The new schedule has no database ID until SaveChanges, so the
+                        // cancellation query below looks for the programme's own schedule.
                         mpTvDbMySQL.schedules.Add(schedule);
 
                         // Remove entry from cancelled series table so that it shows the program is 
@@ -410,7 +410,7 @@ namespace Dorsavan.MediaDatabase.DataManager
                             // Only the first matching cancellation row is removed; any duplicates
                             // stay.
                             lstcanceledschedule = (from p in mpTvDbMySQL.canceledschedules
-                                                   where (p.idSchedule == schedule.id_Schedule) &&
+                                                   where (p.idSchedule == pTypeViewProgram.ScheduleID) &&
                                                          (p.idChannel == schedule.idChannel) &&
                                                          (p.cancelDateTime == program.startTime)
                                                    select p).ToList();

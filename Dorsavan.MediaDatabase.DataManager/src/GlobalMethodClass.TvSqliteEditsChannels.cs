@@ -448,10 +448,9 @@ namespace Dorsavan.MediaDatabase.DataManager
 
                             canceledScheduleList = new List<canceledschedule>();
                             canceledSchedule = new canceledschedule();
-                            // The new schedule has not been saved yet, so its id_Schedule still
-                            // holds the default value. This lookup therefore matches on that value
-                            // and not on the key that SaveChanges will give it.
-                            canceledScheduleList = mpTvDbSQL.canceledschedules.Where(p => p.idSchedule == schedule.id_Schedule && p.idChannel == schedule.idChannel && p.cancelDateTime == program.startTime).ToList();
+                            // The new schedule has not been saved yet and has no key, so this
+                            // lookup matches on the programme's own schedule.
+                            canceledScheduleList = mpTvDbSQL.canceledschedules.Where(p => p.idSchedule == pTypeViewProgram.ScheduleID && p.idChannel == schedule.idChannel && p.cancelDateTime == program.startTime).ToList();
                             if (canceledScheduleList.Count > 0)
                             {
                                 canceledSchedule = canceledScheduleList.First();
