@@ -24,8 +24,7 @@ namespace Dorsavan.Xaml.ScreenObject
 	}
 
 	/// <summary>
-	/// Telerik-based counterpart of ComboBoxBaseClass. The required check uses PropSelectedID, and
-	/// OnSelectionChanged is not attached in the constructor.
+	/// Telerik-based counterpart of ComboBoxBaseClass. The required check uses PropSelectedID.
 	/// </summary>
 	public abstract class RadComboBoxBaseClass : ControlRadComboBoxBaseClass
 	{
@@ -259,8 +258,7 @@ namespace Dorsavan.Xaml.ScreenObject
 				this.backgroundDefault = this.Background;
 				this.toolTip.Width = double.NaN;
 				ToolTipService.SetPlacement(this, PlacementMode.Bottom);
-				// OnSelectionChanged is never attached here, so selection changes do not set
-				// IsChanged unless something else wires it up.
+				this.SelectionChanged += new SelectionChangedEventHandler(OnSelectionChanged);
 				this.Loaded += new RoutedEventHandler(OnLoaded);
 			}
 			catch
