@@ -1132,6 +1132,12 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 catch (Exception e)
                 {
                     MessageBox.Show("Change settings failed for the following reasons:\n\n" + e.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+
+                    // A failure after the stop still starts the service again.
+                    if (sStatus == "Running")
+                    {
+                        MediaDatabaseBackupController.Start();
+                    }
                 }
                 finally
                 {

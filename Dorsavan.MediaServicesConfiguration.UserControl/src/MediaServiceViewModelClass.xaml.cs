@@ -1147,10 +1147,14 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
             catch (Exception ex)
             {
                // Any failure, including one thrown from a UI-thread Invoke, ends up here. If it
-               // happens after the service was stopped, the service is not started again.
+               // happens after the service was stopped, the service is started again.
                MessageBox.Show(@"Change settings failed for the following reasons:" + "\n\n" +
                ex.Message,
                "Error", MessageBoxButton.OK, MessageBoxImage.Information);
+               if (sStatus == "Running")
+               {
+                  MediaController.Start();
+               }
             }
             finally 
             {

@@ -1594,6 +1594,12 @@ namespace Dorsavan.MediaServicesConfiguration.UserControl
                 {
                     //Feedback
                     System.Windows.MessageBox.Show("Change settings failed for the following reasons:\n\n" + e.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Information);
+
+                    // A failure after the stop still starts the service again.
+                    if (sStatus == "Running")
+                    {
+                        MediaSyncController.Start();
+                    }
                 }
                 finally
                 {
