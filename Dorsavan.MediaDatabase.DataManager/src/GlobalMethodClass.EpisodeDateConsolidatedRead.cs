@@ -94,8 +94,8 @@ namespace Dorsavan.MediaDatabase.DataManager
             // decompress
             if ((di.Attributes & FileAttributes.Compressed) != 0)
             {
-                // Only Compressed is cleared, so the hidden, system and read-only flags stay on
-                // disk and the tests below still see them.
+                // The attributes are written back without Compressed, so the hidden, system and
+                // read-only flags stay on disk and the tests below still see them.
                 di.Attributes &= ~FileAttributes.Compressed;
             }
             // hidden
