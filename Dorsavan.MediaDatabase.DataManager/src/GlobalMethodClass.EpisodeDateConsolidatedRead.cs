@@ -187,15 +187,23 @@ namespace Dorsavan.MediaDatabase.DataManager
                     return IsFound;
                 }
             }
-            //scan sub-directories for the file
-            if (IsRead)
+            //scan sub-directories for the file, unless it was found in this folder already
+            if (IsRead && !IsFound)
             {
                 foreach (DirectoryInfo subDirectory in di.GetDirectories())
                 {
                     MyFolder = System.IO.Path.Combine(spDirectory, subDirectory.Name);
                     // The raw spEpisodeNum is passed on, so each level strips any "/total" part
                     // again through GetEpisodeNumber.
-                    IsFound = FileDirectorySearch(MyFolder, spFilename, spSeriesNum, spEpisodeNum, IsRecursive);
+                    try
+                    {
+                        IsFound = FileDirectorySearch(MyFolder, spFilename, spSeriesNum, spEpisodeNum, IsRecursive);
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        // A subfolder whose security descriptor or contents cannot be read is
+                        // skipped, and the search goes on with the next one.
+                    }
                     // The search stops at the first subfolder that reports a match. Depth-first
                     // order decides which match is found.
                     if (IsFound)
